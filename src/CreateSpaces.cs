@@ -63,6 +63,7 @@ namespace RevitToDWG
                 if (sd != null)
                 {
                     StartupTools.StartupToolsConnector ct = new StartupTools.StartupToolsConnector(sd);
+                    ct.CheckVersionFromServer();
                     if (ct.UpdatedVersionAvailable)
                         ct.ShowUpdateDialog();
                 }

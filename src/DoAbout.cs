@@ -17,6 +17,7 @@ namespace RevitToDWG
             // shown.
             if (sd != null) {
                 StartupTools.StartupToolsConnector ct = new StartupTools.StartupToolsConnector(sd);
+                ct.CheckVersionFromServer();
                 if (ct.UpdatedVersionAvailable)
                     ct.ShowUpdateDialog();
                 ct.ShowAboutDialog();

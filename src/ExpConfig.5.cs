@@ -201,8 +201,8 @@ namespace RevitToDWG
             // The chosen family kind is stored on the application, so the page reopens in the same
             // mode.
             ReviToDWG_App.iCurSettingForCategoriesInBlocksPage =
-                bUserFamiliesActive ? ReviToDWG_App.CategoryForBlocksAndSubst.userFamiliesForBlocks :
-                            ReviToDWG_App.CategoryForBlocksAndSubst.systemFamiliesForBlocks;
+                bUserFamiliesActive ? ReviToDWG_App.CategoryForBlocksAndSubst.UserDefinedFamilies :
+                            ReviToDWG_App.CategoryForBlocksAndSubst.SystemFamilies;
             buildFamiliesListAndTree();
 
             if (bUserFamiliesActive)
@@ -221,8 +221,8 @@ namespace RevitToDWG
             bSystemFamiliesActive = bNewVal;
             bAssembliesActive = false;
             ReviToDWG_App.iCurSettingForCategoriesInBlocksPage =
-                bUserFamiliesActive ? ReviToDWG_App.CategoryForBlocksAndSubst.userFamiliesForBlocks :
-                            ReviToDWG_App.CategoryForBlocksAndSubst.systemFamiliesForBlocks;
+                bUserFamiliesActive ? ReviToDWG_App.CategoryForBlocksAndSubst.UserDefinedFamilies :
+                            ReviToDWG_App.CategoryForBlocksAndSubst.SystemFamilies;
             buildFamiliesListAndTree();
 
             if (bUserFamiliesActive)

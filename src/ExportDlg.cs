@@ -308,9 +308,7 @@ public class ExportDlg : System.Windows.Forms.Form
             else if(bPermissionExport) msg = "DLG_EXPORT_ONLY";
             Text = ReviToDWG_App.rm.GetString(msg, ReviToDWG_App.curCulture);
 
-            // These lines run after the configuration check, so butOK can be enabled again even
-            // when ccs is null.
-            butOK.Enabled = bPermissionExport || bPermissionFull;    //if no permissions at all, the dialog is already denied before and not shown at all
+            butOK.Enabled = ccs != null && (bPermissionExport || bPermissionFull);    //if no permissions at all, the dialog is already denied before and not shown at all
             butEditConfig.Enabled = bPermissionFull;
             butEditConfig.Visible = bPermissionFull;
             butCreateConfig.Enabled = bPermissionFull;
@@ -1947,13 +1945,11 @@ public class ExportDlg : System.Windows.Forms.Form
             chList += "P";
         }
         char ch;
-        // The letters are walked backwards so that each separator is prepended. The separators
-        // then end up in the same order as the letters they follow.
-        for (int i = iCount; i>=1; i--)     //i must be an int - otherwise loop will never terminates
+        // The letters are walked backwards so that each separator is prepended. Each letter but
+        // the first gets the separator in front of it.
+        for (int i = iCount; i>=2; i--)     //i must be an int - otherwise loop will never terminates
         {
-            // Separators are only taken for P, V and N, which are never first in chList. R is
-            // always first when it is set, so it adds none. Each separator therefore sits in front
-            // of the part it precedes.
+            // R is always first when it is set, so only P, V and N take a separator.
             ch = chList[i-1];    //chList is zero based
             switch(ch)
             {
@@ -2161,78 +2157,13 @@ public class ExportDlg : System.Windows.Forms.Form
                     }
             }
         }
-        // The separators are mapped back onto textDel1 to textDel3 according to which letters
-        // lead. With four parts, all three boxes get a separator in order.
-        switch (count)    //set the textfield for inserting the character separator
+        // Each separator is mapped back onto the box of the letter it stands in front of.
+        for (int i = 1; i < count; i++)    //the separator in front of each later letter: N->textDel1, V->textDel2, P->textDel3 (as composeDwgNameRule)
         {
-            case 0:
-            case 1:
-                {
-                    //do nothing
-                    break;
-                }
-            case 2:
-                {
-                    ch = settingsNames[0];
-                    switch(ch){
-                        case 'R':
-                            {
-                                textDel1_Text = settingsSeparators.Substring(0, 1);
-                                break;
-                            }
-                        case 'N':
-                            {
-                                textDel2_Text = settingsSeparators.Substring(0, 1);
-                                checkSheetNr_Checked = true;
-                                break;
-                            }
-                        case 'V':
-                            {
-                                textDel3_Text = settingsSeparators.Substring(0, 1);
-                                checkViewName_Checked = true;
-                                break;
-                            }
-                    }
-                    break;
-                }
-            case 3:
-                {
-                    ch = settingsNames[0];
-                    switch(ch){
-                        case 'R':
-                            {
-                                textDel1_Text = settingsSeparators.Substring(0, 1);
-                                break;
-                            }
-                        case 'N':
-                            {
-                                textDel2_Text = settingsSeparators.Substring(0, 1);
-                                break;
-                            }
-                    }
-                    ch = settingsNames[1];
-                    switch (ch)
-                    {
-                            case 'N':
-                            {
-                                textDel2_Text = settingsSeparators.Substring(1, 1);
-                                break;
-                            }
-                        case 'V':
-                            {
-                                textDel3_Text = settingsSeparators.Substring(1, 1);
-                                break;
-                            }
-                    }
-                    break;
-                }
-            case 4:
-                {
-                    textDel1_Text = settingsSeparators.Substring(0, 1);
-                    textDel2_Text = settingsSeparators.Substring(1, 1);
-                    textDel3_Text = settingsSeparators.Substring(2, 1);
-                    break;
-                }
+            string sep = settingsSeparators.Substring(i - 1, 1);
+            if (settingsNames[i] == 'N') textDel1_Text = sep;
+            else if (settingsNames[i] == 'V') textDel2_Text = sep;
+            else if (settingsNames[i] == 'P') textDel3_Text = sep;
         }
         retVal = true;
         return retVal;

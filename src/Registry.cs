@@ -117,7 +117,7 @@ namespace RevitToDWG
     public bool getConfiguration()
     {
       ReviToDWG_App.setBaseDir(this.get("BaseDir", ""));
-      Configuration configManager = ReviToDWG_App.configManager;
+      ConfigManager configManager = ReviToDWG_App.configManager;
       configManager.setCurrentConfigName(this.get("CurrConfiguration", ""));
       this.close();
       if (!(configManager.getConfigDir() == ""))

@@ -45,7 +45,7 @@ public partial class ReviToDWG_App : IExternalApplication
    public static StartupTools.SoftwareDefinition getSoftwareDefinitionObject()
    {
       var assemblyPath = System.Reflection.Assembly.GetExecutingAssembly().Location;
-      var index = assemblyPath.LastIndexOf('\\');
+      var index = assemblyPath.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
       imagesPath = assemblyPath.Substring(0, index) + @"\images";
       try
       {
@@ -95,7 +95,7 @@ public partial class ReviToDWG_App : IExternalApplication
             break;
       }
       String assemblyPath = Assembly.GetExecutingAssembly().Location;
-      int index = assemblyPath.LastIndexOf('\\');
+      int index = assemblyPath.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
       appPath = assemblyPath.Substring(0, index);
       imagesPath = appPath + @"\images";
       helpPath = "https://docs.vendor.example/";
@@ -178,7 +178,7 @@ public partial class ReviToDWG_App : IExternalApplication
    public static String helpURL;
    public static int iComServerResultFull;
    public static int iComServerResultExport;
-   public static CategoryForBlocksAndSubst iCurSettingForCategoriesInBlocksPage = CategoryForBlocksAndSubst.FAMILIES;
+   public static CategoryForBlocksAndSubst iCurSettingForCategoriesInBlocksPage = CategoryForBlocksAndSubst.UserDefinedFamilies;
    public static ProgressDisplay DlgProgress = null;
    public static UIControlledApplication m_ctrlApp;
    private void m_ctrlApp_Idling(object sender, Autodesk.Revit.UI.Events.IdlingEventArgs e)

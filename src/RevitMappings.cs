@@ -12,6 +12,7 @@ namespace RevitToDWG
   /// </summary>
   internal class RevitMappings
   {
+    public enum doccols { Assigned, RevitType }
     /// <summary>
     /// A context without a case returns an empty dictionary.
     /// </summary>

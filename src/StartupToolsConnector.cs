@@ -140,9 +140,9 @@ namespace RevitToDWG
                             ReviToDWG_App.registry.SetLastCheck(check);
                             if (response.StatusCode == System.Net.HttpStatusCode.OK)
                             {
-                                // CompareTo on strings compares text, not version numbers. For
-                                // example, "10.0" sorts before "9.0".
-                                UpdatedVersionAvailable = _software.CurrentVersion.ToString().CompareTo(newRelease) > 0;
+                                // An update is reported when the server's release is a higher
+                                // version number than the local one.
+                                UpdatedVersionAvailable = Version.TryParse(newRelease, out Version serverVersion) && serverVersion > _software.CurrentVersion;
                                 if (UpdatedVersionAvailable) newReleaseNumber = newRelease;
                             }
                         }

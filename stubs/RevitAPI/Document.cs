@@ -65,6 +65,8 @@ namespace Autodesk.Revit.DB
     {
         List<Element> current;
         public FilteredElementCollector(Document doc) { current = doc.elements.ToList(); }
+        /// <summary>The elements shown in a view.</summary>
+        public FilteredElementCollector(Document doc, ElementId viewId) { current = ((View)doc.GetElement(viewId)).shown.Select(doc.GetElement).Where(e => e != null).ToList(); }
         FilteredElementCollector Keep(Func<Element, bool> test) { current = current.Where(test).ToList(); return this; }
         public FilteredElementCollector OfClass(Type type) => Keep(type.IsInstanceOfType);
         public FilteredElementCollector OfCategory(BuiltInCategory bic) => Keep(new ElementCategoryFilter(bic).Passes);

@@ -35,7 +35,7 @@
 //     <ViewSheetSet views="ID ID ..."/>
 //     <ExportDWGSettings unit="Millimeter" version="28">
 //       <layer category="Walls" subcategory="" name="A-WALL" color="1" cutName="A-WALL-CUT"
-//              cutColor="1" type="Model"><modifier type="11" separator="-"/></layer>
+//              cutColor="1" type="Model"><modifier type="11" separator="-" cut="true"/></layer>
 //     </ExportDWGSettings>
 //   Children of an element:
 //     <p name="Width" storage="String|Integer|Double|ElementId|YesNo" value="915"
@@ -167,7 +167,7 @@ namespace Autodesk.Revit.DB
                     case Material m: m.materialClass = Attr(x, "class"); break;
                     case IndependentTag it: it.taggedId = new ElementId(Int(Attr(x, "tagged"))); it.label = Attr(x, "label"); break;
                     case SpatialElementTag st: st.taggedId = new ElementId(Int(Attr(x, "tagged"))); st.label = Attr(x, "label"); break;
-                    case ImportInstance ii: ii.path = Attr(x, "path"); break;
+                    case ImportInstance ii: ii.path = Path.Combine(doc.folder, Attr(x, "path")); break;
                     case View v:
                         v.viewType = Enum(Attr(x, "viewType"), ViewType.FloorPlan);
                         v.scale = Int(Attr(x, "scale") ?? "100");
@@ -189,7 +189,10 @@ namespace Autodesk.Revit.DB
                                 CategoryType = Enum(Attr(l, "type"), LayerCategoryType.Model),
                             };
                             foreach (XElement m in l.Elements("modifier"))
-                                info.AddLayerModifier(new LayerModifier((ModifierType)Int(Attr(m, "type")), Attr(m, "separator") ?? ""));
+                            {
+                                var modifier = new LayerModifier((ModifierType)Int(Attr(m, "type")), Attr(m, "separator") ?? "");
+                                if (Attr(m, "cut") == "true") info.AddCutLayerModifier(modifier); else info.AddLayerModifier(modifier);
+                            }
                             s.layers.Add(new ExportLayerKey { CategoryName = Attr(l, "category"), SubCategoryName = Attr(l, "subcategory") ?? "" }, info);
                         }
                         break;

@@ -1,0 +1,232 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace RevitToDWG
+{
+    /// <summary>
+    /// The configurations under the base folder: Configurations\ConfigSettings.csv (one row per
+    /// configuration), Configurations\&lt;name&gt;\ (its files), LayerStandards\&lt;name&gt;.csv with
+    /// the folder LayerStandards\&lt;name&gt;\, and Block_DWGS\. Holds the name of the current
+    /// configuration.
+    /// </summary>
+    public class ConfigManager
+    {
+        string curConfigName = "";
+        DataTable configTable;
+        List<ConfigSettings> settings = new List<ConfigSettings>();
+
+        public ConfigManager()
+        {
+        }
+
+        /// <summary>
+        /// Folder of all configurations with a trailing separator; "" while no base folder is set.
+        /// </summary>
+        public string getConfigDir()
+        {
+            string baseDir = ReviToDWG_App.getBaseDir();
+            if (string.IsNullOrEmpty(baseDir)) return "";
+            return baseDir + "\\Configurations\\";
+        }
+
+        public string getCurConfigDir()
+        {
+            return getConfigDir() + curConfigName + "\\";
+        }
+
+        public string getCurrentConfigName()
+        {
+            return curConfigName;
+        }
+
+        public void setCurrentConfigName(string name)
+        {
+            curConfigName = name ?? "";
+        }
+
+        /// <summary>
+        /// Creates the base folder with its three sub-folders. On a first start (no
+        /// ConfigSettings.csv yet) the default data shipped beside the add-in (folder Defaults) is
+        /// copied into it.
+        /// </summary>
+        public bool checkOrCreateConfigDir()
+        {
+            string baseDir = ReviToDWG_App.getBaseDir();
+            if (string.IsNullOrEmpty(baseDir)) return false;
+            try
+            {
+                bool first = !File.Exists(getConfigDir() + "ConfigSettings.csv");
+                foreach (string sub in new string[] { "Block_DWGS", "Configurations", "LayerStandards" })
+                    Directory.CreateDirectory(baseDir + "\\" + sub);
+                if (first) CopyDirectoriesAndFiles(Path.Combine(addinDir(), "Defaults"), baseDir);
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        static string addinDir()
+        {
+            return Path.GetDirectoryName(typeof(ConfigManager).Assembly.Location);
+        }
+
+        /// <summary>
+        /// (Re)reads ConfigSettings.csv; older tables get the missing columns.
+        /// </summary>
+        public bool readConfigSettings()
+        {
+            settings.Clear();
+            if (!Utils.CreateTableFromCSV(getConfigDir() + "ConfigSettings.csv", out configTable)) return false;
+            Utils.checkAndUpdateConfigTable(ref configTable);
+            for (int i = 0; i < configTable.Rows.Count; i++) settings.Add(new ConfigSettings(ref configTable, i));
+            return true;
+        }
+
+        /// <summary>
+        /// The settings of the current configuration, null when there is no row of that name.
+        /// </summary>
+        public ConfigSettings GetCurSetting()
+        {
+            if (configTable == null) readConfigSettings();
+            return settings.FirstOrDefault(s => s.getName() == curConfigName);
+        }
+
+        public bool UpdateSettingsToFile()
+        {
+            if (configTable == null) return false;
+            return Utils.CreateCSV_FromTable(configTable, getConfigDir() + "ConfigSettings.csv");
+        }
+
+        public bool checkConfigDir(string configName)
+        {
+            return Directory.Exists(getConfigDir() + configName);
+        }
+
+        /// <summary>
+        /// True when the current configuration has settings and a folder.
+        /// </summary>
+        public bool checkCurrentConfig()
+        {
+            return GetCurSetting() != null && checkConfigDir(curConfigName);
+        }
+
+        /// <summary>
+        /// Fills the combo with the configuration names and, with select, selects the current one.
+        /// Returns the number of names.
+        /// </summary>
+        public int fillComboBox(ComboBox combo, bool select)
+        {
+            if (configTable == null) readConfigSettings();
+            combo.Items.Clear();
+            foreach (ConfigSettings s in settings) combo.Items.Add(s.getName());
+            if (select && combo.Items.Contains(curConfigName)) combo.SelectedItem = curConfigName;
+            return combo.Items.Count;
+        }
+
+        /// <summary>
+        /// Adds a configuration: a copy of fromConfigName, or an empty one that uses the host's DWG
+        /// export setup fromRevitExportSetting (or none) and the current layer standard.
+        /// </summary>
+        public void createNewConfig(string newName, string fromRevitExportSetting, string fromConfigName)
+        {
+            if (configTable == null && !readConfigSettings()) return;
+            string dir = getConfigDir() + newName;
+            Directory.CreateDirectory(dir);
+            DataRow row = configTable.NewRow();
+            DataRow from = configTable.Rows.Cast<DataRow>().FirstOrDefault(r => r["Name"].ToString() == (fromConfigName ?? curConfigName));
+            if (fromConfigName != null)
+            {
+                CopyDirectoriesAndFiles(getConfigDir() + fromConfigName, dir);
+                if (from != null) row.ItemArray = from.ItemArray;
+            }
+            else
+            {
+                foreach (DataColumn c in configTable.Columns)
+                    row[c] = c.DataType == typeof(string) ? (object)"" : c.DataType == typeof(bool) ? (object)false : 0;
+                row["LayerStandard"] = from != null ? from["LayerStandard"] : "";
+                row["ExpSettingName"] = fromRevitExportSetting ?? "";
+                row["iMultiFlag"] = 22; // AutoCAD 2013
+                File.WriteAllText(dir + "\\LayerAssignments.csv", LayerAssignment.csvHeader + Environment.NewLine);
+            }
+            row["Name"] = newName;
+            configTable.Rows.Add(row);
+            settings.Add(new ConfigSettings(ref configTable, configTable.Rows.Count - 1));
+            UpdateSettingsToFile();
+        }
+
+        public LayerStandard getCurrentLayerStandard()
+        {
+            ConfigSettings cs = GetCurSetting();
+            return cs == null ? null : getLayerStandard(cs.getLayerStandardName());
+        }
+
+        /// <summary>
+        /// The layer standard read fresh from LayerStandards\&lt;name&gt;.csv; null if there is none.
+        /// </summary>
+        public LayerStandard getLayerStandard(string name)
+        {
+            LayerStandard lstd = new LayerStandard();
+            return lstd.load(name) ? lstd : null;
+        }
+
+        /// <summary>
+        /// Names of the layer standards (the .csv files in LayerStandards), sorted. The folder is
+        /// read on every call, so bReload changes nothing.
+        /// </summary>
+        public List<string> getLayerStandards(bool bReload)
+        {
+            string dir = ReviToDWG_App.getBaseDir() + "\\LayerStandards";
+            if (!Directory.Exists(dir)) return new List<string>();
+            return Directory.GetFiles(dir, "*.csv").Select(f => Path.GetFileNameWithoutExtension(f)).OrderBy(n => n).ToList();
+        }
+
+        /// <summary>
+        /// Texts that depend on the host language, from LanguageStrings.csv beside the add-in
+        /// (columns Language, Key, Value).
+        /// </summary>
+        public bool getLanguageStrings(string revitLanguage, out Dictionary<string, string> strings)
+        {
+            strings = new Dictionary<string, string>();
+            DataTable t;
+            if (!Utils.CreateTableFromCSV(Path.Combine(addinDir(), "LanguageStrings.csv"), out t)) return false;
+            foreach (DataRow r in t.Rows)
+                if (r["Language"].ToString() == revitLanguage) strings[r["Key"].ToString()] = r["Value"].ToString();
+            return strings.Count > 0;
+        }
+
+        public bool UpdateConfigsAfterLayerStandardRename(string oldName, string newName)
+        {
+            if (configTable == null && !readConfigSettings()) return false;
+            foreach (ConfigSettings s in settings)
+                if (s.getLayerStandardName() == oldName) s.setLayerStandardName(newName);
+            return UpdateSettingsToFile();
+        }
+
+        /// <summary>
+        /// Copies the files and sub-folders of sourceDir into targetDir (created when missing),
+        /// overwriting files of the same name.
+        /// </summary>
+        public static bool CopyDirectoriesAndFiles(string sourceDir, string targetDir)
+        {
+            try
+            {
+                Directory.CreateDirectory(targetDir);
+                foreach (string file in Directory.GetFiles(sourceDir))
+                    File.Copy(file, Path.Combine(targetDir, Path.GetFileName(file)), true);
+                foreach (string dir in Directory.GetDirectories(sourceDir))
+                    if (!CopyDirectoriesAndFiles(dir, Path.Combine(targetDir, Path.GetFileName(dir)))) return false;
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+    }
+}
