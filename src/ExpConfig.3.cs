@@ -660,7 +660,7 @@ namespace RevitToDWG
                     // With a missing config, index 0 keeps the stored name, the last entry clears
                     // it, and anything in between selects that config.
                     if (comboExportSettings.SelectedIndex > 0 && comboExportSettings.SelectedIndex < comboExportSettings.Items.Count - 1) szExpSettings = comboExportSettings.Text;
-                    else if (comboExportSettings.SelectedIndex == (comboExportSettings.Items.Count - 1)) szExpSettings = "";
+                    else if (comboExportSettings.SelectedIndex > 0 && comboExportSettings.SelectedIndex == (comboExportSettings.Items.Count - 1)) szExpSettings = "";
                 }
                 else
                 {

@@ -102,9 +102,7 @@ namespace RevitToDWG
                             case LayerStandard.context.Constant:
                                 {
                                     curRowIndex++;
-                                    // Constant components are always written to column 1 of the
-                                    // projection table, whatever columnIndex and tablePanel are.
-                                    Control c = tableLayersProjection.GetControlFromPosition(1, curRowIndex);
+                                    Control c = tablePanel.GetControlFromPosition(columnIndex, curRowIndex);
                                     if (c != null)
                                     {
 
@@ -133,12 +131,9 @@ namespace RevitToDWG
                             case LayerStandard.context.UserDefinedPerCategory:
                                 {
                                     curRowIndex++;
-                                    // This continue skips the curCompIndex++ at the loop's end,
-                                    // but curRowIndex has already been advanced. From here on,
-                                    // compStack and lenStack are read one slot behind the row
-                                    // being filled.
                                     if (compIsAutomatic || curValType == LayerStandard.values.Constant)
                                     {
+                                        curCompIndex++;
                                         continue;
                                     }
                                     if (columnIndex == 3)
@@ -188,10 +183,9 @@ namespace RevitToDWG
                             case LayerStandard.context.UserDefinedPerCategoryAndRepresentation:
                                 {
                                     curRowIndex++;
-                                    // The same early continue as in the per-category case, with
-                                    // the same effect on curCompIndex.
                                     if (compIsAutomatic || curValType == LayerStandard.values.Constant)
                                     {
+                                        curCompIndex++;
                                         continue;
                                     }
 

@@ -426,10 +426,7 @@ namespace RevitToDWG
 						newCategory = cat.Name;
 						if (!dictCategoryReplacements.ContainsKey(curCategory))
 						{
-							// The first replacement for a category is stored under the category's
-							// own name, not under newCategory. So the replacement target found
-							// first is never recorded for it.
-							CatetoryReplacement catRepl = new CatetoryReplacement(curCategory, 1);
+							CatetoryReplacement catRepl = new CatetoryReplacement(newCategory, 1);
 							dictCategoryReplacements.Add(curCategory, new List<CatetoryReplacement>() { catRepl });
 						}
 						else
@@ -454,10 +451,9 @@ namespace RevitToDWG
 							{
 								l.Add(new CatetoryReplacement(newCategory, 1));
 							}
-							// The list is sorted after every count change. SelectedIndex 0 in
-							// treeSymbols_AfterSelect relies on this order (CatetoryReplacement's
-							// own ordering).
-							l.Sort();
+							// The list is sorted after every count change, most common first:
+							// SelectedIndex 0 in treeSymbols_AfterSelect relies on this order.
+							l.Sort((x, y) => y.CompareTo(x));
 							dictCategoryReplacements[curCategory] = l;
 						}
 					}

@@ -363,7 +363,7 @@ namespace RevitToDWG
 					// keeps the stored name, and the last index clears it.
 					if (comboExportSettings.SelectedIndex > 0 && comboExportSettings.SelectedIndex < comboExportSettings.Items.Count -1)
 						selectedSetting = comboExportSettings.Text;
-					else if (comboExportSettings.SelectedIndex == comboExportSettings.Items.Count -1)
+					else if (comboExportSettings.SelectedIndex > 0 && comboExportSettings.SelectedIndex == comboExportSettings.Items.Count -1)
 						selectedSetting = "";
 				}
 				else
