@@ -444,6 +444,14 @@ namespace RevitToDWG
                 {
                     end = (i == last || delim.Length == 0) ? -1 : layerName.IndexOf(delim, pos, StringComparison.Ordinal);
                     if (end < 0) end = layerName.Length;
+                    // a wildcard ("??") is the place of a later component whose value is found at
+                    // export: an omittable component with a value of its own is then missing
+                    if (c.isOmittable() && i < last && end > pos && layerName.Substring(pos, end - pos).Trim('?').Length == 0 &&
+                        (c.getContext() == context.UserDefinedPerCategory || c.getContext() == context.UserDefinedPerCategoryAndRepresentation || c.getContext() == context.Constant))
+                    {
+                        spans.Add(new int[] { pos, 0 });
+                        continue;
+                    }
                 }
                 spans.Add(new int[] { pos, end - pos });
                 pos = end + (!c.isFixedSize() && end < layerName.Length ? delim.Length : 0);
@@ -458,7 +466,8 @@ namespace RevitToDWG
         /// </summary>
         public int decomposeLayer(string layerName, Category cat, out List<string> compValues, out List<int> compLengths)
         {
-            List<int[]> spans = splitLayer(layerName ?? "", cat);
+            layerName = layerName ?? "";
+            List<int[]> spans = splitLayer(layerName, cat);
             compValues = new List<string>();
             compLengths = new List<int>();
             for (int i = 0; i < spans.Count; i++)

@@ -23,7 +23,7 @@ namespace RevitToDWG.Tests
             Assert.NotNull(lstd);
             Assert.Equal(4, lstd.getComponentsCount());
             Assert.True(cs.readLayerAssignmentFile());
-            Assert.Contains(cs.getLayerAssignment().getDataTable().Rows.Cast<System.Data.DataRow>(), r => (int)r["CatID"] == -2000011 && r["Layer"].ToString() == "A-WALL");
+            Assert.Contains(cs.getLayerAssignment().getDataTable().Rows.Cast<System.Data.DataRow>(), r => (int)r["CatID"] == -2000011 && r["Layer"].ToString() == "A-WALL-?");
         }
     }
 }
