@@ -1,5 +1,11 @@
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
 using Xunit;
 
 namespace RevitToDWG.Tests
@@ -23,7 +29,141 @@ namespace RevitToDWG.Tests
             Assert.NotNull(lstd);
             Assert.Equal(4, lstd.getComponentsCount());
             Assert.True(cs.readLayerAssignmentFile());
-            Assert.Contains(cs.getLayerAssignment().getDataTable().Rows.Cast<System.Data.DataRow>(), r => (int)r["CatID"] == -2000011 && r["Layer"].ToString() == "A-WALL-?");
+            Assert.Contains(cs.getLayerAssignment().getDataTable().Rows.Cast<DataRow>(), r => (int)r["CatID"] == -2000011 && r["Layer"].ToString() == "A-WALL-?");
+        }
+
+        /// <summary>
+        /// The general settings dialog saves the configuration (OK → UpdateSettingsToFile); a new
+        /// start reads the values back, those packed into iMultiFlag included.
+        /// </summary>
+        [Fact]
+        public void GeneralSettingsSavedAreReadAfterNewStart()
+        {
+            TestHost.Start();
+            GeneralSettings dlg = new GeneralSettings();
+            TestHost.Get<CheckBox>(dlg, "checkExportSpaces").Checked = true;
+            TestHost.Get<TextBox>(dlg, "textLayerSpacePoly").Text = "A-AREA-PLIN-?";
+            TestHost.Get<TextBox>(dlg, "textColSpacePoly").Text = "41";
+            TestHost.Get<TextBox>(dlg, "textColSubPoly").Text = "2";
+            TestHost.Get<CheckBox>(dlg, "checkXrefs").Checked = true;
+            TestHost.Get<CheckBox>(dlg, "checkShared").Checked = true;
+            TestHost.Get<CheckBox>(dlg, "checkSpacePos").Checked = true;
+            TestHost.Get<CheckBox>(dlg, "checkRvtLinks").Checked = true;
+            TestHost.Get<ComboBox>(dlg, "comboAcadVers").Text = "AutoCAD 2018";
+            List<string> seen = TestHost.WithDialogs(() => TestHost.Call(dlg, "butOK_Click", null, System.EventArgs.Empty));
+            Assert.Empty(seen);
+            Assert.True(dlg.changes);
+
+            ReviToDWG_App.log?.Close();
+            new ReviToDWG_App().OnStartup(new Autodesk.Revit.UI.UIControlledApplication(TestHost.Doc));
+            ConfigSettings cs = ReviToDWG_App.configManager.GetCurSetting();
+            Assert.True(cs.getExportSpaces());
+            Assert.Equal("A-AREA-PLIN-?", cs.getLayerSpace());
+            Assert.Equal(41, cs.getColLayerSpace());
+            Assert.True(cs.getbDoCreateXrefs());
+            Assert.Equal(28, cs.getAutoCADVersion());
+            Assert.True(cs.getSharedCoordinates());
+            Assert.True(cs.getUpdateSpaceTagPosition());
+            Assert.True(cs.getPostProcessRevitLinks());
+        }
+
+        /// <summary>
+        /// The export's layer names (PPUtils.buildFinalLayerName as ExportDlg calls it): the value
+        /// of the per-export component replaces its wildcard, an unchecked one ("") is left out
+        /// with its delimiter; a fixed-size component keeps its fill. The configuration dialog's
+        /// decomposeLayer/composeLayerName give the stored name back.
+        /// </summary>
+        [Fact]
+        public void LayerNameTakesExportValuesAfterTheStandard()
+        {
+            TestHost.Start();
+            Category walls = TestHost.Doc.Settings.Categories.get_Item(BuiltInCategory.OST_Walls);
+            LayerStandard aia = ReviToDWG_App.configManager.getLayerStandard("AIA");
+            LayerStandard on = ReviToDWG_App.configManager.getLayerStandard("ON_6240_4");
+            List<int> status = new List<int> { 3 };
+
+            Assert.Equal("A-WALL-N", PPUtils.buildFinalLayerName(aia, "A-WALL-?", status, new List<string> { "N" }, walls));
+            Assert.Equal("A-WALL-FULL-N", PPUtils.buildFinalLayerName(aia, "A-WALL-FULL-?", status, new List<string> { "N" }, walls));
+            Assert.Equal("A-WALL", PPUtils.buildFinalLayerName(aia, "A-WALL-?", status, new List<string> { "" }, walls));
+            Assert.Equal("A_WAND-SCHNITT-B", PPUtils.buildFinalLayerName(on, "A_WAND-SCHNITT-?", status, new List<string> { "B" }, walls));
+
+            foreach (string name in new[] { "A-WALL-?", "A-WALL-FULL-?" })
+            {
+                List<string> values;
+                List<int> lengths;
+                aia.decomposeLayer(name, walls, out values, out lengths);
+                Assert.Equal(name, aia.composeLayerName(values, lengths, walls));
+            }
+            List<string> v;
+            List<int> l;
+            on.decomposeLayer("A_WAND-?", walls, out v, out l);
+            Assert.Equal(new[] { "A", "WAND", "", "?" }, v);
+            Assert.Equal("A_WAND-?", on.composeLayerName(v, l, walls));
+        }
+
+        /// <summary>
+        /// The post-processing's entry for an element: its type's entry before its family's
+        /// before its category's.
+        /// </summary>
+        [Fact]
+        public void OverrideEntryOfTypeBeatsFamilyBeatsCategory()
+        {
+            TestHost.Start();
+            Element door = TestHost.Doc.GetElement(new ElementId(1101));
+            Dictionary<string, postProcessingElementsInfo> elems = new Dictionary<string, postProcessingElementsInfo>();
+            foreach (string[] e in new[] { new[] { "", "" }, new[] { "Single-Flush", "" }, new[] { "Single-Flush", "0915 x 2134mm" }, new[] { "Single-Flush", "0813 x 2134mm" }, new[] { "Double", "" } })
+                elems.Add("-2000023_" + e[0] + "_" + e[1], new postProcessingElementsInfo(new postProcessingElements { CatIdIntVal = -2000023, FamilyName = e[0], typeName = e[1] }));
+            List<postProcessingInfo> ppList = new List<postProcessingInfo>();
+
+            Assert.Equal("-2000023_Single-Flush_0915 x 2134mm", PPUtils.checkIfPassesOverridesDef(door, elems, ppList));
+            elems.Remove("-2000023_Single-Flush_0915 x 2134mm");
+            Assert.Equal("-2000023_Single-Flush_", PPUtils.checkIfPassesOverridesDef(door, elems, ppList));
+            elems.Remove("-2000023_Single-Flush_");
+            Assert.Equal("-2000023__", PPUtils.checkIfPassesOverridesDef(door, elems, ppList));
+            elems.Remove("-2000023__");
+            Assert.Equal("", PPUtils.checkIfPassesOverridesDef(door, elems, ppList));
+        }
+
+        /// <summary>
+        /// A configuration name without a row gives no settings (the export dialog then reports
+        /// KONF_NOT_FOUND), and no layer standard.
+        /// </summary>
+        [Fact]
+        public void UnknownConfigurationHasNoSettings()
+        {
+            TestHost.Start();
+            ReviToDWG_App.configManager.setCurrentConfigName("NoSuchConfig");
+            Assert.Null(ReviToDWG_App.configManager.GetCurSetting());
+            Assert.Null(ReviToDWG_App.configManager.getCurrentLayerStandard());
+            Assert.False(ReviToDWG_App.configManager.checkCurrentConfig());
+        }
+
+        /// <summary>
+        /// A CSV file with a typed header keeps its column types and values through a write and a
+        /// read, also under a culture with a decimal comma.
+        /// </summary>
+        [Fact]
+        public void CsvWithTypedHeaderRoundTrip()
+        {
+            CultureInfo before = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                string path = Path.Combine(Path.GetTempPath(), "rtd-csv-" + System.Guid.NewGuid().ToString("N") + ".csv");
+                File.WriteAllText(path, "catId:int;BlockName:string;bModifyBlock:bool;scaleX:double\n-2000023;Tür 1;True;0.5\n7;;False;-12.25\n");
+                DataTable t;
+                Assert.True(Utils.CreateTableFromCSV(path, out t));
+                Assert.True(Utils.CreateCSV_FromTable(t, path));
+                Assert.True(Utils.CreateTableFromCSV(path, out t));
+                Assert.Equal(new[] { typeof(int), typeof(string), typeof(bool), typeof(double) }, t.Columns.Cast<DataColumn>().Select(c => c.DataType));
+                Assert.Equal(new object[] { -2000023, "Tür 1", true, 0.5 }, t.Rows[0].ItemArray);
+                Assert.Equal(new object[] { 7, "", false, -12.25 }, t.Rows[1].ItemArray);
+                Assert.False(Utils.CreateTableFromCSV(path + ".missing", out t));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = before;
+            }
         }
     }
 }
