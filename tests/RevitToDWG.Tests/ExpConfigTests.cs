@@ -56,17 +56,16 @@ namespace RevitToDWG.Tests
             ExpConfig dlg = Open(0, out _);
             SelectNode(dlg, "treeLayer", "Walls");
             TableLayoutPanel table = Get<TableLayoutPanel>(dlg, "tableLayersProjection");
-            Assert.Equal("A-WALL", table.GetControlFromPosition(1, table.RowCount - 1).Text);
+            Assert.Equal("A-WALL-?", table.GetControlFromPosition(1, table.RowCount - 1).Text);
             table.GetControlFromPosition(1, 2).Text = "EXTW";
-            Dump(table.GetControlFromPosition(1, table.RowCount - 1).Text + " apply " + Get<Button>(dlg, "butApply").Enabled);
             Get<Button>(dlg, "butApply").PerformClick();
             dlg.Close();
-            Dump(ConfigFile("LayerAssignments.csv"));
+            Assert.Contains("-2000011;-1;0;A-EXTW-?;", ConfigFile("LayerAssignments.csv"));
 
             dlg = Open(0, out _);
             SelectNode(dlg, "treeLayer", "Walls");
             table = Get<TableLayoutPanel>(dlg, "tableLayersProjection");
-            Assert.Equal("A-EXTW", table.GetControlFromPosition(1, table.RowCount - 1).Text);
+            Assert.Equal("A-EXTW-?", table.GetControlFromPosition(1, table.RowCount - 1).Text);
             dlg.Close();
         }
     }
