@@ -15,13 +15,21 @@ namespace RevitToDWG.Tests
     public class ExpConfigTests
     {
         // ExpConfig(bool[]): layers, symbols, blocks, walls, annotation families, doors/windows
+        // Opened with one tab as ConfigPreDlg does; a question (switch the tab's option on) is
+        // answered Yes.
         static ExpConfig Open(int tab, out List<string> seen)
         {
             bool[] tabs = new bool[6];
             tabs[tab] = true;
             ExpConfig dlg = new ExpConfig(tabs);
-            seen = WithDialogs(() => { dlg.Show(); Application.DoEvents(); }, null, dlg);
+            seen = WithDialogs(() => { dlg.Show(); Application.DoEvents(); }, Yes, dlg);
             return dlg;
+        }
+
+        static void Yes(Form f)
+        {
+            Button yes = AllControls(f).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Yes");
+            if (yes != null) yes.PerformClick(); else f.Close();
         }
 
         static void Dump(object o) => File.AppendAllText("/tmp/expconfig-dbg.txt", o + "\n");
@@ -66,6 +74,28 @@ namespace RevitToDWG.Tests
             SelectNode(dlg, "treeLayer", "Walls");
             table = Get<TableLayoutPanel>(dlg, "tableLayersProjection");
             Assert.Equal("A-EXTW-?", table.GetControlFromPosition(1, table.RowCount - 1).Text);
+            dlg.Close();
+        }
+    
+        // Symbols: a family gets an override whose category is substituted; the row is written
+        // with the new category and its layer, and both are shown again on reopening.
+        [Fact]
+        public void SymbolOverrideWithCategorySubstitutionIsSavedAndReadBack()
+        {
+            Start();
+            ExpConfig dlg = Open(1, out _);
+            SelectNode(dlg, "treeSymbols", "Single-Flush");
+            Get<Button>(dlg, "butAddSymbAssignment").PerformClick();
+            Get<ComboBox>(dlg, "comboCatAssigned").SelectedItem = "Windows";
+            Get<Button>(dlg, "butApply").PerformClick();
+            dlg.Close();
+            Assert.Contains("-2000023;-2000014;Single-Flush;;A-GLAZ-?;4", ConfigFile("SymbolLayerAssignments.csv"));
+
+            dlg = Open(1, out _);
+            SelectNode(dlg, "treeSymbols", "Single-Flush");
+            TableLayoutPanel table = Get<TableLayoutPanel>(dlg, "tableLayoutPanelSymbols");
+            Assert.Equal("Windows", Get<ComboBox>(dlg, "comboCatAssigned").Text);
+            Assert.Equal("GLAZ", table.GetControlFromPosition(1, 2).Text);
             dlg.Close();
         }
     }
