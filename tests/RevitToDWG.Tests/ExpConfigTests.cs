@@ -98,5 +98,42 @@ namespace RevitToDWG.Tests
             Assert.Equal("GLAZ", table.GetControlFromPosition(1, 2).Text);
             dlg.Close();
         }
+    
+        // Blocks: a door type is renamed to a fixed block name and redefined, with its layers
+        // moved to layer 0 in AdditionalBlockOptions; BlockSubst.csv holds it, and it comes back.
+        [Fact]
+        public void BlockSubstitutionIsSavedAndReadBack()
+        {
+            Start();
+            ExpConfig dlg = Open(2, out _);
+            SelectNode(dlg, "treeBlockSubst", "0915 x 2134mm");
+            Get<Button>(dlg, "butAddSubst").PerformClick();
+            Get<RadioButton>(dlg, "radioBlockRename").Checked = true;
+            Get<RadioButton>(dlg, "radioBlockNameFix").Checked = true;
+            Get<TextBox>(dlg, "textBlockName").Text = "DOOR_915";
+            Get<CheckBox>(dlg, "checkRedefineBlock").Checked = true;
+            WithDialogs(() => Get<Button>(dlg, "butBlockExtraOptions").PerformClick(), f =>
+            {
+                Get<CheckBox>(f, "checkLayer0").Checked = true;
+                Get<Button>(f, "butOK").PerformClick();
+            }, dlg);
+            Get<Button>(dlg, "butApply").PerformClick();
+            dlg.Close();
+            // iMultiFlag: bit 0 redefine, bit 2 layers to layer 0
+            Assert.Matches("-2000023;Single-Flush;0915 x 2134mm;DOOR_915;True;.*;5\r?\n", ConfigFile("BlockSubst.csv"));
+
+            dlg = Open(2, out _);
+            SelectNode(dlg, "treeBlockSubst", "0915 x 2134mm");
+            Assert.Equal("DOOR_915", Get<TextBox>(dlg, "textBlockName").Text);
+            Assert.True(Get<CheckBox>(dlg, "checkRedefineBlock").Checked);
+            bool layer0 = false;
+            WithDialogs(() => Get<Button>(dlg, "butBlockExtraOptions").PerformClick(), f =>
+            {
+                layer0 = Get<CheckBox>(f, "checkLayer0").Checked;
+                f.Close();
+            }, dlg);
+            Assert.True(layer0);
+            dlg.Close();
+        }
     }
 }
