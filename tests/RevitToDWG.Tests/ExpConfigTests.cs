@@ -135,5 +135,39 @@ namespace RevitToDWG.Tests
             Assert.True(layer0);
             dlg.Close();
         }
+    
+        // Walls: the wall type of the model is given another material class, and that class a
+        // material code of the layer standard (a Material component is added to the standard).
+        [Fact]
+        public void WallMaterialClassIsSavedAndReadBack()
+        {
+            Start();
+            string std = Path.Combine(BaseDir, "LayerStandards", "AIA");
+            File.AppendAllText(std + ".csv", "Material;2;False;-;True;True;Material;FixedList;False;False\r\n");
+            File.WriteAllText(Path.Combine(std, "Values_Material.csv"), "Value:string;Desc:string\r\nCO;Concrete\r\nPL;Plaster\r\n");
+            ExpConfig dlg = Open(3, out _);
+            Edit(dlg, "dgvWalls", 0, 1, "Plaster");
+            Get<DataGridView>(dlg, "dgMat").Rows.Add("Plaster", "PL | Plaster");
+            Get<Button>(dlg, "butApply").PerformClick();
+            dlg.Close();
+            Assert.Contains("Exterior - Concrete 265;Plaster", ConfigFile("Wall_Assignments.csv"));
+            Assert.Contains("Plaster;PL | Plaster", ConfigFile("Material_Assignments.csv"));
+
+            dlg = Open(3, out _);
+            Assert.Equal("Plaster", Get<DataGridView>(dlg, "dgvWalls").Rows[0].Cells[1].Value);
+            Assert.Equal("PL | Plaster", Get<DataGridView>(dlg, "dgMat").Rows[0].Cells[1].Value);
+            dlg.Close();
+        }
+
+        // A grid cell edited as the user does: begin, new value, end (Mono's BeginEdit fails on
+        // rows added without cells, so the dialog's edit handlers are called).
+        static void Edit(ExpConfig dlg, string grid, int row, int col, string value)
+        {
+            DataGridView g = Get<DataGridView>(dlg, grid);
+            g.CurrentCell = g.Rows[row].Cells[col];
+            Call(dlg, grid + "_CellBeginEdit", g, new DataGridViewCellCancelEventArgs(col, row));
+            g.CurrentCell.Value = value;
+            Call(dlg, grid + "_CellEndEdit", g, new DataGridViewCellEventArgs(col, row));
+        }
     }
 }
