@@ -520,6 +520,8 @@ namespace RevitToDWG
 
                 // Block column is alway visible, so I don't care about it
                 dgAnnotationFamilies.DataSource = dtAnnoAssignments;
+                // Mono appends the generated columns after the combo; put it at its field's place (3) as .NET does.
+                if (cbCol.Index != 3) { dgAnnotationFamilies.Columns.Remove(cbCol); dgAnnotationFamilies.Columns.Insert(3, cbCol); }
                 int iColAfter = dgAnnotationFamilies.Columns.Count;
 
                 // Set widths for other columns

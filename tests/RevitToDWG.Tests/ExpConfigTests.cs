@@ -159,6 +159,72 @@ namespace RevitToDWG.Tests
             dlg.Close();
         }
 
+        // Annotation families: door tags are processed with a template block, and the tag's
+        // Comments go to the block's attribute COMMENTS; both files hold it, and it comes back.
+        [Fact]
+        public void AnnotationAssignmentWithParameterToAttributeIsSavedAndReadBack()
+        {
+            Start();
+            Template("TAG_DOOR", "COMMENTS");
+            ExpConfig dlg = Open(4, out _);
+            DataGridViewRow row = SelectDoorTags(dlg);
+            row.Cells["Process"].Value = true;
+            row.Cells[3].Value = "TAG_DOOR";   // the block column
+            row = SelectDoorTags(dlg);
+            Get<DataGridView>(dlg, "dgParAssignments").Rows.Add("I:Comments", " ", null, "COMMENTS");
+            Get<Button>(dlg, "butApply").PerformClick();
+            dlg.Close();
+            Assert.Contains("True;False;-2000460;TAG_DOOR;", ConfigFile("Annotation_Assignments.csv"));
+            Assert.Contains("\"I:Comments\";\" \";\"\";\"COMMENTS\"", ConfigFile("ANNO_Door Tags.csv"));
+
+            dlg = Open(4, out _);
+            row = SelectDoorTags(dlg);
+            Assert.Equal(true, row.Cells["Process"].Value);
+            Assert.Equal("TAG_DOOR", row.Cells[3].Value);
+            DataGridViewRow par = Get<DataGridView>(dlg, "dgParAssignments").Rows[0];
+            Assert.Equal("I:Comments", par.Cells[0].Value);
+            Assert.Equal("COMMENTS", par.Cells[3].Value);
+            dlg.Close();
+        }
+
+        static DataGridViewRow SelectDoorTags(ExpConfig dlg)
+        {
+            DataGridView anno = Get<DataGridView>(dlg, "dgAnnotationFamilies");
+            DataGridViewRow row = anno.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells["Category"].Value == "Door Tags");
+            anno.ClearSelection();
+            WithDialogs(() => { row.Selected = true; Application.DoEvents(); }, null, dlg);
+            return row;
+        }
+
+        // A template drawing in Block_DWGS with one block and its attribute tags, used by the
+        // current configuration.
+        static void Template(string block, params string[] tags)
+        {
+            string path = Path.Combine(BaseDir, "Block_DWGS", "Template.dwg");
+            using (var db = new Autodesk.AutoCAD.DatabaseServices.Database(true, true))
+            {
+                using (var tr = db.TransactionManager.StartTransaction())
+                {
+                    var bt = (Autodesk.AutoCAD.DatabaseServices.BlockTable)tr.GetObject(db.BlockTableId, Autodesk.AutoCAD.DatabaseServices.OpenMode.ForWrite);
+                    var btr = new Autodesk.AutoCAD.DatabaseServices.BlockTableRecord { Name = block };
+                    bt.Add(btr);
+                    tr.AddNewlyCreatedDBObject(btr, true);
+                    foreach (string tag in tags)
+                    {
+                        var att = new Autodesk.AutoCAD.DatabaseServices.AttributeDefinition { Tag = tag };
+                        btr.AppendEntity(att);
+                        tr.AddNewlyCreatedDBObject(att, true);
+                    }
+                    tr.Commit();
+                }
+                db.SaveAs(path, Autodesk.AutoCAD.DatabaseServices.DwgVersion.Current);
+            }
+            ConfigSettings cs = ReviToDWG_App.configManager.GetCurSetting();
+            cs.setbDoTemplateDWG(true);
+            cs.setPathTemplateDrawing(path);
+            ReviToDWG_App.configManager.UpdateSettingsToFile();
+        }
+
         // A grid cell edited as the user does: begin, new value, end (Mono's BeginEdit fails on
         // rows added without cells, so the dialog's edit handlers are called).
         static void Edit(ExpConfig dlg, string grid, int row, int col, string value)
