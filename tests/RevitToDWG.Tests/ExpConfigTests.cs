@@ -28,6 +28,7 @@ namespace RevitToDWG.Tests
 
         static void Yes(Form f)
         {
+            try { Dump("MSG " + Get<string>(f, "msgbox_text")); } catch { }
             Button yes = AllControls(f).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Yes");
             if (yes != null) yes.PerformClick(); else f.Close();
         }
@@ -184,6 +185,24 @@ namespace RevitToDWG.Tests
             DataGridViewRow par = Get<DataGridView>(dlg, "dgParAssignments").Rows[0];
             Assert.Equal("I:Comments", par.Cells[0].Value);
             Assert.Equal("COMMENTS", par.Cells[3].Value);
+            dlg.Close();
+        }
+
+        // Doors and windows: the tag block above the door is a template block; Door_Win_Settings.csv
+        // holds it, and it comes back.
+        [Fact]
+        public void DoorTagBlockIsSavedAndReadBack()
+        {
+            Start();
+            Template("TAG_DOOR", "MARK");
+            ExpConfig dlg = Open(5, out _);
+            Get<ComboBox>(dlg, "comboDoorO").SelectedItem = "TAG_DOOR";
+            Get<Button>(dlg, "butApply").PerformClick();
+            dlg.Close();
+            Assert.Contains("BO;True;TAG_DOOR", ConfigFile("Door_Win_Settings.csv"));
+
+            dlg = Open(5, out _);
+            Assert.Equal("TAG_DOOR", Get<ComboBox>(dlg, "comboDoorO").Text);
             dlg.Close();
         }
 
