@@ -407,6 +407,8 @@ namespace RevitToDWG {
 			if (disposing && (components != null)) {
 				components.Dispose();
 			}
+			// Mono clears the grid's selection while disposing it: the handler must not run on disposed controls.
+			dgAnnotationFamilies.SelectionChanged -= dgSymbols_SelectionChanged;
 			base.Dispose(disposing);
 		}
 	}

@@ -28,12 +28,9 @@ namespace RevitToDWG.Tests
 
         static void Yes(Form f)
         {
-            try { Dump("MSG " + Get<string>(f, "msgbox_text")); } catch { }
             Button yes = AllControls(f).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Yes");
             if (yes != null) yes.PerformClick(); else f.Close();
         }
-
-        static void Dump(object o) => File.AppendAllText("/tmp/expconfig-dbg.txt", o + "\n");
 
         static string ConfigFile(string name) =>
             File.ReadAllText(ReviToDWG_App.configManager.getCurConfigDir() + name);
@@ -204,6 +201,64 @@ namespace RevitToDWG.Tests
             dlg = Open(5, out _);
             Assert.Equal("TAG_DOOR", Get<ComboBox>(dlg, "comboDoorO").Text);
             dlg.Close();
+        }
+
+        // General settings, from ConfigPreDlg's Edit with only that part ticked: another unit is
+        // written to ConfigSettings.csv and shown on reopening.
+        [Fact]
+        public void GeneralSettingIsSavedAndReadBack()
+        {
+            Start();
+            EditGeneral(f =>
+            {
+                Get<ComboBox>(f, "comboUnit").SelectedIndex = 2;
+                Get<Button>(f, "butOK").PerformClick();
+            });
+            ReviToDWG_App.configManager.readConfigSettings();   // read back from the file
+            int unit = -1;
+            EditGeneral(f => { unit = Get<ComboBox>(f, "comboUnit").SelectedIndex; f.Close(); });
+            Assert.Equal(2, unit);
+        }
+
+        // An invalid colour of the space polylines is refused with its message, the dialog stays
+        // open and the settings file keeps its text.
+        [Fact]
+        public void InvalidColourIsRefusedWithItsMessage()
+        {
+            Start();
+            string file = Path.Combine(BaseDir, "Configurations", "ConfigSettings.csv");
+            string before = File.ReadAllText(file);
+            List<string> messages = new List<string>();
+            bool open = false;
+            EditGeneral(f =>
+            {
+                if (!(f is GeneralSettings)) { messages.Add(Get<string>(f, "msgbox_text")); f.Close(); return; }
+                Get<CheckBox>(f, "checkExportSpaces").Checked = true;
+                Get<TextBox>(f, "textColSubPoly").Text = "1";
+                Get<TextBox>(f, "textColSpacePoly").Text = "300";
+                // clicked after this handler returns, so that its message box is seen too
+                f.BeginInvoke((Action)(() =>
+                {
+                    Get<Button>(f, "butOK").PerformClick();
+                    open = f.Visible;
+                    f.Close();
+                }));
+            });
+            Assert.Equal(new[] { ReviToDWG_App.rm.GetString("NO_COL_SPACE") + "\n" }, messages);
+            Assert.True(open);
+            Assert.Equal(before, File.ReadAllText(file));
+        }
+
+        // ConfigPreDlg with only the general settings ticked; onForm gets GeneralSettings (and
+        // any message box it opens).
+        static void EditGeneral(Action<Form> onForm)
+        {
+            ConfigPreDlg pre = new ConfigPreDlg();
+            CheckBox[] parts = Get<CheckBox[]>(pre, "checkTabs");
+            for (int i = 0; i < parts.Length; i++) parts[i].Checked = i == 0;
+            pre.Show();
+            WithDialogs(() => Get<Button>(pre, "butEdit").PerformClick(), onForm, pre);
+            pre.Close();
         }
 
         static DataGridViewRow SelectDoorTags(ExpConfig dlg)
