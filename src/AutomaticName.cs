@@ -24,6 +24,8 @@ namespace RevitToDWG
         private Label labelName;
         private TextBox textName;
         private Button butOK;
+        private Button butCancel;
+        private object[] original;
 
         public AutomaticName(ExportDlg parent)
         {
@@ -41,12 +43,35 @@ namespace RevitToDWG
             textDel2.Text = parent.textDel2_Text;
             textDel3.Text = parent.textDel3_Text;
             comboParameters.Items.AddRange(parent.comboParameters_Items.ToArray());
-            // The parent keeps only the parameter's name from the stored rule; its index is found here.
-            int index = parent.comboParameters_Items.IndexOf(parent.comboParameters_Text ?? "");
+            // The parent keeps only the parameter's name from the stored rule ("~<count><letters>...");
+            // its index is found here, when the rule's letters hold P.
+            string rule = parent.DwgNameRule ?? "";
+            int count = rule.Length > 1 && char.IsDigit(rule[1]) ? rule[1] - '0' : 0;
+            bool withPar = rule.Length >= 2 + count && rule.Substring(2, count).Contains("P");
+            int index = withPar ? parent.comboParameters_Items.IndexOf(parent.comboParameters_Text ?? "") : 0;
             comboParameters.SelectedIndex = index < 0 ? 0 : index;
+            original = new object[] { parent.checkRevitModel_Checked, parent.checkSheetNr_Checked, parent.checkViewName_Checked,
+                parent.textDel1_Text, parent.textDel2_Text, parent.textDel3_Text, comboParameters.SelectedIndex, parent.comboParameters_Text };
             labelName.Text = "DWG name for view \"" + parent.curView.Name + "\":";
             parent.bInInit = false;
             ruleChanged(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Cancel puts the parent's rule back as it was on opening (and saves it again).
+        /// </summary>
+        private void AutomaticName_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            if (DialogResult == DialogResult.OK || original == null) return;
+            parent.checkRevitModel_Checked = (bool)original[0];
+            parent.checkSheetNr_Checked = (bool)original[1];
+            parent.checkViewName_Checked = (bool)original[2];
+            parent.textDel1_Text = (string)original[3];
+            parent.textDel2_Text = (string)original[4];
+            parent.textDel3_Text = (string)original[5];
+            parent.comboParameters_SelectedIndex = (int)original[6];
+            parent.comboParameters_Text = (string)original[7];
+            parent.updateDwgName();
         }
 
         private void ruleChanged(object sender, EventArgs e)
@@ -76,7 +101,8 @@ namespace RevitToDWG
             comboParameters = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(413, 13), Size = new Size(160, 21) };
             labelName = new Label { Location = new Point(12, 48), Size = new Size(561, 18) };
             textName = new TextBox { ReadOnly = true, Location = new Point(12, 70), Size = new Size(561, 20) };
-            butOK = new Button { Text = "OK", Location = new Point(498, 100), Size = new Size(75, 23), DialogResult = DialogResult.OK };
+            butOK = new Button { Text = "OK", Location = new Point(417, 100), Size = new Size(75, 23), DialogResult = DialogResult.OK };
+            butCancel = new Button { Text = "Cancel", Location = new Point(498, 100), Size = new Size(75, 23), DialogResult = DialogResult.Cancel };
             checkRevitModel.CheckedChanged += ruleChanged;
             checkSheetNr.CheckedChanged += ruleChanged;
             checkViewName.CheckedChanged += ruleChanged;
@@ -84,14 +110,16 @@ namespace RevitToDWG
             textDel2.TextChanged += ruleChanged;
             textDel3.TextChanged += ruleChanged;
             comboParameters.SelectedIndexChanged += ruleChanged;
-            Controls.AddRange(new Control[] { checkRevitModel, textDel1, checkSheetNr, textDel2, checkViewName, textDel3, comboParameters, labelName, textName, butOK });
+            Controls.AddRange(new Control[] { checkRevitModel, textDel1, checkSheetNr, textDel2, checkViewName, textDel3, comboParameters, labelName, textName, butOK, butCancel });
             Text = "DWG name";
             ClientSize = new Size(585, 135);
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = MinimizeBox = false;
             StartPosition = FormStartPosition.CenterParent;
             AcceptButton = butOK;
+            CancelButton = butCancel;
             Load += AutomaticName_Load;
+            FormClosed += AutomaticName_FormClosed;
         }
     }
 }

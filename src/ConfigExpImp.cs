@@ -237,9 +237,12 @@ namespace RevitToDWG
             // This relies on name being present in listCurCfgs. IndexOf returns -1 for an unknown
             // name, and indexing with -1 throws.
             string lstdName = listCurLstds[nIndex];
+            // A configuration new to the exchange folder gets its layer standard at the same index.
+            bool bLstdThere = listExpLstds.Contains(lstdName);
+            if (listExpLstds.Count < listExpCfgs.Count) listExpLstds.Add(lstdName);
 
             // do the corresponding layer standard, check if it exists in the memory stick
-            if (listExpLstds.Contains(lstdName))
+            if (bLstdThere)
             {
                 DialogResult dResult = Utils.MsgYesNoForm1("OVERWRITE_LST_EXP", name, false);
                 // Declining keeps the external layer standard as it is. The configuration folder
@@ -271,9 +274,6 @@ namespace RevitToDWG
             //then we add all the files we have in the app directory
             foreach (string dir in System.IO.Directory.GetFiles(destPath, "*.*", System.IO.SearchOption.AllDirectories))
                 System.IO.File.Copy(dir, dir.Replace(destPath, memPath), true);
-
-            // add it to the list of external configurations, if it was not added before
-            if (!listExpCfgs.Contains(name)) listCurLstds.Add(lstdName);
         }
 
         private void butImp_Click(object sender, EventArgs e)
@@ -352,9 +352,12 @@ namespace RevitToDWG
                 // The lookup is done by name in the external lists. Their order matches
                 // extConfigs, as both were filled in the same loop.
                 string lstdName = listExpLstds[nIndex];
+                // A configuration new to the installation gets its layer standard at the same index.
+                bool bLstdThere = listCurLstds.Contains(lstdName);
+                if (listCurLstds.Count < listCurCfgs.Count) listCurLstds.Add(lstdName);
 
                 // do the corresponding layer standard, check if it exists in the current installation
-                if (listCurLstds.Contains(lstdName))
+                if (bLstdThere)
                 {
                     DialogResult dResult = Utils.MsgYesNoForm1("OVERWRITE_LST_IMP", name, false);
                     // Declining skips the layer standard and the block symbols. The configuration
@@ -402,9 +405,6 @@ namespace RevitToDWG
                         File.Copy(p, sDestFile);
                     }
                 }
-
-                // add it to the list of installed configurations, if it was not found and added before
-                if (!listCurCfgs.Contains(name)) listCurLstds.Add(lstdName);
             }
         }
 
@@ -570,6 +570,10 @@ namespace RevitToDWG
                 // listBox2 stays disabled until something is exported or the folder is reopened.
                 if (!Utils.checkRTD_Path(expPath, false, ref bCorrectVersion)) return;
                 richTextBox1.Text = expPath;
+                // The new folder holds no configurations: the previous folder's lists go.
+                listExpCfgs.Clear();
+                listExpLstds.Clear();
+                refreshListBoxes(false, true);
                 bCorrectExtenalConfiguratinSelected = true;
                 listBox1.Enabled = true;
             }
@@ -616,6 +620,7 @@ namespace RevitToDWG
                     if (index != -1)
                     {
                         listCurCfgs.RemoveAt(index);
+                        listCurLstds.RemoveAt(index);
                         refreshListBoxes(true, false);
                     }
                     bNewConfigsAdded = true;
@@ -631,6 +636,7 @@ namespace RevitToDWG
                     if (index != -1)
                     {
                         listExpCfgs.RemoveAt(index);
+                        listExpLstds.RemoveAt(index);
                         refreshListBoxes(false, true);
                     }
                     // Clearing listBox2 raises its event. The flag makes that handler return early
@@ -672,16 +678,13 @@ namespace RevitToDWG
                 bRes = renameConfig(curAppdataPath, ref curConfigs);
                 if (bRes)
                 {
-                    // The index found in the list matches the list box index only if both have the
-                    // same order. listBox1 is Sorted, so the indices can differ.
                     int index = listCurCfgs.IndexOf(lastSelectedConfig);
                     if (index != -1)
                     {
                         // aus listCurCfgs
                         listCurCfgs[index] = this.textNewConfName.Text;
-                        // aus listbox1
-                        listBox1.Items[index] = (object)this.textNewConfName.Text;
-                        listBox1.Refresh();
+                        // aus listbox1 (sorted: its indices differ from the list's, so it is refilled)
+                        refreshListBoxes(true, false);
                         bNewConfigsAdded = true;
                     }
                 }
@@ -696,9 +699,8 @@ namespace RevitToDWG
                     {
                         // aus listExpCfgs
                         listExpCfgs[index] = this.textNewConfName.Text;
-                        // aus listbox2
-                        listBox2.Items[index] = (object)this.textNewConfName.Text;
-                        listBox2.Refresh();
+                        // aus listbox2 (sorted: refilled as listbox1)
+                        refreshListBoxes(false, true);
                     }
                 }
             }

@@ -2337,6 +2337,8 @@ public class ExportDlg : System.Windows.Forms.Form
     {
         AutomaticName dlg = new AutomaticName(this);
         DialogResult dlgResult = dlg.ShowDialog();
+        // A cancelled naming dialog leaves the name as it was.
+        if (dlgResult != DialogResult.OK) return;
         // In current-view mode, the name from the naming dialog is used as it is. In list mode,
         // all names are rebuilt from the rule.
         if (radioCurrent.Checked)

@@ -1,0 +1,281 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using Xunit;
+using static RevitToDWG.Tests.TestHost;
+
+namespace RevitToDWG.Tests
+{
+    /// <summary>
+    /// The dialogs the export dialog reaches: new configuration, exchange of configurations,
+    /// DWG name rule and list, composed tags.
+    /// </summary>
+    public class DialogsTests
+    {
+        static string Cfg => Path.Combine(BaseDir, "Configurations");
+
+        static ExportDlg OpenExportDlg()
+        {
+            ExportDlg exp = new ExportDlg();
+            WithDialogs(() => { exp.Show(); Application.DoEvents(); }, null, exp);
+            return exp;
+        }
+
+        /// <summary>The text of a message box (Mono draws it, no label holds it).</summary>
+        static string MsgText(Form f) =>
+            f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(f) as string ?? f.Text;
+
+        static string Res(string key, string arg) => string.Format(ReviToDWG_App.rm.GetString(key, ReviToDWG_App.GetCulture()), arg);
+
+        /// <summary>Picks path in an open folder browser and presses OK.</summary>
+        static void ChooseFolder(Form f, string path)
+        {
+            var browser = (FolderBrowserDialog)f.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(f);
+            browser.SelectedPath = path;
+            f.DialogResult = DialogResult.OK;
+        }
+
+        static DataRow ConfigRow(string baseDir, string name)
+        {
+            string file = Path.Combine(baseDir, "Configurations", "ConfigSettings.csv");
+            Assert.True(Utils.CreateTableFromCSV(file, out DataTable t), file);
+            return t.Rows.Cast<DataRow>().FirstOrDefault(r => r["Name"].ToString() == name);
+        }
+
+        /// <summary>A configuration copied from AIA that uses a layer standard of its own (a copy of AIA's).</summary>
+        static void AddConfigWithOwnLayerStandard(string name, string lstdName)
+        {
+            ReviToDWG_App.configManager.createNewConfig(name, null, "AIA");
+            string lstd = ConfigRow(BaseDir, "AIA")["LayerStandard"].ToString();
+            string dir = Path.Combine(BaseDir, "LayerStandards");
+            File.Copy(Path.Combine(dir, lstd + ".csv"), Path.Combine(dir, lstdName + ".csv"));
+            if (Directory.Exists(Path.Combine(dir, lstd)))
+                ConfigManager.CopyDirectoriesAndFiles(Path.Combine(dir, lstd), Path.Combine(dir, lstdName));
+            string current = ReviToDWG_App.configManager.getCurrentConfigName();
+            ReviToDWG_App.configManager.setCurrentConfigName(name);
+            ReviToDWG_App.configManager.GetCurSetting().setLayerStandardName(lstdName);
+            ReviToDWG_App.configManager.UpdateSettingsToFile();
+            ReviToDWG_App.configManager.setCurrentConfigName(current);
+        }
+
+        static ConfigExpImp OpenExchange()
+        {
+            ConfigExpImp dlg = new ConfigExpImp { curentConfig = ReviToDWG_App.configManager.getCurrentConfigName() };
+            dlg.Show();
+            Application.DoEvents();
+            return dlg;
+        }
+
+        /// <summary>The button "new exchange folder": creates parent\RevitToDWG and returns it.</summary>
+        static string NewExchangeFolder(ConfigExpImp dlg)
+        {
+            string parent = Path.Combine(Path.GetTempPath(), "rtd-exch-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(parent);
+            WithDialogs(() => Call(dlg, "butConfDirNew_Click", dlg, EventArgs.Empty), f => ChooseFolder(f, parent));
+            return Path.Combine(parent, "RevitToDWG");
+        }
+
+        static List<string> Export(ConfigExpImp dlg, string name)
+        {
+            Get<ListBox>(dlg, "listBox1").SelectedItem = name;
+            return WithDialogs(() => Get<Button>(dlg, "butExp").PerformClick(), f => { f.Tag = MsgText(f); f.Close(); });
+        }
+
+        // New configuration (export dialog's button): a copy of AIA, made current, with AIA's
+        // settings row and files; the export dialog lists it.
+        [Fact]
+        public void NewConfigurationFromAnotherCarriesItsSettingsAndFiles()
+        {
+            Start();
+            ExportDlg exp = OpenExportDlg();
+            WithDialogs(() => Call(exp, "butCreateConfig_Click", exp, EventArgs.Empty), f =>
+            {
+                if (!(f is ExpConfigCreate c)) { f.Close(); return; }
+                Get<RadioButton>(c, "radioFromCurrent").Checked = true;
+                Get<ComboBox>(c, "comboConfigTemplates").SelectedItem = "AIA";
+                Get<TextBox>(c, "textBoxNewConfig").Text = "Copy1";
+                Get<CheckBox>(c, "checkBoxActivate").Checked = true;
+                Get<Button>(c, "butCreateConfig").PerformClick();
+            }, exp);
+
+            DataRow from = ConfigRow(BaseDir, "AIA"), copy = ConfigRow(BaseDir, "Copy1");
+            Assert.NotNull(copy);
+            foreach (DataColumn col in from.Table.Columns)
+                if (col.ColumnName != "Name") Assert.Equal(from[col].ToString(), copy[col.ColumnName].ToString());
+            string[] files = Directory.GetFiles(Path.Combine(Cfg, "AIA"), "*", SearchOption.AllDirectories);
+            Assert.NotEmpty(files);
+            foreach (string file in files)
+                Assert.Equal(File.ReadAllText(file), File.ReadAllText(file.Replace(Path.Combine(Cfg, "AIA"), Path.Combine(Cfg, "Copy1"))));
+            Assert.Equal("Copy1", ReviToDWG_App.configManager.getCurrentConfigName());
+            Assert.Contains("Copy1", Get<ComboBox>(exp, "comboConfigs").Items.Cast<string>());
+            exp.Close();
+        }
+
+        // Exchange: a configuration exported to a new exchange folder and imported into a second
+        // base folder brings its layer standard; exported again from there into another new
+        // folder (the earlier folder's lists must not stay) it carries that standard once more.
+        [Fact]
+        public void ExportThenImportIntoSecondBaseFolderBringsLayerStandard()
+        {
+            Start();
+            AddConfigWithOwnLayerStandard("Exch", "ExchStd");
+            ConfigExpImp dlg = OpenExchange();
+            string exch = NewExchangeFolder(dlg);
+            List<string> msgs = Export(dlg, "Exch");
+            dlg.Close();
+            Assert.True(File.Exists(Path.Combine(exch, "LayerStandards", "ExchStd.csv")), string.Join(" | ", msgs));
+            Assert.Equal("ExchStd", ConfigRow(exch, "Exch")["LayerStandard"].ToString());
+
+            string firstBase = BaseDir;
+            Start();
+            Assert.False(File.Exists(Path.Combine(BaseDir, "LayerStandards", "ExchStd.csv")));
+            dlg = OpenExchange();
+            WithDialogs(() => Call(dlg, "butSelDir_Click", dlg, EventArgs.Empty), f => ChooseFolder(f, exch));
+            Get<ListBox>(dlg, "listBox2").SelectedItem = "Exch";
+            msgs = WithDialogs(() => Get<Button>(dlg, "butImp").PerformClick(), f => { f.Tag = MsgText(f); f.Close(); });
+
+            Assert.True(dlg.bNewConfigsAdded);
+            Assert.Equal(File.ReadAllText(Path.Combine(firstBase, "LayerStandards", "ExchStd.csv")),
+                         File.ReadAllText(Path.Combine(BaseDir, "LayerStandards", "ExchStd.csv")));
+            Assert.Equal("ExchStd", ConfigRow(BaseDir, "Exch")["LayerStandard"].ToString());
+            Assert.True(Directory.Exists(Path.Combine(Cfg, "Exch")));
+
+            string exch2 = NewExchangeFolder(dlg);
+            msgs = Export(dlg, "Exch");
+            dlg.Close();
+            Assert.True(File.Exists(Path.Combine(exch2, "LayerStandards", "ExchStd.csv")), string.Join(" | ", msgs));
+            Assert.NotNull(ConfigRow(exch2, "Exch"));
+        }
+
+        // Exchange: after deleting a configuration, exporting one listed after it takes its own
+        // layer standard, not the deleted one's.
+        [Fact]
+        public void DeletingConfigurationLeavesOthersLayerStandardsRight()
+        {
+            Start();
+            ReviToDWG_App.configManager.createNewConfig("D1", null, "AIA");
+            AddConfigWithOwnLayerStandard("D2", "D2Std");
+            string d1Std = ConfigRow(BaseDir, "D1")["LayerStandard"].ToString();
+            ConfigExpImp dlg = OpenExchange();
+            string exch = NewExchangeFolder(dlg);
+
+            Get<ListBox>(dlg, "listBox1").SelectedItem = "D1";
+            WithDialogs(() => Get<Button>(dlg, "butDelCfg").PerformClick(), f => f.DialogResult = DialogResult.Yes);
+            Assert.Null(ConfigRow(BaseDir, "D1"));
+            Assert.False(Directory.Exists(Path.Combine(Cfg, "D1")));
+
+            Export(dlg, "D2");
+            dlg.Close();
+            Assert.True(File.Exists(Path.Combine(exch, "LayerStandards", "D2Std.csv")));
+            Assert.False(File.Exists(Path.Combine(exch, "LayerStandards", d1Std + ".csv")));
+        }
+
+        // DWG names of the sample sheet set after the rule "sheet number, '_', view parameter
+        // Title on Sheet" (the sheet has no such parameter, the section has no sheet number);
+        // the rule is saved; two equal names in the list dialog are refused.
+        [Fact]
+        public void NameRuleGivesSheetSetNamesAndListRefusesDuplicate()
+        {
+            Start();
+            ExportDlg exp = OpenExportDlg();
+            Get<RadioButton>(exp, "radioViews").Checked = true;
+            WithDialogs(() => Get<ComboBox>(exp, "comboViewLists").SelectedItem = "Plans and Sections", null, exp);
+
+            WithDialogs(() => Call(exp, "btnName_Click", exp, EventArgs.Empty), f =>
+            {
+                if (!(f is AutomaticName a)) { f.Close(); return; }
+                Get<CheckBox>(a, "checkRevitModel").Checked = false;
+                Get<CheckBox>(a, "checkSheetNr").Checked = true;
+                Get<CheckBox>(a, "checkViewName").Checked = false;
+                Get<ComboBox>(a, "comboParameters").SelectedItem = "Title on Sheet";
+                Get<TextBox>(a, "textDel3").Text = "_";
+                Get<Button>(a, "butOK").PerformClick();
+            }, exp);
+
+            var names = Get<Dictionary<ElementId, string>>(exp, "dwgNamesDictForList");
+            Assert.Equal("A101_.dwg", names[new ElementId(20)]);
+            Assert.Equal("Section A-A.dwg", names[new ElementId(11)]);
+            Assert.Equal("~2NP_Title on Sheet", ReviToDWG_App.registry.getDwgNameRule());
+
+            bool stayedOpen = false;
+            List<string> msgs = new List<string>();
+            WithDialogs(() => Call(exp, "butForList_Click", exp, EventArgs.Empty), f =>
+            {
+                if (!(f is DwgListEditDlg d)) { msgs.Add(MsgText(f)); f.Close(); return; }
+                DataGridView dgv = Get<DataGridView>(d, "dgv");
+                dgv.Rows[0].Cells[1].Value = "same.dwg";
+                dgv.Rows[1].Cells[1].Value = "same.dwg";
+                Get<Button>(d, "butOK").PerformClick();
+                stayedOpen = d.Visible;
+                d.Close();
+            }, exp);
+            Assert.Contains(Res("DWGNAME_DUPLICATE", "same.dwg"), msgs);
+            Assert.True(stayedOpen);
+            Assert.Equal("A101_.dwg", names[new ElementId(20)]);
+            exp.Close();
+        }
+
+        // Composed tag: two parameters with prefix, suffix, blanks (one a length with its unit
+        // format) are saved to ComplexTags.xml and shown again after a reload.
+        [Fact]
+        public void ComposedTagDefinitionIsSavedAndReadBack()
+        {
+            Start();
+            Document doc = ReviToDWG_App.gCommandData.Application.ActiveUIDocument.Document;
+            Category doors = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Doors);
+            string inst = ReviToDWG_App.rm.GetString("PREFIX_INSTANCE", ReviToDWG_App.GetCulture());
+            string type = ReviToDWG_App.rm.GetString("PREFIX_TYPE", ReviToDWG_App.GetCulture());
+            PPUtils.getParametersList(doors, null, out List<string> pars, true, true, "", doc, inst, type, "");
+            ComplexDefsUtils.resetComplexDefsData();
+            ComplexDefsUtils.initComplexDefsData(ReviToDWG_App.configManager.getCurConfigDir(), ReviToDWG_App.rm, ReviToDWG_App.GetCulture());
+            int tagId = ComplexDefsUtils.AddTag((int)BuiltInCategory.OST_Doors).id;
+
+            ComplexTagDlg dlg = new ComplexTagDlg { tagId = tagId, catId = (int)BuiltInCategory.OST_Doors, dbDoc = doc };
+            DialogResult result = DialogResult.None;
+            WithDialogs(() => result = dlg.ShowDialog(), f =>
+            {
+                if (f != dlg) { f.Close(); return; }
+                DataGridView dgv = Get<DataGridView>(dlg, "dgv");
+                string[] names = { inst + "Mark", type + "Width" };
+                for (int i = 0; i < names.Length; i++)
+                {
+                    dgv.Rows.Add();
+                    dgv.Rows[i].Cells[0].Value = names[i];
+                    Call(dlg, "getFormatOptinsForParAndFillRow", names[i], null, i);
+                    dgv.Rows[i].Cells[1].Value = i + 1;
+                    dgv.Rows[i].Cells[2].Value = "<" + i;
+                    dgv.Rows[i].Cells[3].Value = i + ">";
+                }
+                Get<Button>(dlg, "butSave").PerformClick();
+            });
+            Assert.Equal(DialogResult.OK, result);
+            Assert.True(dlg.definitionsModified);
+            if (ComplexDefsUtils.getModified()) ComplexDefsUtils.saveDict();
+
+            ComplexDefsUtils.resetComplexDefsData();
+            ComplexDefsUtils.initComplexDefsData(ReviToDWG_App.configManager.getCurConfigDir(), ReviToDWG_App.rm, ReviToDWG_App.GetCulture());
+            List<ComplexTags_TagDef> defs = ComplexDefsUtils.getTagDef(tagId);
+            Assert.Equal(new[] { inst + "Mark", type + "Width" }, defs.Select(d => d.ParName));
+            Assert.Equal(new[] { 1, 2 }, defs.Select(d => d.Blanks));
+            Assert.Equal(new[] { "<0", "<1" }, defs.Select(d => d.Prefix));
+            Assert.Equal(new[] { "0>", "1>" }, defs.Select(d => d.Suffix));
+            Assert.Equal("autodesk.unit.unit:millimeters-1.0.1", defs[1].forgeIdUnitString);
+
+            dlg = new ComplexTagDlg { tagId = tagId, catId = (int)BuiltInCategory.OST_Doors, dbDoc = doc };
+            List<string> shown = new List<string>();
+            WithDialogs(() => dlg.ShowDialog(), f =>
+            {
+                if (f != dlg) { f.Close(); return; }
+                foreach (DataGridViewRow r in Get<DataGridView>(dlg, "dgv").Rows)
+                    if (!r.IsNewRow) shown.Add(r.Cells[0].Value + "|" + r.Cells[2].Value + "|" + r.Cells[3].Value);
+                Get<Button>(dlg, "butCancel").PerformClick();
+            });
+            Assert.Equal(new[] { inst + "Mark|<0|0>", type + "Width|<1|1>" }, shown);
+        }
+    }
+}
