@@ -821,6 +821,8 @@ namespace RevitToDWG
                 }
             }
             if (!bFound) return bRes;
+            // The deleted row leaves the table, so later loops over its rows (export, import) do not meet it.
+            dt.AcceptChanges();
 
             // and write the csv file again
             filename = path + "\\Configurations\\ConfigSettings.csv";

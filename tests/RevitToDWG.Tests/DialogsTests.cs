@@ -35,7 +35,10 @@ namespace RevitToDWG.Tests
         /// <summary>Picks path in an open folder browser and presses OK.</summary>
         static void ChooseFolder(Form f, string path)
         {
-            var browser = (FolderBrowserDialog)f.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(f);
+            FieldInfo owner = null;
+            for (Type t = f.GetType(); owner == null && t != null; t = t.BaseType)
+                owner = t.GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+            var browser = (FolderBrowserDialog)owner.GetValue(f);
             browser.SelectedPath = path;
             f.DialogResult = DialogResult.OK;
         }
@@ -76,14 +79,14 @@ namespace RevitToDWG.Tests
         {
             string parent = Path.Combine(Path.GetTempPath(), "rtd-exch-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(parent);
-            WithDialogs(() => Call(dlg, "butConfDirNew_Click", dlg, EventArgs.Empty), f => ChooseFolder(f, parent));
+            WithDialogs(() => Call(dlg, "butConfDirNew_Click", dlg, EventArgs.Empty), f => ChooseFolder(f, parent), dlg);
             return Path.Combine(parent, "RevitToDWG");
         }
 
         static List<string> Export(ConfigExpImp dlg, string name)
         {
             Get<ListBox>(dlg, "listBox1").SelectedItem = name;
-            return WithDialogs(() => Get<Button>(dlg, "butExp").PerformClick(), f => { f.Tag = MsgText(f); f.Close(); });
+            return WithDialogs(() => Get<Button>(dlg, "butExp").PerformClick(), null, dlg);
         }
 
         // New configuration (export dialog's button): a copy of AIA, made current, with AIA's
@@ -135,9 +138,9 @@ namespace RevitToDWG.Tests
             Start();
             Assert.False(File.Exists(Path.Combine(BaseDir, "LayerStandards", "ExchStd.csv")));
             dlg = OpenExchange();
-            WithDialogs(() => Call(dlg, "butSelDir_Click", dlg, EventArgs.Empty), f => ChooseFolder(f, exch));
+            WithDialogs(() => Call(dlg, "butSelDir_Click", dlg, EventArgs.Empty), f => ChooseFolder(f, exch), dlg);
             Get<ListBox>(dlg, "listBox2").SelectedItem = "Exch";
-            msgs = WithDialogs(() => Get<Button>(dlg, "butImp").PerformClick(), f => { f.Tag = MsgText(f); f.Close(); });
+            msgs = WithDialogs(() => Get<Button>(dlg, "butImp").PerformClick(), null, dlg);
 
             Assert.True(dlg.bNewConfigsAdded);
             Assert.Equal(File.ReadAllText(Path.Combine(firstBase, "LayerStandards", "ExchStd.csv")),
@@ -165,7 +168,7 @@ namespace RevitToDWG.Tests
             string exch = NewExchangeFolder(dlg);
 
             Get<ListBox>(dlg, "listBox1").SelectedItem = "D1";
-            WithDialogs(() => Get<Button>(dlg, "butDelCfg").PerformClick(), f => f.DialogResult = DialogResult.Yes);
+            WithDialogs(() => Get<Button>(dlg, "butDelCfg").PerformClick(), f => f.DialogResult = DialogResult.Yes, dlg);
             Assert.Null(ConfigRow(BaseDir, "D1"));
             Assert.False(Directory.Exists(Path.Combine(Cfg, "D1")));
 
