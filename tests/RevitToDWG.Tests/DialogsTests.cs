@@ -213,9 +213,13 @@ namespace RevitToDWG.Tests
                 DataGridView dgv = Get<DataGridView>(d, "dgv");
                 dgv.Rows[0].Cells[1].Value = "same.dwg";
                 dgv.Rows[1].Cells[1].Value = "same.dwg";
-                Get<Button>(d, "butOK").PerformClick();
-                stayedOpen = d.Visible;
-                d.Close();
+                // Clicked from the dialog's own loop, so that the watcher can close the message box.
+                d.BeginInvoke((Action)(() =>
+                {
+                    Get<Button>(d, "butOK").PerformClick();
+                    stayedOpen = d.Visible;
+                    d.Close();
+                }));
             }, exp);
             Assert.Contains(Res("DWGNAME_DUPLICATE", "same.dwg"), msgs);
             Assert.True(stayedOpen);
