@@ -394,12 +394,13 @@ namespace RevitToDWG {
             string res = parName;
             string parChar = parName.Substring(0, 1);
             if (toInternal) {
-                // Any first character other than the instance prefix is treated as a type
-                // parameter, so the name always ends with "I" or "T" as its first character.
-                if (parChar == instanceParameterPrefix)
-                    res = "I" + parName.Substring(1, parName.Length-1);
+                // Any name without the instance prefix is treated as a type parameter, so the
+                // name always ends with "I" or "T" as its first character. The culture prefixes
+                // may be longer than one character ("I:"), so their length is cut off.
+                if (parName.StartsWith(instanceParameterPrefix))
+                    res = "I" + parName.Substring(instanceParameterPrefix.Length);
                 else
-                    res = "T" + parName.Substring(1, parName.Length-1);
+                    res = "T" + parName.Substring(parName.StartsWith(typeParameterPrefix) ? typeParameterPrefix.Length : 1);
             } else {
                 if (parChar == "I")
                     res = instanceParameterPrefix + parName.Substring(1, parName.Length-1);

@@ -308,10 +308,10 @@ namespace RevitToDWG
             {
                 if (curModel)
                 {
-                    // Cloning row 0 (the new-row placeholder while AllowUserToAddRows is true)
-                    // gives a row with the same column cell types, so the casts in the fill
-                    // routine hold.
-                    curRevRow = (DataGridViewRow)dgv.Rows[0].Clone();
+                    // Cloning the new-row placeholder (AllowUserToAddRows is true) gives a row
+                    // with the same column cell types, so the casts in the fill routine hold.
+                    // (Mono's clone copies the cell values too, so a filled row is not cloned.)
+                    curRevRow = (DataGridViewRow)dgv.Rows[dgv.NewRowIndex].Clone();
                     dgv.Rows.Add(curRevRow);
                 }
                 curModel = getFormatOptinsForParAndFillRow(curDef.ParName, curDef, curRow);
