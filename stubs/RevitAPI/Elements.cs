@@ -36,6 +36,13 @@ namespace Autodesk.Revit.DB
         public static bool operator !=(ForgeTypeId a, ForgeTypeId b) => !(a == b);
     }
 
+    public class UV
+    {
+        public UV(double u, double v) { U = u; V = v; }
+        public double U { get; }
+        public double V { get; }
+    }
+
     public class XYZ
     {
         public XYZ(double x, double y, double z) { X = x; Y = y; Z = z; }
@@ -72,6 +79,10 @@ namespace Autodesk.Revit.DB
         public ElementId GetTypeId() => typeId;
         public Parameter get_Parameter(BuiltInParameter bip) =>
             parameters.FirstOrDefault(p => p.definition.BuiltInParameter == bip);
+        /// <summary>The file of an element that references one (a placed DWG).</summary>
+        public ExternalFileReference GetExternalFileReference() => this is ImportInstance ii
+            ? new ExternalFileReference { path = ii.path }
+            : throw new Exceptions.ApplicationException("The element is not an external file reference.");
     }
 
     public class ElementType : Element
@@ -130,8 +141,42 @@ namespace Autodesk.Revit.DB
         public WallType WallType => doc.GetElement(typeId) as WallType;
     }
 
+    /// <summary>An element placed at its location point, turned by its rotation.</summary>
+    public class Instance : Element
+    {
+        public Transform GetTotalTransform() => new Transform(x, y, rotation);
+    }
+
     /// <summary>A DWG placed in a view: its file (relative to the model file) and its insertion.</summary>
-    public class ImportInstance : Element { internal string path; }
+    public class ImportInstance : Instance { internal string path; }
+
+    /// <summary>Rotation about the z axis, then a move to the origin.</summary>
+    public class Transform
+    {
+        readonly double ox, oy, cos, sin;
+        internal Transform(double x, double y, double degrees)
+        {
+            ox = x; oy = y;
+            cos = Math.Cos(degrees * Math.PI / 180); sin = Math.Sin(degrees * Math.PI / 180);
+        }
+        public XYZ OfPoint(XYZ p) => new XYZ(ox + cos * p.X - sin * p.Y, oy + sin * p.X + cos * p.Y, p.Z);
+    }
+
+    public class ExternalFileReference
+    {
+        internal string path;
+        public ModelPath GetAbsolutePath() => new ModelPath { path = path };
+    }
+
+    public class ModelPath { internal string path; }
+
+    public static class ModelPathUtils
+    {
+        public static string ConvertModelPathToUserVisiblePath(ModelPath path) => path.path;
+    }
+
+    /// <summary>A level (an element of the Levels category in the model file).</summary>
+    public class Level : Element { }
 
     public class View : Element
     {
@@ -141,6 +186,8 @@ namespace Autodesk.Revit.DB
         internal readonly List<ElementId> placedViews = new List<ElementId>(); // views placed on a sheet
         public ViewType ViewType => viewType;
         public int Scale => scale;
+        /// <summary>The level of a plan: its "Associated Level" parameter.</summary>
+        public Level GenLevel => doc.GetElement(parameters.FirstOrDefault(p => p.definition.name == "Associated Level")?.AsElementId()) as Level;
     }
 
     public class ViewSheetSet : Element
@@ -241,6 +288,14 @@ namespace Autodesk.Revit.DB
         public ElementId Id => definition.id;
         public bool HasValue => value != null;
         public string AsString() => storage == StorageType.String ? value : null;
+        public bool Set(string text)
+        {
+            if (owner.doc.openTransaction == null)
+                throw new Exceptions.ApplicationException("The document can only be modified inside a transaction.");
+            if (storage != StorageType.String) return false;
+            value = text;
+            return true;
+        }
         public int AsInteger() => storage == StorageType.Integer && value != null ? int.Parse(value, CultureInfo.InvariantCulture) : 0;
         internal double AsDouble() => storage == StorageType.Double && value != null ? double.Parse(value, CultureInfo.InvariantCulture) : 0;
         internal ElementId AsElementId() => storage == StorageType.ElementId && value != null ? new ElementId(int.Parse(value, CultureInfo.InvariantCulture)) : ElementId.InvalidElementId;

@@ -9,6 +9,8 @@ namespace Autodesk.Revit.DB
         OST_Windows = -2000014,
         OST_Doors = -2000023,
         OST_Rooms = -2000160,
+        OST_Levels = -2000240,
+        OST_RoomTags = -2000480,
         OST_Phases = -2000290,
         OST_DoorTags = -2000460,
         OST_Cameras = -2000500,
@@ -20,6 +22,8 @@ namespace Autodesk.Revit.DB
     {
         INVALID = -1,
         SHEET_NUMBER = -1007401,
+        ROOM_NAME = -1006900,
+        ROOM_NUMBER = -1006901,
     }
 
     public enum ViewType

@@ -120,6 +120,8 @@ namespace Autodesk.Revit.DB
             {
                 if (!classes.TryGetValue(x.Name.LocalName, out Type type))
                     throw new InvalidDataException(path + ": unknown element class " + x.Name.LocalName);
+                // An element of the Levels category is a level.
+                if (type == typeof(Element) && Attr(x, "category") == ((int)BuiltInCategory.OST_Levels).ToString()) type = typeof(Level);
                 var e = (Element)Activator.CreateInstance(type, true);
                 e.doc = doc;
                 e.id = new ElementId(Int(Attr(x, "id")));

@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Architecture;
+using Autodesk.Revit.UI;
+using Xunit;
+using static RevitToDWG.Tests.TestHost;
+using View = Autodesk.Revit.DB.View;
+
+namespace RevitToDWG.Tests
+{
+    /// <summary>
+    /// The Spaces button: rooms from the space polylines and tags of a DWG placed in a floor plan.
+    /// </summary>
+    public class RoomsTests
+    {
+        static string Res(string key) => ReviToDWG_App.rm.GetString(key, ReviToDWG_App.GetCulture());
+
+        static string MsgText(Form f) =>
+            f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(f) as string ?? f.Text;
+
+        /// <summary>
+        /// Runs the Spaces command in view viewId; the rooms dialog is handed to onDialog from its
+        /// own loop (so that message boxes it opens are closed); returns the messages shown.
+        /// </summary>
+        static List<string> RunSpaces(ExternalCommandData cmd, int viewId, Action<CreateRoomsDlg> onDialog, out Result result, out string message)
+        {
+            cmd.Application.ActiveUIDocument.ActiveView = (View)Doc.GetElement(new ElementId(viewId));
+            List<string> msgs = new List<string>();
+            string msg = "";
+            Result r = Result.Failed;
+            WithDialogs(() => r = new CreateSpaces().Execute(cmd, ref msg, new ElementSet()), f =>
+            {
+                if (f is CreateRoomsDlg d)
+                {
+                    // Once its Load is over (Mono's flag "shown_raised") and its message boxes are closed.
+                    FieldInfo shown = typeof(Form).GetField("shown_raised", BindingFlags.Instance | BindingFlags.NonPublic);
+                    void Act()
+                    {
+                        if ((shown != null && !(bool)shown.GetValue(d)) || Application.OpenForms.Cast<Form>().Any(o => o != d && o.Visible)) { System.Threading.Thread.Sleep(50); d.BeginInvoke((Action)Act); return; }
+                        onDialog(d);
+                        d.Close();
+                    }
+                    d.BeginInvoke((Action)Act);
+                }
+                else { msgs.Add(MsgText(f)); f.Close(); }
+            });
+            result = r;
+            message = msg;
+            return msgs;
+        }
+
+        static List<string> RoomsIn(int viewId) =>
+            new FilteredElementCollector(Doc, new ElementId(viewId)).OfClass(typeof(Room)).Cast<Room>()
+                .Select(r => r.get_Parameter(BuiltInParameter.ROOM_NAME)?.AsString() + " " + r.get_Parameter(BuiltInParameter.ROOM_NUMBER)?.AsString()).ToList();
+
+        // On the second plan (a DWG with two space polylines and their tags placed in it) the
+        // dialog's OK makes two rooms with the tags' names and numbers, given the configuration's
+        // space layer and its assignment of the room tag attributes.
+        [Fact]
+        public void CreateStepMakesRoomsFromTagsOfPlacedDwg()
+        {
+            ExternalCommandData cmd = Start();
+            string dir = ReviToDWG_App.configManager.getCurConfigDir();
+            File.AppendAllText(dir + "Annotation_Assignments.csv", "True;False;" + (int)BuiltInCategory.OST_RoomTags + ";RoomTag;-1" + Environment.NewLine);
+            string inst = Res("PREFIX_INSTANCE");
+            File.WriteAllText(dir + "ANNO_Room Tags.csv", "Parameter:string;Del:string;Parameter2:string;Attribute:string" + Environment.NewLine
+                + inst + "Name; ;;NAME" + Environment.NewLine + inst + "Number; ;;NUMBER" + Environment.NewLine);
+
+            bool okEnabled = false;
+            List<string> msgs = RunSpaces(cmd, 12, d => { okEnabled = Get<Button>(d, "butOK").Enabled; Get<Button>(d, "butOK").PerformClick(); }, out Result result, out string message);
+
+            Assert.True(okEnabled, string.Join(" | ", msgs));
+            Assert.True(new[] { "Meeting 202", "Office 201" }.SequenceEqual(RoomsIn(12).OrderBy(s => s)), string.Join(" | ", msgs.Concat(RoomsIn(12))));
+            Assert.Contains(string.Format(Res("MSG_SPACES_CREATED"), 2), msgs);
+            Level level2 = (Level)Doc.GetElement(new ElementId(201));
+            Assert.All(new FilteredElementCollector(Doc, new ElementId(12)).OfClass(typeof(Room)),
+                r => Assert.Equal(level2.Name, r.ParametersMap.get_Item("Level").AsValueString()));
+        }
+
+        // A floor plan without a placed DWG: the dialog says so and its OK stays off.
+        [Fact]
+        public void PlanWithoutDwgIsRefused()
+        {
+            ExternalCommandData cmd = Start();
+            bool okEnabled = true;
+            List<string> msgs = RunSpaces(cmd, 10, d => okEnabled = Get<Button>(d, "butOK").Enabled, out Result result, out string message);
+            Assert.Contains(Res("SP_NO_DWG_ATTACHED"), msgs);
+            Assert.False(okEnabled, string.Join(" | ", msgs));
+            Assert.Single(new FilteredElementCollector(Doc).OfClass(typeof(Room)));   // the sample's own room
+        }
+
+        // A section view: the command refuses before any dialog.
+        [Fact]
+        public void SectionViewIsRefused()
+        {
+            ExternalCommandData cmd = Start();
+            List<string> msgs = RunSpaces(cmd, 11, d => { }, out Result result, out string message);
+            Assert.Equal(Result.Failed, result);
+            Assert.Equal(Res("SP_NOT_FLOORPLAN_VIEW"), message);
+        }
+    }
+}
