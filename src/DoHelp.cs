@@ -19,9 +19,10 @@ namespace RevitToDWG
             // Shell execute opens the file with the program registered for its type, rather than
             // starting it as an executable.
             info.UseShellExecute = true;
-            info.WorkingDirectory = System.IO.Path.GetDirectoryName(helpPath);
             info.FileName = helpPath;
             info.Verb = "OPEN";
+            // Mono's shell execute does not hand an address on to the desktop's launcher: name it.
+            if (System.Environment.OSVersion.Platform == System.PlatformID.Unix) { info.FileName = "xdg-open"; info.Arguments = helpPath; }
             System.Diagnostics.Process.Start(info);
             return Result.Succeeded;
         }
