@@ -74,7 +74,8 @@ namespace Autodesk.Revit.DB
     {
         public string CategoryName { get; set; } = "";
         public string SubCategoryName { get; set; } = "";
-        public SpecialType SpecialType { get; set; }
+        /// <summary>-1: the plain entry of a category (the host's default special type).</summary>
+        public SpecialType SpecialType { get; set; } = (SpecialType)(-1);
         public bool IsValidObject => true;
         public override bool Equals(object obj) => obj is ExportLayerKey k &&
             k.CategoryName == CategoryName && k.SubCategoryName == SubCategoryName && k.SpecialType == SpecialType;
