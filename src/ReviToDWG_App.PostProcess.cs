@@ -227,13 +227,14 @@ public partial class ReviToDWG_App
          string layerName = template;
          foreach (LayerStandardComponent comp in lstd)
          {
-            if (comp.getContext() != LayerStandard.context.Parameter) continue;
+            // Only the parameter components of this category hold a '$' run in its layer name.
+            if (comp.getContext() != LayerStandard.context.Parameter || !comp.bIsUsedByCategory(el.Category)) continue;
             int iPos = layerName.IndexOf('$');
             if (iPos == -1) break;
             int n = 1;
             while (iPos + n < layerName.Length && layerName[iPos + n] == '$') n++;
             string val = getParameterLayerValue(dbDoc, el, lstd, comp.getComponentName()) ?? "";
-            if (n > 1) val = (val + new string(comp.getDelimiter().FirstOrDefault(), n)).Substring(0, n);
+            if (n > 1) val = comp.getCorrectLayerName(val);
             layerName = layerName.Substring(0, iPos) + val + layerName.Substring(iPos + n);
          }
          LayerTableRecord ltr = (LayerTableRecord)tr.GetObject(ent.LayerId, OpenMode.ForRead);
