@@ -1,5 +1,6 @@
 // Stand-in for the CAD host's API: DWG export setups, export options and the export layer table
-// (category/subcategory -> layer name and colour). Document.Export is in DwgWriter.cs.
+// (category/subcategory -> layer name and colour); a table handed out or taken in is a copy, as
+// the host's is. Document.Export is in DwgWriter.cs.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -38,7 +39,7 @@ namespace Autodesk.Revit.DB
         internal ExportLayerTable Copy()
         {
             var t = new ExportLayerTable();
-            t.entries.AddRange(entries);
+            t.entries.AddRange(entries.Select(e => new KeyValuePair<ExportLayerKey, ExportLayerInfo>(e.Key, e.Value.Copy())));
             return t;
         }
 
@@ -84,7 +85,7 @@ namespace Autodesk.Revit.DB
 
     public class ExportLayerInfo
     {
-        readonly List<LayerModifier> modifiers = new List<LayerModifier>(), cutModifiers = new List<LayerModifier>();
+        List<LayerModifier> modifiers = new List<LayerModifier>(), cutModifiers = new List<LayerModifier>();
         public string LayerName { get; set; } = "";
         public string CutLayerName { get; set; } = "";
         public int ColorNumber { get; set; } = -1;
@@ -97,6 +98,14 @@ namespace Autodesk.Revit.DB
         public void AddCutLayerModifier(LayerModifier modifier) => cutModifiers.Add(modifier);
         public void ClearLayerModifiers() => modifiers.Clear();
         public void ClearCutLayerModifiers() => cutModifiers.Clear();
+
+        internal ExportLayerInfo Copy()
+        {
+            var c = (ExportLayerInfo)MemberwiseClone();
+            c.modifiers = modifiers.ToList();
+            c.cutModifiers = cutModifiers.ToList();
+            return c;
+        }
     }
 
     /// <summary>A part appended to a layer name (in the model file: &lt;modifier type="11" separator="-"/&gt;).</summary>
