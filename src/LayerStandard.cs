@@ -483,7 +483,7 @@ namespace RevitToDWG
         /// <summary>
         /// Builds a layer name from one value per component. A length of 0 marks a value as
         /// missing: an omittable component is then left out together with its delimiter.
-        /// Components not used for cat (when given) are left out.
+        /// Components not used for cat (when given) and empty values at the end are left out.
         /// </summary>
         public string composeLayerName(List<string> compValues, List<int> compLengths, Category cat)
         {
@@ -498,6 +498,8 @@ namespace RevitToDWG
                 if (len == 0) v = "";
                 parts.Add(c.isFixedSize() ? new string[] { c.getCorrectLayerName(v), "" } : new string[] { v, c.getDelimiter() });
             }
+            // empty values at the end are not present: no delimiter is left before them
+            while (parts.Count > 0 && parts[parts.Count - 1][0].Length == 0) parts.RemoveAt(parts.Count - 1);
             string name = "";
             for (int k = 0; k < parts.Count; k++) name += parts[k][0] + (k < parts.Count - 1 ? parts[k][1] : "");
             return name;
