@@ -152,13 +152,28 @@ namespace RevitToDWG
                 row["LayerStandard"] = from != null ? from["LayerStandard"] : "";
                 row["ExpSettingName"] = fromRevitExportSetting ?? "";
                 row["iMultiFlag"] = 22; // AutoCAD 2013
-                File.WriteAllText(dir + "\\LayerAssignments.csv", LayerAssignment.csvHeader + Environment.NewLine);
+                foreach (string[] f in emptyConfigFiles) File.WriteAllText(dir + "\\" + f[0], f[1] + Environment.NewLine);
             }
             row["Name"] = newName;
             configTable.Rows.Add(row);
             settings.Add(new ConfigSettings(ref configTable, configTable.Rows.Count - 1));
             UpdateSettingsToFile();
         }
+
+        /// <summary>
+        /// The files of a configuration that its dialog tabs and the post-processing read, with
+        /// their headers: a new empty configuration gets them without rows.
+        /// </summary>
+        static readonly string[][] emptyConfigFiles =
+        {
+            new[] { "LayerAssignments.csv", LayerAssignment.csvHeader },
+            new[] { "Annotation_Assignments.csv", "Process:bool;Auto:bool;Category:int;Block:string;AnnoSettingsFlag:int" },
+            new[] { "SymbolLayerAssignments.csv", "catId:int;catIdNew:int;familyName:string;typeName:string;Layer:string;col:int" },
+            new[] { "BlockSubst.csv", "catId:int;familyName:string;typeName:string;BlockName:string;bModifyBlock:bool;bAutomaticName:bool;bUseFromTemplate:bool;bTransformBlock:bool;offsX:double;offsY:double;offsZ:double;scaleX:double;scaleY:double;scaleZ:double;rotAngle:double;bAttsForTags:bool;bAttsForPars:bool;bUseAttsThisBlock:bool;BlockNameForAtts:string;AttStyle:string;AttSize:double;AttOffs:double;BlockNameFormat:string;bAttsFromTagsAutomatic:bool;iMultiFlag:int" },
+            new[] { "Door_Win_Settings.csv", "Type:string;bForDoor:bool;Value:string" },
+            new[] { "Door_Pars.csv", "Parameter:string;Del:string;Parameter2:string;Attribute:string" },
+            new[] { "Win_Pars.csv", "Parameter:string;Del:string;Parameter2:string;Attribute:string" },
+        };
 
         public LayerStandard getCurrentLayerStandard()
         {

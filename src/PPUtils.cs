@@ -204,8 +204,10 @@ namespace RevitToDWG
 
         /// <summary>
         /// Reads the DWG file dwgPath and adds its model space to db as the block definition
-        /// blockName. Returns the id of the new definition, ObjectId.Null if the file can't be read.
-        /// bOpenForWrite is not needed by the stand-alone database and is ignored.
+        /// blockName; the layers, text styles and blocks its entities use are taken over (records
+        /// of the same name in db are kept). Returns the id of the new definition, ObjectId.Null
+        /// if the file can't be read. bOpenForWrite is not needed by the stand-alone database and
+        /// is ignored.
         /// </summary>
         public static Acad.ObjectId insertBlockIntoDwg(string dwgPath, string blockName, bool bOpenForWrite, ref Acad.BlockTable bt, ref Acad.Database db)
         {
@@ -228,14 +230,9 @@ namespace RevitToDWG
                     btr.Name = blockName;
                     Acad.ObjectId id = bt.Add(btr);
                     tr.AddNewlyCreatedDBObject(btr, true);
-                    foreach (Acad.ObjectId entId in ms)
-                    {
-                        Acad.Entity ent = trSource.GetObject(entId, Acad.OpenMode.ForRead) as Acad.Entity;
-                        if (ent == null) continue;
-                        Acad.Entity copy = (Acad.Entity)ent.Clone();
-                        btr.AppendEntity(copy);
-                        tr.AddNewlyCreatedDBObject(copy, true);
-                    }
+                    Acad.ObjectIdCollection ids = new Acad.ObjectIdCollection();
+                    foreach (Acad.ObjectId entId in ms) ids.Add(entId);
+                    source.WblockCloneObjects(ids, id, new Acad.IdMapping(), Acad.DuplicateRecordCloning.Ignore, false);
                     tr.Commit();
                     return id;
                 }
