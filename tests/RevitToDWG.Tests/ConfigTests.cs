@@ -34,7 +34,8 @@ namespace RevitToDWG.Tests
 
         /// <summary>
         /// The general settings dialog saves the configuration (OK → UpdateSettingsToFile); a new
-        /// start reads the values back, those packed into iMultiFlag included.
+        /// start reads the values back, those packed into iMultiFlag and the annotation defaults
+        /// included, and the dialog shows them again.
         /// </summary>
         [Fact]
         public void GeneralSettingsSavedAreReadAfterNewStart()
@@ -50,6 +51,8 @@ namespace RevitToDWG.Tests
             TestHost.Get<CheckBox>(dlg, "checkSpacePos").Checked = true;
             TestHost.Get<CheckBox>(dlg, "checkRvtLinks").Checked = true;
             TestHost.Get<ComboBox>(dlg, "comboAcadVers").Text = "AutoCAD 2018";
+            TestHost.Get<CheckBox>(dlg, "checkRevitGraphicsDafeult").Checked = true;
+            TestHost.Get<ComboBox>(dlg, "comboUnassignedAttsDefault").SelectedIndex = 2;
             List<string> seen = TestHost.WithDialogs(() => TestHost.Call(dlg, "butOK_Click", null, System.EventArgs.Empty));
             Assert.Empty(seen);
             Assert.True(dlg.changes);
@@ -65,6 +68,12 @@ namespace RevitToDWG.Tests
             Assert.True(cs.getSharedCoordinates());
             Assert.True(cs.getUpdateSpaceTagPosition());
             Assert.True(cs.getPostProcessRevitLinks());
+            GeneralSettings again = new GeneralSettings();
+            Assert.Equal("AutoCAD 2018", TestHost.Get<ComboBox>(again, "comboAcadVers").Text);
+            Assert.True(TestHost.Get<CheckBox>(again, "checkShared").Checked);
+            Assert.True(TestHost.Get<CheckBox>(again, "checkRevitGraphicsDafeult").Checked);
+            Assert.False(TestHost.Get<CheckBox>(again, "checkAttPosDefault").Checked);
+            Assert.Equal(2, TestHost.Get<ComboBox>(again, "comboUnassignedAttsDefault").SelectedIndex);
         }
 
         /// <summary>
