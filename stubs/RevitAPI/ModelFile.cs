@@ -36,6 +36,7 @@
 //     <ExportDWGSettings unit="Millimeter" version="28">
 //       <layer category="Walls" subcategory="" name="A-WALL" color="1" cutName="A-WALL-CUT"
 //              cutColor="1" type="Model"><modifier type="11" separator="-" cut="true"/></layer>
+//       (each entry has the host's default special type, -1)
 //     </ExportDWGSettings>
 //   Children of an element:
 //     <p name="Width" storage="String|Integer|Double|ElementId|YesNo" value="915"
@@ -193,7 +194,7 @@ namespace Autodesk.Revit.DB
                                 var modifier = new LayerModifier((ModifierType)Int(Attr(m, "type")), Attr(m, "separator") ?? "");
                                 if (Attr(m, "cut") == "true") info.AddCutLayerModifier(modifier); else info.AddLayerModifier(modifier);
                             }
-                            s.layers.Add(new ExportLayerKey { CategoryName = Attr(l, "category"), SubCategoryName = Attr(l, "subcategory") ?? "" }, info);
+                            s.layers.Add(new ExportLayerKey { CategoryName = Attr(l, "category"), SubCategoryName = Attr(l, "subcategory") ?? "", SpecialType = (SpecialType)(-1) }, info);
                         }
                         break;
                 }
