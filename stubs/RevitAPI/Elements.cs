@@ -95,7 +95,11 @@ namespace Autodesk.Revit.DB
 
     public class AnnotationSymbol : FamilyInstance { }
 
-    public class IndependentTag : Element { internal ElementId taggedId; internal string label; }
+    public class IndependentTag : Element
+    {
+        internal ElementId taggedId; internal string label;
+        public ICollection<ElementId> GetTaggedLocalElementIds() => new HashSet<ElementId> { taggedId };
+    }
 
     public class SpatialElementTag : Element { internal ElementId taggedId; internal string label; }
 
