@@ -170,6 +170,20 @@ namespace Autodesk.Revit.DB
 
         public static bool IsMeasurableSpec(ForgeTypeId spec) => validUnits.ContainsKey(spec.Unversioned);
 
+        // The model file's lengths (the stand-in's internal unit) are millimetres.
+        static readonly Dictionary<string, double> mmPerUnit = new Dictionary<string, double>
+        {
+            ["autodesk.unit.unit:millimeters"] = 1, ["autodesk.unit.unit:centimeters"] = 10, ["autodesk.unit.unit:meters"] = 1000,
+            ["autodesk.unit.unit:feet"] = 304.8, ["autodesk.unit.unit:inches"] = 25.4,
+        };
+
+        public static double ConvertFromInternalUnits(double value, ForgeTypeId unit)
+        {
+            if (!mmPerUnit.TryGetValue(unit.Unversioned, out double mm))
+                throw new ArgumentException("Not a length unit: " + unit.TypeId);
+            return value / mm;
+        }
+
         public static IList<ForgeTypeId> GetValidUnits(ForgeTypeId spec)
         {
             if (!validUnits.TryGetValue(spec.Unversioned, out string[] names))
@@ -204,8 +218,15 @@ namespace Autodesk.Revit.DB
         public static string GetLabelForSymbol(ForgeTypeId symbol) => NameOf(symbol, "autodesk.unit.symbol:");
     }
 
+    public static class UnitTypeId
+    {
+        public static ForgeTypeId Centimeters => new ForgeTypeId("autodesk.unit.unit:centimeters-1.0.1");
+        public static ForgeTypeId Meters => new ForgeTypeId("autodesk.unit.unit:meters-1.0.1");
+    }
+
     public static class SpecTypeId
     {
+        public static ForgeTypeId Length => new ForgeTypeId("autodesk.spec.aec:length-2.0.0");
         public static ForgeTypeId Area => new ForgeTypeId("autodesk.spec.aec:area-2.0.0");
         public static class Boolean
         {

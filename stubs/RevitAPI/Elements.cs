@@ -246,7 +246,7 @@ namespace Autodesk.Revit.DB
         public bool HasValue => value != null;
         public string AsString() => storage == StorageType.String ? value : null;
         public int AsInteger() => storage == StorageType.Integer && value != null ? int.Parse(value, CultureInfo.InvariantCulture) : 0;
-        internal double AsDouble() => storage == StorageType.Double && value != null ? double.Parse(value, CultureInfo.InvariantCulture) : 0;
+        public double AsDouble() => storage == StorageType.Double && value != null ? double.Parse(value, CultureInfo.InvariantCulture) : 0;
         internal ElementId AsElementId() => storage == StorageType.ElementId && value != null ? new ElementId(int.Parse(value, CultureInfo.InvariantCulture)) : ElementId.InvalidElementId;
         public ForgeTypeId GetTypeId() => definition.builtIn == BuiltInParameter.INVALID
             ? new ForgeTypeId() : new ForgeTypeId("autodesk.revit.parameter:" + definition.builtIn + "-1.0.0");
