@@ -27,6 +27,7 @@ namespace Autodesk.AutoCAD.Geometry
         public double X { get; }
         public double Y { get; }
         public double Length => Math.Sqrt(X * X + Y * Y);
+        public static Vector2d operator *(Vector2d a, double s) => new Vector2d(a.X * s, a.Y * s);
     }
 
     public struct Point3d
