@@ -178,6 +178,12 @@ namespace Autodesk.Revit.DB.Architecture
 {
     /// <summary>A room (an element of the model file).</summary>
     public class Room : Element { }
+
+    /// <summary>A tag of a room (in the model file: &lt;RoomTag tagged="ROOM-ID" label="..."/&gt;).</summary>
+    public class RoomTag : SpatialElementTag
+    {
+        public Room Room => doc.GetElement(taggedId) as Room;
+    }
 }
 namespace Autodesk.Revit.DB.Structure { public static class StructureNamespacePlaceholder { } }
 namespace Autodesk.Revit.DB.Plumbing { public static class PlumbingNamespacePlaceholder { } }

@@ -18,7 +18,7 @@
 //   </projectParameters>
 //   <elements>  one child per element; the tag is the element's class:
 //     Element, ElementType, FamilySymbol, FamilyInstance, AnnotationSymbol, Wall, WallType,
-//     Material, Room, IndependentTag, SpatialElementTag, ImportInstance, View, ViewSheetSet,
+//     Material, Room, IndependentTag, SpatialElementTag, RoomTag, ImportInstance, View, ViewSheetSet,
 //     ExportDWGSettings
 //     Attributes of every element: id, name, category (a category id), type (id of its type
 //     element), level (id of a level element: gives a "Level" parameter), location="x,y",
@@ -28,7 +28,7 @@
 //     <Material class="Concrete"/>               material class
 //     <WallType><layer width="100" material="MATERIAL-ID"/>...</WallType>   compound structure
 //     <Wall type="WALLTYPE-ID"><line points="0,0 5000,0"/></Wall>          the location line
-//     <IndependentTag|SpatialElementTag tagged="ID" label="PARAMETER-NAME"/>  text = that value
+//     <IndependentTag|SpatialElementTag|RoomTag tagged="ID" label="PARAMETER-NAME"/>  text = that value
 //     <ImportInstance path="plan.dwg" location="x,y" rotation="0"/>       path relative to the model
 //     <View viewType="FloorPlan|Section|DrawingSheet|..." scale="100" elements="ID ID ..."
 //           views="ID ..."/>                     elements visible; views placed on a sheet
@@ -60,7 +60,7 @@ namespace Autodesk.Revit.DB
         {
             typeof(Element), typeof(ElementType), typeof(FamilySymbol), typeof(FamilyInstance), typeof(AnnotationSymbol),
             typeof(Wall), typeof(WallType), typeof(Material), typeof(Room), typeof(IndependentTag), typeof(SpatialElementTag),
-            typeof(ImportInstance), typeof(View), typeof(ViewSheetSet), typeof(ExportDWGSettings),
+            typeof(RoomTag), typeof(ImportInstance), typeof(View), typeof(ViewSheetSet), typeof(ExportDWGSettings),
         }.ToDictionary(t => t.Name);
 
         static string Attr(XElement x, string name) => (string)x.Attribute(name);
