@@ -228,14 +228,10 @@ namespace RevitToDWG
                     btr.Name = blockName;
                     Acad.ObjectId id = bt.Add(btr);
                     tr.AddNewlyCreatedDBObject(btr, true);
-                    foreach (Acad.ObjectId entId in ms)
-                    {
-                        Acad.Entity ent = trSource.GetObject(entId, Acad.OpenMode.ForRead) as Acad.Entity;
-                        if (ent == null) continue;
-                        Acad.Entity copy = (Acad.Entity)ent.Clone();
-                        btr.AppendEntity(copy);
-                        tr.AddNewlyCreatedDBObject(copy, true);
-                    }
+                    // with what they refer to (layers, text styles, nested block definitions)
+                    Acad.ObjectIdCollection ids = new Acad.ObjectIdCollection();
+                    foreach (Acad.ObjectId entId in ms) ids.Add(entId);
+                    source.WblockCloneObjects(ids, id, new Acad.IdMapping(), Acad.DuplicateRecordCloning.Ignore, false);
                     tr.Commit();
                     return id;
                 }
