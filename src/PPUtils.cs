@@ -230,6 +230,7 @@ namespace RevitToDWG
                     btr.Name = blockName;
                     Acad.ObjectId id = bt.Add(btr);
                     tr.AddNewlyCreatedDBObject(btr, true);
+                    // The model space is copied into the definition with what it refers to (layers, text styles, nested blocks).
                     Acad.ObjectIdCollection ids = new Acad.ObjectIdCollection();
                     foreach (Acad.ObjectId entId in ms) ids.Add(entId);
                     source.WblockCloneObjects(ids, id, new Acad.IdMapping(), Acad.DuplicateRecordCloning.Ignore, false);

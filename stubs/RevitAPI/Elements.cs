@@ -95,7 +95,11 @@ namespace Autodesk.Revit.DB
 
     public class AnnotationSymbol : FamilyInstance { }
 
-    public class IndependentTag : Element { internal ElementId taggedId; internal string label; }
+    public class IndependentTag : Element
+    {
+        internal ElementId taggedId; internal string label;
+        public ICollection<ElementId> GetTaggedLocalElementIds() => new HashSet<ElementId> { taggedId };
+    }
 
     public class SpatialElementTag : Element { internal ElementId taggedId; internal string label; }
 
@@ -242,7 +246,7 @@ namespace Autodesk.Revit.DB
         public bool HasValue => value != null;
         public string AsString() => storage == StorageType.String ? value : null;
         public int AsInteger() => storage == StorageType.Integer && value != null ? int.Parse(value, CultureInfo.InvariantCulture) : 0;
-        internal double AsDouble() => storage == StorageType.Double && value != null ? double.Parse(value, CultureInfo.InvariantCulture) : 0;
+        public double AsDouble() => storage == StorageType.Double && value != null ? double.Parse(value, CultureInfo.InvariantCulture) : 0;
         internal ElementId AsElementId() => storage == StorageType.ElementId && value != null ? new ElementId(int.Parse(value, CultureInfo.InvariantCulture)) : ElementId.InvalidElementId;
         public ForgeTypeId GetTypeId() => definition.builtIn == BuiltInParameter.INVALID
             ? new ForgeTypeId() : new ForgeTypeId("autodesk.revit.parameter:" + definition.builtIn + "-1.0.0");
