@@ -85,6 +85,8 @@ namespace RevitToDWG
             CategoryInfo_Components c = componentInitialValue;
             componentValue = new CategoryInfo_Components();
             componentValue.setFrom(c);
+            // Categories are chosen only for a component not used for all of them.
+            componentValue.AllCategories = false;
             componentValue.DefineByCatUsed = radioByCatUsed.Checked;
             componentValue.DefineByCategoryType = radioByCatType.Checked;
             componentValue.Model = checkModel.Checked;
@@ -92,7 +94,7 @@ namespace RevitToDWG
             componentValue.Analytical = checkAnalytical.Checked;
             componentValue.IgnoreIfNotUsed = checkIgnoreIfNotUsed.Checked;
             componentValue.ValueIfNotUsed = textValueIfNotUsed.Text;
-            bComponentSettingsChanged = c.DefineByCatUsed != componentValue.DefineByCatUsed || c.DefineByCategoryType != componentValue.DefineByCategoryType
+            bComponentSettingsChanged = c.AllCategories || c.DefineByCatUsed != componentValue.DefineByCatUsed || c.DefineByCategoryType != componentValue.DefineByCategoryType
                 || c.Model != componentValue.Model || c.Annotation != componentValue.Annotation || c.Analytical != componentValue.Analytical
                 || c.IgnoreIfNotUsed != componentValue.IgnoreIfNotUsed || c.ValueIfNotUsed != componentValue.ValueIfNotUsed;
 
