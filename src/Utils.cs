@@ -75,12 +75,43 @@ namespace RevitToDWG
 
         static object csvValue(string s, Type t)
         {
-            if (s.Length >= 2 && s[0] == '"' && s[s.Length - 1] == '"') s = s.Substring(1, s.Length - 2);
             if (t == typeof(string)) return s;
             s = s.Trim();
             if (t == typeof(bool)) return s == "1" || s == "T" || s.Equals("true", StringComparison.OrdinalIgnoreCase);
             if (t == typeof(int)) return s.Length == 0 ? 0 : Convert.ToInt32(s, CultureInfo.InvariantCulture);
             return s.Length == 0 ? 0.0 : Convert.ToDouble(s, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// The cells of a line; a cell in double quotes may hold ';' (a doubled quote stands for one).
+        /// </summary>
+        static List<string> csvCells(string line)
+        {
+            List<string> cells = new List<string>();
+            StringBuilder cur = new StringBuilder();
+            bool quoted = false;
+            for (int i = 0; i < line.Length; i++)
+            {
+                char ch = line[i];
+                if (ch == '"' && quoted && i + 1 < line.Length && line[i + 1] == '"') cur.Append(line[++i]);
+                else if (ch == '"') quoted = !quoted;
+                else if (ch == ';' && !quoted)
+                {
+                    cells.Add(cur.ToString());
+                    cur.Clear();
+                }
+                else cur.Append(ch);
+            }
+            cells.Add(cur.ToString());
+            return cells;
+        }
+
+        /// <summary>
+        /// A cell as written: in double quotes when it holds ';' or '"'.
+        /// </summary>
+        static string csvCell(string s)
+        {
+            return s.IndexOfAny(new[] { ';', '"' }) < 0 ? s : "\"" + s.Replace("\"", "\"\"") + "\"";
         }
 
         /// <summary>
@@ -104,10 +135,10 @@ namespace RevitToDWG
                 for (int l = 1; l < lines.Length; l++)
                 {
                     if (lines[l].Length == 0) continue;
-                    string[] cells = lines[l].Split(';');
+                    List<string> cells = csvCells(lines[l]);
                     DataRow row = t.NewRow();
                     for (int c = 0; c < t.Columns.Count; c++)
-                        row[c] = csvValue(c < cells.Length ? cells[c] : "", t.Columns[c].DataType);
+                        row[c] = csvValue(c < cells.Count ? cells[c] : "", t.Columns[c].DataType);
                     t.Rows.Add(row);
                 }
                 t.AcceptChanges();
@@ -132,7 +163,7 @@ namespace RevitToDWG
                 foreach (DataRow row in table.Rows)
                 {
                     if (row.RowState == DataRowState.Deleted) continue;
-                    sb.AppendLine(string.Join(";", row.ItemArray.Select(v => Convert.ToString(v, CultureInfo.InvariantCulture))));
+                    sb.AppendLine(string.Join(";", row.ItemArray.Select(v => csvCell(Convert.ToString(v, CultureInfo.InvariantCulture)))));
                 }
                 File.WriteAllText(path, sb.ToString(), Encoding.UTF8);
                 return true;
@@ -430,7 +461,7 @@ namespace RevitToDWG
                     if (vals[c].Length > 0 && !choicesPerColumn[c].Contains(vals[c])) ok = false;
                 if (!ok)
                 {
-                    unusedEntries.Add(string.Join(";", vals));
+                    unusedEntries.Add(string.Join(";", vals.Select(csvCell)));
                     continue;
                 }
                 int i = grid.Rows.Add();
@@ -455,7 +486,7 @@ namespace RevitToDWG
                 for (int c = 0; c < headers.Count; c++)
                 {
                     object v = row.Cells[c].Value;
-                    vals.Add(bQuote ? "\"" + v + "\"" : Convert.ToString(v));
+                    vals.Add(bQuote ? "\"" + Convert.ToString(v).Replace("\"", "\"\"") + "\"" : csvCell(Convert.ToString(v)));
                 }
                 if (vals.All(s => s.Length == 0 || s == "\"\"")) continue;
                 sb.AppendLine(string.Join(";", vals));

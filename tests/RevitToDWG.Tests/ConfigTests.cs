@@ -159,20 +159,52 @@ namespace RevitToDWG.Tests
             try
             {
                 string path = Path.Combine(Path.GetTempPath(), "rtd-csv-" + System.Guid.NewGuid().ToString("N") + ".csv");
-                File.WriteAllText(path, "catId:int;BlockName:string;bModifyBlock:bool;scaleX:double\n-2000023;Tür 1;True;0.5\n7;;False;-12.25\n");
+                File.WriteAllText(path, "catId:int;BlockName:string;bModifyBlock:bool;scaleX:double\n-2000023;Tür 1;True;0.5\n7;\"a;b\";False;-12.25\n");
                 DataTable t;
                 Assert.True(Utils.CreateTableFromCSV(path, out t));
                 Assert.True(Utils.CreateCSV_FromTable(t, path));
                 Assert.True(Utils.CreateTableFromCSV(path, out t));
                 Assert.Equal(new[] { typeof(int), typeof(string), typeof(bool), typeof(double) }, t.Columns.Cast<DataColumn>().Select(c => c.DataType));
                 Assert.Equal(new object[] { -2000023, "Tür 1", true, 0.5 }, t.Rows[0].ItemArray);
-                Assert.Equal(new object[] { 7, "", false, -12.25 }, t.Rows[1].ItemArray);
+                Assert.Equal(new object[] { 7, "a;b", false, -12.25 }, t.Rows[1].ItemArray);
                 Assert.False(Utils.CreateTableFromCSV(path + ".missing", out t));
             }
             finally
             {
                 Thread.CurrentThread.CurrentCulture = before;
             }
+        }
+    
+
+        /// <summary>
+        /// A parameter-to-attribute grid (as the door/window tab fills and saves it) keeps the
+        /// delimiter ";" through its CSV file.
+        /// </summary>
+        [Fact]
+        public void AssignmentGridKeepsSemicolonDelimiter()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "rtd-pars-" + System.Guid.NewGuid().ToString("N") + ".csv");
+            List<List<string>> choices = new List<List<string>>
+            {
+                new List<string> { "@:Complex Def.", "Mark", "Width" },
+                new List<string> { " ", ",", ";", "/", "_", "-" },
+                new List<string> { "Mark", "Width" },
+                new List<string> { "TAG", "W" },
+            };
+            List<string> headers = new List<string> { "Parameter", "Del", "Parameter2", "Attribute" };
+            List<string> unused = new List<string>();
+            DataGridView grid = new DataGridView();
+            Assert.True(Utils.FillComboBoxGrid(ref grid, choices, null, ref unused, true));
+            int i = grid.Rows.Add();
+            string[] row = { "Mark", ";", "Width", "TAG" };
+            for (int c = 0; c < 4; c++) grid.Rows[i].Cells[c].Value = row[c];
+            Utils.saveAssignments(headers, ref grid, path, ref unused, false);
+
+            DataTable t;
+            Assert.True(Utils.CreateTableFromCSV(path, out t));
+            Assert.True(Utils.FillComboBoxGrid(ref grid, choices, t, ref unused, true));
+            Assert.Empty(unused);
+            Assert.Equal(row, Enumerable.Range(0, 4).Select(c => grid.Rows[0].Cells[c].Value.ToString()));
         }
     }
 }
