@@ -816,13 +816,13 @@ namespace RevitToDWG
                 {
 
                     // reduce to filename
+                    int iFolderEnd = index + initialDirectory.Length;
 
                     index = szFile.LastIndexOf('\\');
 
                     szFile = szFile.Substring(index + 1);
                     // keep the full path unless the file is directly in the folder
-                    index = szFile.IndexOf('\\');
-                    if (index != -1) szFile = dlg.FileName;
+                    if (index != iFolderEnd) szFile = dlg.FileName;
                 }
 
                 richTextTemplateDwg.Text = szFile;

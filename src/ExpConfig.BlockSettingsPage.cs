@@ -617,10 +617,9 @@ namespace RevitToDWG
                 {
                     if (curBlockInfo.bIsRelevant())
                     {
-                        // Row index 0 is treated like "no row" here, so a new relevant override
-                        // gets -2; only indices above 0 keep their stored row and are flagged
-                        // modified instead.
-                        if (curBlockInfo.rowIndex <= 0)
+                        // Without a stored row a new relevant override gets -2; a stored row
+                        // (index 0 or above) is flagged modified instead.
+                        if (curBlockInfo.rowIndex < 0)
                             curBlockInfo.rowIndex = -2;
                         else
                         {

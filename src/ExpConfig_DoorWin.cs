@@ -270,9 +270,9 @@ namespace RevitToDWG
             // The radio pair raises CheckedChanged twice per switch; comparing with the stored
             // side lets only the first call refresh the grid.
             if (bDoorOrWin == bCurParDisplayDoorWinIsDoor) return;
-            bCurParDisplayDoorWinIsDoor = radioDoor.Checked;
 
             refreshParameterDisplay(ref dgDoorWin);
+            bCurParDisplayDoorWinIsDoor = radioDoor.Checked;
 
         }
 
@@ -282,8 +282,8 @@ namespace RevitToDWG
             if (bDoorOrWin == (!bCurParDisplayDoorWinIsDoor)) return;
             // The stored side is taken from radioDoor, so it stays correct whichever button of the
             // pair raised the event.
-            bCurParDisplayDoorWinIsDoor = radioDoor.Checked;
             refreshParameterDisplay(ref dgDoorWin);
+            bCurParDisplayDoorWinIsDoor = radioDoor.Checked;
         }
 
         /// <summary>
@@ -359,7 +359,7 @@ namespace RevitToDWG
             // side that was edited.
             if (bParDoorWinAssignmentsMod)
             {
-                string str = radioDoor.Checked ? rm.GetString("NAME_DOORS", curCulture) : rm.GetString("NAME_WINDOWS", curCulture);
+                string str = bCurParDisplayDoorWinIsDoor ? rm.GetString("NAME_DOORS", curCulture) : rm.GetString("NAME_WINDOWS", curCulture);
 
                 DialogResult dr = Utils.MsgYesNoForm1("PAR_DOOR_WIN_MOD", str, true);
 
@@ -853,10 +853,10 @@ namespace RevitToDWG
         {
             if (bInInit) return;
 
-            bool checkedFam = radioFam.Checked;
+            bool checkedFam = !radioAnno.Checked;
             if (radioDoor.Checked)
             {
-                if (checkedFam == (!bSettingIsFamily_Door)) return;
+                if (checkedFam == bSettingIsFamily_Door) return;
                 bSettingIsFamily_Door = checkedFam;
                 bChangesDoorWin = true;
                 butApply.Enabled = true;
@@ -865,7 +865,7 @@ namespace RevitToDWG
             }
             else
             {
-                if (checkedFam == (!bSettingIsFamily_Win)) return;
+                if (checkedFam == bSettingIsFamily_Win) return;
                 bSettingIsFamily_Win = checkedFam;
                 bChangesDoorWin = true;
                 butApply.Enabled = true;
@@ -881,7 +881,7 @@ namespace RevitToDWG
 
             string strLayer = textLayer.Text;
 
-            if (checkDoorWin.Checked)
+            if (radioDoor.Checked)
             {
                 if (strLayer == LayerPolyDoor) return;
                 LayerPolyDoor = strLayer;

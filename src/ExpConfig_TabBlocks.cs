@@ -352,16 +352,6 @@ namespace RevitToDWG
                         comboStyle.Items.Add(style);
                     }
                     comboStyle.Text = initStyle;
-                    // This second read appends the same styles again after a successful first
-                    // read, so the combo lists each style twice.
-                    if (AcadUtils.getStylesList(curSetting.getPathTemplateDrawing(), out styles, ref initStyle))
-                    {
-                        foreach (var style in styles)
-                        {
-                            comboStyle.Items.Add(style);
-                        }
-                        comboStyle.Text = initStyle;
-                    }
                 }
             }
 
