@@ -1,5 +1,6 @@
 // Stand-in for the CAD host's DWG export (Document.Export): writes the elements shown in the
-// given views into one drawing through the DWG library stand-in. Each element becomes one entity
+// given views into one drawing through the DWG library stand-in (without MergedViews, a sheet's
+// placed views each into a drawing of their own, referenced from the sheet as xrefs). Each element becomes one entity
 // (a block reference for a family instance, whose block holds its type's geometry; a polyline or
 // line otherwise; a text for a tag or text element), on the layer and colour the options' export
 // layer table gives its category or subcategory, with "REVIT" xdata: 1070 1 -> element id,
@@ -66,15 +67,29 @@ namespace Autodesk.Revit.DB
                 var apps = (RegAppTable)tr.GetObject(db.RegAppTableId, OpenMode.ForWrite);
                 if (!apps.Has("REVIT")) { var app = new RegAppTableRecord { Name = "REVIT" }; apps.Add(app); tr.AddNewlyCreatedDBObject(app, true); }
                 var model = (BlockTableRecord)tr.GetObject(blocks[BlockTableRecord.ModelSpace], OpenMode.ForWrite);
-                // A sheet brings the views placed on it; each element is written once, as its view shows it.
+                // A sheet brings the views placed on it (merged into it, else each in a DWG of its own
+                // that the sheet references as an xref); each element is written once, as its view shows it.
                 var written = new HashSet<ElementId>();
-                foreach (View view in views.SelectMany(v => new[] { v }.Concat(v.placedViews.Select(doc.GetElement).OfType<View>())))
+                List<View> placed = views.SelectMany(v => v.placedViews.Select(doc.GetElement).OfType<View>()).ToList();
+                foreach (View view in views.Concat(options.MergedViews ? placed : new List<View>()))
                     foreach (Element e in view.shown.Where(written.Add).Select(doc.GetElement).Where(e => e != null))
                         foreach (Entity ent in Entities(e, view))
                         {
                             model.AppendEntity(ent);
                             tr.AddNewlyCreatedDBObject(ent, true);
                         }
+                if (!options.MergedViews)
+                    foreach (View view in placed)
+                    {
+                        string xrefName = Path.GetFileNameWithoutExtension(path) + "-View-" + view.Name;
+                        new DwgWriter(doc, options).Write(new[] { view }, Path.Combine(Path.GetDirectoryName(path), xrefName + ".dwg"));
+                        var xref = new BlockTableRecord { Name = xrefName, PathName = xrefName + ".dwg" };
+                        blocks.Add(xref);
+                        tr.AddNewlyCreatedDBObject(xref, true);
+                        var br = new BlockReference(Point3d.Origin, xref.ObjectId);
+                        model.AppendEntity(br);
+                        tr.AddNewlyCreatedDBObject(br, true);
+                    }
                 tr.Commit();
             }
             DwgVersion version = (int)options.FileVersion >= 28 ? DwgVersion.AC1032 : (int)options.FileVersion >= 22 ? DwgVersion.AC1027
