@@ -203,8 +203,8 @@ namespace RevitToDWG
         }
 
         /// <summary>
-        /// Reads the DWG file dwgPath and adds its model space to db as the block definition
-        /// blockName. Returns the id of the new definition, ObjectId.Null if the file can't be read.
+        /// Reads the DWG file dwgPath and adds its definition blockName (a template's block), else its
+        /// model space, to db as the block definition blockName. Returns the id of the new definition, ObjectId.Null if the file can't be read.
         /// bOpenForWrite is not needed by the stand-alone database and is ignored.
         /// </summary>
         public static Acad.ObjectId insertBlockIntoDwg(string dwgPath, string blockName, bool bOpenForWrite, ref Acad.BlockTable bt, ref Acad.Database db)
@@ -223,7 +223,8 @@ namespace RevitToDWG
                 using (Acad.Transaction tr = db.TransactionManager.StartTransaction())
                 {
                     Acad.BlockTable btSource = (Acad.BlockTable)trSource.GetObject(source.BlockTableId, Acad.OpenMode.ForRead);
-                    Acad.BlockTableRecord ms = (Acad.BlockTableRecord)trSource.GetObject(btSource[Acad.BlockTableRecord.ModelSpace], Acad.OpenMode.ForRead);
+                    // a drawing that defines the block (a template) gives that definition, any other its model space
+                    Acad.BlockTableRecord ms = (Acad.BlockTableRecord)trSource.GetObject(btSource[btSource.Has(blockName) ? blockName : Acad.BlockTableRecord.ModelSpace], Acad.OpenMode.ForRead);
                     Acad.BlockTableRecord btr = new Acad.BlockTableRecord();
                     btr.Name = blockName;
                     Acad.ObjectId id = bt.Add(btr);
