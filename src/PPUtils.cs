@@ -204,8 +204,10 @@ namespace RevitToDWG
 
         /// <summary>
         /// Reads the DWG file dwgPath and adds its definition blockName (a template's block), else its
-        /// model space, to db as the block definition blockName. Returns the id of the new definition, ObjectId.Null if the file can't be read.
-        /// bOpenForWrite is not needed by the stand-alone database and is ignored.
+        /// model space, to db as the block definition blockName; the layers, text styles and blocks
+        /// its entities use are taken over (records of the same name in db are kept). Returns the id
+        /// of the new definition, ObjectId.Null if the file can't be read. bOpenForWrite is not
+        /// needed by the stand-alone database and is ignored.
         /// </summary>
         public static Acad.ObjectId insertBlockIntoDwg(string dwgPath, string blockName, bool bOpenForWrite, ref Acad.BlockTable bt, ref Acad.Database db)
         {
@@ -229,7 +231,7 @@ namespace RevitToDWG
                     btr.Name = blockName;
                     Acad.ObjectId id = bt.Add(btr);
                     tr.AddNewlyCreatedDBObject(btr, true);
-                    // with what they refer to (layers, text styles, nested block definitions)
+                    // The model space is copied into the definition with what it refers to (layers, text styles, nested blocks).
                     Acad.ObjectIdCollection ids = new Acad.ObjectIdCollection();
                     foreach (Acad.ObjectId entId in ms) ids.Add(entId);
                     source.WblockCloneObjects(ids, id, new Acad.IdMapping(), Acad.DuplicateRecordCloning.Ignore, false);
