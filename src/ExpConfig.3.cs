@@ -660,7 +660,7 @@ namespace RevitToDWG
                     // With a missing config, index 0 keeps the stored name, the last entry clears
                     // it, and anything in between selects that config.
                     if (comboExportSettings.SelectedIndex > 0 && comboExportSettings.SelectedIndex < comboExportSettings.Items.Count - 1) szExpSettings = comboExportSettings.Text;
-                    else if (comboExportSettings.SelectedIndex == (comboExportSettings.Items.Count - 1)) szExpSettings = "";
+                    else if (comboExportSettings.SelectedIndex > 0 && comboExportSettings.SelectedIndex == (comboExportSettings.Items.Count - 1)) szExpSettings = "";
                 }
                 else
                 {
@@ -816,13 +816,13 @@ namespace RevitToDWG
                 {
 
                     // reduce to filename
+                    int iFolderEnd = index + initialDirectory.Length;
 
                     index = szFile.LastIndexOf('\\');
 
                     szFile = szFile.Substring(index + 1);
                     // keep the full path unless the file is directly in the folder
-                    index = szFile.IndexOf('\\');
-                    if (index != -1) szFile = dlg.FileName;
+                    if (index != iFolderEnd) szFile = dlg.FileName;
                 }
 
                 richTextTemplateDwg.Text = szFile;

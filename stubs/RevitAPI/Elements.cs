@@ -106,7 +106,11 @@ namespace Autodesk.Revit.DB
 
     public class AnnotationSymbol : FamilyInstance { }
 
-    public class IndependentTag : Element { internal ElementId taggedId; internal string label; }
+    public class IndependentTag : Element
+    {
+        internal ElementId taggedId; internal string label;
+        public ICollection<ElementId> GetTaggedLocalElementIds() => new HashSet<ElementId> { taggedId };
+    }
 
     public class SpatialElementTag : Element { internal ElementId taggedId; internal string label; }
 
@@ -297,7 +301,7 @@ namespace Autodesk.Revit.DB
             return true;
         }
         public int AsInteger() => storage == StorageType.Integer && value != null ? int.Parse(value, CultureInfo.InvariantCulture) : 0;
-        internal double AsDouble() => storage == StorageType.Double && value != null ? double.Parse(value, CultureInfo.InvariantCulture) : 0;
+        public double AsDouble() => storage == StorageType.Double && value != null ? double.Parse(value, CultureInfo.InvariantCulture) : 0;
         internal ElementId AsElementId() => storage == StorageType.ElementId && value != null ? new ElementId(int.Parse(value, CultureInfo.InvariantCulture)) : ElementId.InvalidElementId;
         public ForgeTypeId GetTypeId() => definition.builtIn == BuiltInParameter.INVALID
             ? new ForgeTypeId() : new ForgeTypeId("autodesk.revit.parameter:" + definition.builtIn + "-1.0.0");

@@ -2,90 +2,40 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
-using Autodesk.Revit.DB;
-using Autodesk.Revit.UI;
-using RevitToDWG;
 using Xunit;
+using static RevitToDWG.Tests.TestHost;
 
 namespace RevitToDWG.Tests
 {
+    /// <summary>
+    /// Editing the current configuration as ConfigPreDlg opens it: ExpConfig with the chosen tabs,
+    /// GeneralSettings. Each edit is applied, the dialog reopened and the change seen again.
+    /// </summary>
     public class ExpConfigTests
     {
-        // The configuration dialog, opened on the sample model with the default configuration,
-        // shows in its layer assignment tab the layer that LayerAssignments.csv gives a category.
-        [Fact]
-        public void LayerTabShowsLayerOfCategoryAsConfigurationHoldsIt()
+        // ExpConfig(bool[]): layers, symbols, blocks, walls, annotation families, doors/windows
+        // Opened with one tab as ConfigPreDlg does; a question (switch the tab's option on) is
+        // answered Yes.
+        static ExpConfig Open(int tab, out List<string> seen)
         {
-            Document doc = ModelFile.Load(FindUp(Path.Combine("stubs", "RevitHost", "SampleModel.xml")));
-            UIControlledApplication uiApp = new UIControlledApplication(doc);
-            new ReviToDWG_App().OnStartup(uiApp);
-            ReviToDWG_App.gCommandData = uiApp.CreateCommandData();
-
-            // Expected: the first top-level row with a layer whose category the model has.
-            HashSet<int> modelCats = new HashSet<int>();
-            foreach (Category c in doc.Settings.Categories)
-                if (c.Parent == null) modelCats.Add(RevitCompat.ElementIdExtensions.GetInt(c.Id));
-            string dir = ReviToDWG_App.configManager.getCurConfigDir();
-            if (!dir.EndsWith("\\") && !dir.EndsWith("/")) dir += "\\";
-            string[] lines = File.ReadAllLines(dir + "LayerAssignments.csv");
-            List<string> header = lines[0].Split(';').Select(h => h.Split(':')[0]).ToList();
-            string[] row = lines.Skip(1).Select(l => l.Split(';'))
-                .First(r => r.Length == header.Count
-                            && r[header.IndexOf("SpecialType")] == "-1"
-                            && r[header.IndexOf("Layer")].Length > 0
-                            && modelCats.Contains(int.Parse(r[header.IndexOf("CatID")])));
-            int catId = int.Parse(row[header.IndexOf("CatID")]);
-            string layer = row[header.IndexOf("Layer")];
-
-            ExpConfig dlg = new ExpConfig();
-            // A message box of the dialog would wait for a click: close it and keep its text.
-            List<string> closed = new List<string>();
-            System.Windows.Forms.Timer watchdog = new System.Windows.Forms.Timer { Interval = 1000 };
-            watchdog.Tick += (s, e) =>
-            {
-                foreach (Form f in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(x => x != dlg).ToList())
-                {
-                    closed.Add(f.Text);
-                    f.Close();
-                }
-            };
-            watchdog.Start();
-            try
-            {
-                dlg.Show();
-                System.Windows.Forms.Application.DoEvents();
-                TabControl propSheet = Get<TabControl>(dlg, "propSheet");
-                TreeView tree = Get<TreeView>(dlg, "treeLayer");
-                TableLayoutPanel table = Get<TableLayoutPanel>(dlg, "tableLayersProjection");
-
-                propSheet.SelectedTab = Get<TabPage>(dlg, "tabLayerGeneral");
-                tree.Focus();
-                System.Windows.Forms.Application.DoEvents();
-
-                TreeNode node = AllNodes(tree.Nodes).FirstOrDefault(n => n.Tag != null
-                    && (int)n.Tag.GetType().GetField("catId").GetValue(n.Tag) == catId
-                    && (int)n.Tag.GetType().GetField("specialType").GetValue(n.Tag) == -1);
-                Assert.NotNull(node);
-                tree.SelectedNode = node;
-                System.Windows.Forms.Application.DoEvents();
-
-                // The composed projection layer name stands in column 1 of the table's last row.
-                Control shown = table.GetControlFromPosition(1, table.RowCount - 1);
-                Assert.True(layer == shown.Text, "layer shown: \"" + shown.Text + "\", expected: \"" + layer
-                    + "\"; message boxes closed: " + string.Join(" | ", closed));
-            }
-            finally
-            {
-                watchdog.Stop();
-                dlg.Close();
-                dlg.Dispose();
-            }
+            bool[] tabs = new bool[6];
+            tabs[tab] = true;
+            ExpConfig dlg = new ExpConfig(tabs);
+            seen = WithDialogs(() => { dlg.Show(); Application.DoEvents(); }, Yes, dlg);
+            return dlg;
         }
 
-        static T Get<T>(object o, string field) =>
-            (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+        static void Yes(Form f)
+        {
+            Button yes = AllControls(f).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Yes");
+            if (yes != null) yes.PerformClick(); else f.Close();
+        }
+
+        static void Dump(object o) => File.AppendAllText("/tmp/expconfig-dbg.txt", o + "\n");
+
+        static string ConfigFile(string name) =>
+            File.ReadAllText(ReviToDWG_App.configManager.getCurConfigDir() + name);
 
         static IEnumerable<TreeNode> AllNodes(TreeNodeCollection nodes)
         {
@@ -96,12 +46,128 @@ namespace RevitToDWG.Tests
             }
         }
 
-        static string FindUp(string relative)
+        static TreeNode SelectNode(ExpConfig dlg, string tree, string text)
         {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (dir != null && !File.Exists(Path.Combine(dir, relative)))
-                dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
-            return Path.Combine(dir ?? "", relative);
+            TreeView tv = Get<TreeView>(dlg, tree);
+            TreeNode node = AllNodes(tv.Nodes).First(n => n.Text == text);
+            tv.SelectedNode = node;
+            Application.DoEvents();
+            return node;
+        }
+
+        // Layer assignment: the layer of Walls as LayerAssignments.csv holds it is shown; a new
+        // major component is applied, written and shown again on reopening.
+        [Fact]
+        public void LayerAssignmentIsSavedAndReadBack()
+        {
+            Start();
+            ExpConfig dlg = Open(0, out _);
+            SelectNode(dlg, "treeLayer", "Walls");
+            TableLayoutPanel table = Get<TableLayoutPanel>(dlg, "tableLayersProjection");
+            Assert.Equal("A-WALL-?", table.GetControlFromPosition(1, table.RowCount - 1).Text);
+            table.GetControlFromPosition(1, 2).Text = "EXTW";
+            Get<Button>(dlg, "butApply").PerformClick();
+            dlg.Close();
+            Assert.Contains("-2000011;-1;0;A-EXTW-?;", ConfigFile("LayerAssignments.csv"));
+
+            dlg = Open(0, out _);
+            SelectNode(dlg, "treeLayer", "Walls");
+            table = Get<TableLayoutPanel>(dlg, "tableLayersProjection");
+            Assert.Equal("A-EXTW-?", table.GetControlFromPosition(1, table.RowCount - 1).Text);
+            dlg.Close();
+        }
+    
+        // Symbols: a family gets an override whose category is substituted; the row is written
+        // with the new category and its layer, and both are shown again on reopening.
+        [Fact]
+        public void SymbolOverrideWithCategorySubstitutionIsSavedAndReadBack()
+        {
+            Start();
+            ExpConfig dlg = Open(1, out _);
+            SelectNode(dlg, "treeSymbols", "Single-Flush");
+            Get<Button>(dlg, "butAddSymbAssignment").PerformClick();
+            Get<ComboBox>(dlg, "comboCatAssigned").SelectedItem = "Windows";
+            Get<Button>(dlg, "butApply").PerformClick();
+            dlg.Close();
+            Assert.Contains("-2000023;-2000014;Single-Flush;;A-GLAZ-?;4", ConfigFile("SymbolLayerAssignments.csv"));
+
+            dlg = Open(1, out _);
+            SelectNode(dlg, "treeSymbols", "Single-Flush");
+            TableLayoutPanel table = Get<TableLayoutPanel>(dlg, "tableLayoutPanelSymbols");
+            Assert.Equal("Windows", Get<ComboBox>(dlg, "comboCatAssigned").Text);
+            Assert.Equal("GLAZ", table.GetControlFromPosition(1, 2).Text);
+            dlg.Close();
+        }
+    
+        // Blocks: a door type is renamed to a fixed block name and redefined, with its layers
+        // moved to layer 0 in AdditionalBlockOptions; BlockSubst.csv holds it, and it comes back.
+        [Fact]
+        public void BlockSubstitutionIsSavedAndReadBack()
+        {
+            Start();
+            ExpConfig dlg = Open(2, out _);
+            SelectNode(dlg, "treeBlockSubst", "0915 x 2134mm");
+            Get<Button>(dlg, "butAddSubst").PerformClick();
+            Get<RadioButton>(dlg, "radioBlockRename").Checked = true;
+            Get<RadioButton>(dlg, "radioBlockNameFix").Checked = true;
+            Get<TextBox>(dlg, "textBlockName").Text = "DOOR_915";
+            Get<CheckBox>(dlg, "checkRedefineBlock").Checked = true;
+            WithDialogs(() => Get<Button>(dlg, "butBlockExtraOptions").PerformClick(), f =>
+            {
+                Get<CheckBox>(f, "checkLayer0").Checked = true;
+                Get<Button>(f, "butOK").PerformClick();
+            }, dlg);
+            Get<Button>(dlg, "butApply").PerformClick();
+            dlg.Close();
+            // iMultiFlag: bit 0 redefine, bit 2 layers to layer 0
+            Assert.Matches("-2000023;Single-Flush;0915 x 2134mm;DOOR_915;True;.*;5\r?\n", ConfigFile("BlockSubst.csv"));
+
+            dlg = Open(2, out _);
+            SelectNode(dlg, "treeBlockSubst", "0915 x 2134mm");
+            Assert.Equal("DOOR_915", Get<TextBox>(dlg, "textBlockName").Text);
+            Assert.True(Get<CheckBox>(dlg, "checkRedefineBlock").Checked);
+            bool layer0 = false;
+            WithDialogs(() => Get<Button>(dlg, "butBlockExtraOptions").PerformClick(), f =>
+            {
+                layer0 = Get<CheckBox>(f, "checkLayer0").Checked;
+                f.Close();
+            }, dlg);
+            Assert.True(layer0);
+            dlg.Close();
+        }
+    
+        // Walls: the wall type of the model is given another material class, and that class a
+        // material code of the layer standard (a Material component is added to the standard).
+        [Fact]
+        public void WallMaterialClassIsSavedAndReadBack()
+        {
+            Start();
+            string std = Path.Combine(BaseDir, "LayerStandards", "AIA");
+            File.AppendAllText(std + ".csv", "Material;2;False;-;True;True;Material;FixedList;False;False\r\n");
+            File.WriteAllText(Path.Combine(std, "Values_Material.csv"), "Value:string;Desc:string\r\nCO;Concrete\r\nPL;Plaster\r\n");
+            ExpConfig dlg = Open(3, out _);
+            Edit(dlg, "dgvWalls", 0, 1, "Plaster");
+            Get<DataGridView>(dlg, "dgMat").Rows.Add("Plaster", "PL | Plaster");
+            Get<Button>(dlg, "butApply").PerformClick();
+            dlg.Close();
+            Assert.Contains("Exterior - Concrete 265;Plaster", ConfigFile("Wall_Assignments.csv"));
+            Assert.Contains("Plaster;PL | Plaster", ConfigFile("Material_Assignments.csv"));
+
+            dlg = Open(3, out _);
+            Assert.Equal("Plaster", Get<DataGridView>(dlg, "dgvWalls").Rows[0].Cells[1].Value);
+            Assert.Equal("PL | Plaster", Get<DataGridView>(dlg, "dgMat").Rows[0].Cells[1].Value);
+            dlg.Close();
+        }
+
+        // A grid cell edited as the user does: begin, new value, end (Mono's BeginEdit fails on
+        // rows added without cells, so the dialog's edit handlers are called).
+        static void Edit(ExpConfig dlg, string grid, int row, int col, string value)
+        {
+            DataGridView g = Get<DataGridView>(dlg, grid);
+            g.CurrentCell = g.Rows[row].Cells[col];
+            Call(dlg, grid + "_CellBeginEdit", g, new DataGridViewCellCancelEventArgs(col, row));
+            g.CurrentCell.Value = value;
+            Call(dlg, grid + "_CellEndEdit", g, new DataGridViewCellEventArgs(col, row));
         }
     }
 }
