@@ -39,9 +39,11 @@ namespace RevitToDWG.Tests
                 {
                     // Once its Load is over (Mono's flag "shown_raised") and its message boxes are closed.
                     FieldInfo shown = typeof(Form).GetField("shown_raised", BindingFlags.Instance | BindingFlags.NonPublic);
+                    int tries = 0;
                     void Act()
                     {
-                        if ((shown != null && !(bool)shown.GetValue(d)) || Application.OpenForms.Cast<Form>().Any(o => o != d && o.Visible)) { System.Threading.Thread.Sleep(50); d.BeginInvoke((Action)Act); return; }
+                        if (tries++ < 100 && ((shown != null && !(bool)shown.GetValue(d))
+                            || Application.OpenForms.Cast<Form>().Any(o => o.GetType().Name == "MessageBoxForm" && o.Visible))) { System.Threading.Thread.Sleep(50); d.BeginInvoke((Action)Act); return; }
                         onDialog(d);
                         d.Close();
                     }
@@ -87,11 +89,12 @@ namespace RevitToDWG.Tests
         public void PlanWithoutDwgIsRefused()
         {
             ExternalCommandData cmd = Start();
+            int roomsBefore = new FilteredElementCollector(Doc).OfClass(typeof(Room)).Count();
             bool okEnabled = true;
             List<string> msgs = RunSpaces(cmd, 10, d => okEnabled = Get<Button>(d, "butOK").Enabled, out Result result, out string message);
             Assert.Contains(Res("SP_NO_DWG_ATTACHED"), msgs);
             Assert.False(okEnabled, string.Join(" | ", msgs));
-            Assert.Single(new FilteredElementCollector(Doc).OfClass(typeof(Room)));   // the sample's own room
+            Assert.Equal(roomsBefore, new FilteredElementCollector(Doc).OfClass(typeof(Room)).Count());
         }
 
         // A section view: the command refuses before any dialog.
