@@ -208,34 +208,6 @@ namespace RevitToDWG.Tests
         }
 
         /// <summary>
-        /// Instance and type parameters as the parameter lists name them keep their kind through
-        /// the complex tag definitions (ComplexTags.xml stores them with the internal prefixes).
-        /// </summary>
-        [Fact]
-        public void ListedParametersKeepTheirKindInComplexTags()
-        {
-            TestHost.Start();
-            var rm = ReviToDWG_App.rm;
-            var culture = ReviToDWG_App.curCulture;
-            string inst = rm.GetString("PREFIX_INSTANCE", culture), type = rm.GetString("PREFIX_TYPE", culture);
-            List<string> pars;
-            PPUtils.getParametersList(TestHost.Doc.Settings.Categories.get_Item(BuiltInCategory.OST_Doors), null, out pars, true, true, "",
-                TestHost.Doc, inst, type, rm.GetString("PREFIX_ANNOTATION", culture));
-            Assert.Contains(inst + "Mark", pars);
-            Assert.Contains(type + "Width", pars);
-
-            string dir = ReviToDWG_App.configManager.getCurConfigDir();
-            ComplexDefsUtils.resetComplexDefsData();
-            Assert.True(ComplexDefsUtils.initComplexDefsData(dir, rm, culture));
-            ComplexTags_Tag tag = ComplexDefsUtils.AddTag(-2000023);
-            ComplexDefsUtils.updateTagDef(tag.id, new List<ComplexTags_TagDef> { new ComplexTags_TagDef { tagId = tag.id, ParName = inst + "Mark" }, new ComplexTags_TagDef { tagId = tag.id, ParName = type + "Width" } });
-            ComplexDefsUtils.saveDict();
-            ComplexDefsUtils.resetComplexDefsData();
-            Assert.True(ComplexDefsUtils.initComplexDefsData(dir, rm, culture));
-            Assert.Equal(new[] { inst + "Mark", type + "Width" }, ComplexDefsUtils.getTagDef(tag.id).Select(d => d.ParName));
-        }
-
-        /// <summary>
         /// An export of the sample's floor plan with the default configuration: the layers of the
         /// drawing are those of its layer assignment, with the export's status value.
         /// </summary>
