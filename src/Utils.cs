@@ -436,7 +436,8 @@ namespace RevitToDWG
         /// <summary>
         /// One combo-box column per list of choices (plus a button column when there are four or
         /// more lists and bButtonColumn is set); a data row whose values are not all among the
-        /// choices goes to unusedEntries as "a;b;c;d".
+        /// choices goes to unusedEntries as "a;b;c;d". A complex definition row (first value
+        /// "@:...") keeps the tag id of its third column.
         /// </summary>
         public static bool FillComboBoxGrid(ref DataGridView grid, List<List<string>> choicesPerColumn, DataTable data, ref List<string> unusedEntries, bool bButtonColumn)
         {
@@ -456,15 +457,19 @@ namespace RevitToDWG
                 List<string> vals = new List<string>();
                 for (int c = 0; c < choicesPerColumn.Count; c++)
                     vals.Add(c < data.Columns.Count ? r[c].ToString() : "");
+                // a complex definition ("@:...") holds its tag id in the third column
+                bool complexDef = vals[0].StartsWith("@") && vals.Count > 2;
                 bool ok = true;
                 for (int c = 0; c < vals.Count; c++)
-                    if (vals[c].Length > 0 && !choicesPerColumn[c].Contains(vals[c])) ok = false;
+                    if (vals[c].Length > 0 && !choicesPerColumn[c].Contains(vals[c]) && !(complexDef && c == 2)) ok = false;
                 if (!ok)
                 {
                     unusedEntries.Add(string.Join(";", vals.Select(csvCell)));
                     continue;
                 }
                 int i = grid.Rows.Add();
+                if (complexDef && vals[2].Length > 0 && !choicesPerColumn[2].Contains(vals[2]))
+                    ((DataGridViewComboBoxCell)grid.Rows[i].Cells[2]).Items.Add(vals[2]);
                 for (int c = 0; c < vals.Count; c++)
                     if (vals[c].Length > 0) grid.Rows[i].Cells[c].Value = vals[c];
             }

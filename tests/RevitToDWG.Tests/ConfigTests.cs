@@ -178,7 +178,7 @@ namespace RevitToDWG.Tests
 
         /// <summary>
         /// A parameter-to-attribute grid (as the door/window tab fills and saves it) keeps the
-        /// delimiter ";" through its CSV file.
+        /// delimiter ";" and a complex definition's tag id through its CSV file.
         /// </summary>
         [Fact]
         public void AssignmentGridKeepsSemicolonDelimiter()
@@ -195,16 +195,21 @@ namespace RevitToDWG.Tests
             List<string> unused = new List<string>();
             DataGridView grid = new DataGridView();
             Assert.True(Utils.FillComboBoxGrid(ref grid, choices, null, ref unused, true));
-            int i = grid.Rows.Add();
-            string[] row = { "Mark", ";", "Width", "TAG" };
-            for (int c = 0; c < 4; c++) grid.Rows[i].Cells[c].Value = row[c];
+            string[][] rows = { new[] { "Mark", ";", "Width", "TAG" }, new[] { "@:Complex Def.", " ", "5", "W" } };
+            foreach (string[] row in rows)
+            {
+                int i = grid.Rows.Add();
+                if (row[0].StartsWith("@")) ((DataGridViewComboBoxCell)grid.Rows[i].Cells[2]).Items.Add(row[2]);
+                for (int c = 0; c < 4; c++) grid.Rows[i].Cells[c].Value = row[c];
+            }
             Utils.saveAssignments(headers, ref grid, path, ref unused, false);
 
             DataTable t;
             Assert.True(Utils.CreateTableFromCSV(path, out t));
             Assert.True(Utils.FillComboBoxGrid(ref grid, choices, t, ref unused, true));
             Assert.Empty(unused);
-            Assert.Equal(row, Enumerable.Range(0, 4).Select(c => grid.Rows[0].Cells[c].Value.ToString()));
+            for (int r = 0; r < rows.Length; r++)
+                Assert.Equal(rows[r], Enumerable.Range(0, 4).Select(c => grid.Rows[r].Cells[c].Value.ToString()));
         }
 
         /// <summary>
