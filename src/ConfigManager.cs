@@ -4,6 +4,8 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using RevitCompat;
 
 namespace RevitToDWG
 {
@@ -130,8 +132,9 @@ namespace RevitToDWG
         }
 
         /// <summary>
-        /// Adds a configuration: a copy of fromConfigName, or an empty one that uses the host's DWG
-        /// export setup fromRevitExportSetting (or none) and the current layer standard.
+        /// Adds a configuration: a copy of fromConfigName, or a new one with the current layer
+        /// standard that uses the host's DWG export setup fromRevitExportSetting, its layer table
+        /// as layer assignment (or no setup and an empty assignment).
         /// </summary>
         public void createNewConfig(string newName, string fromRevitExportSetting, string fromConfigName)
         {
@@ -153,11 +156,49 @@ namespace RevitToDWG
                 row["ExpSettingName"] = fromRevitExportSetting ?? "";
                 row["iMultiFlag"] = 22; // AutoCAD 2013
                 foreach (string[] f in emptyConfigFiles) File.WriteAllText(dir + "\\" + f[0], f[1] + Environment.NewLine);
+                if (fromRevitExportSetting != null) writeLayerAssignmentFromExportSetting(dir + "\\LayerAssignments.csv", fromRevitExportSetting);
             }
             row["Name"] = newName;
             configTable.Rows.Add(row);
             settings.Add(new ConfigSettings(ref configTable, configTable.Rows.Count - 1));
             UpdateSettingsToFile();
+        }
+
+        /// <summary>
+        /// The layer assignment of a configuration made from the host's DWG export setup: one row
+        /// per entry of its layer table whose category (and subcategory) the document has.
+        /// </summary>
+        static void writeLayerAssignmentFromExportSetting(string path, string settingName)
+        {
+            Document doc = ReviToDWG_App.gCommandData.Application.ActiveUIDocument.Document;
+            ExportDWGSettings setting = new FilteredElementCollector(doc).OfClass(typeof(ExportDWGSettings))
+                .Cast<ExportDWGSettings>().FirstOrDefault(s => s.Name == settingName);
+            if (setting == null) return;
+            DataTable t = new DataTable("LayerAssignments");
+            foreach (string head in LayerAssignment.csvHeader.Split(';'))
+                t.Columns.Add(head.Split(':')[0], head.EndsWith(":int") ? typeof(int) : typeof(string));
+            ExportLayerTableIterator it = setting.GetDWGExportOptions().GetExportLayerTable().GetLayerTableIterator();
+            while (it.MoveNext())
+            {
+                ExportLayerKey key = it.Current.Key;
+                ExportLayerInfo info = it.Current.Value;
+                // the category types of the layer assignment: 0 model, 1 annotation, 2 analytical
+                int type = info.CategoryType == LayerCategoryType.Model ? 0 : info.CategoryType == LayerCategoryType.Annotation ? 1 :
+                    info.CategoryType == LayerCategoryType.AnalyticalModel ? 2 : -1;
+                Category cat;
+                try
+                {
+                    cat = doc.Settings.Categories[key.CategoryName];
+                    if (cat != null && key.SubCategoryName.Length > 0) cat = cat.SubCategories[key.SubCategoryName];
+                }
+                catch
+                {
+                    continue;
+                }
+                if (type < 0 || cat == null) continue;
+                t.Rows.Add(cat.Id.GetInt(), (int)key.SpecialType, type, info.LayerName, info.CutLayerName, info.ColorNumber, info.CutColorNumber);
+            }
+            Utils.CreateCSV_FromTable(t, path);
         }
 
         /// <summary>

@@ -243,5 +243,33 @@ namespace RevitToDWG.Tests
             foreach (string layer in new[] { "A-WALL-FULL-N", "A-DOOR-N", "A-DOOR-SWNG-N", "A-GLAZ-N", "A-AREA-IDEN-N", "A-ANNO-SYMB-N" })
                 Assert.Contains(layer, layers);
         }
+
+        /// <summary>
+        /// A configuration created from the host's DWG export setup (the export dialog's "new
+        /// configuration") uses that setup and takes its layer table as layer assignment.
+        /// </summary>
+        [Fact]
+        public void NewConfigurationFromExportSetupTakesItsLayerTable()
+        {
+            TestHost.Start();
+            ExportDlg parent = new ExportDlg();
+            ExpConfigCreate dlg = new ExpConfigCreate(parent);
+            TestHost.Get<TextBox>(dlg, "textBoxNewConfig").Text = "FromSetup";
+            TestHost.Get<RadioButton>(dlg, "radioFrmExportSetting").Checked = true;
+            TestHost.Get<ComboBox>(dlg, "comboRevitSettings").Text = "Standard";
+            TestHost.Get<CheckBox>(dlg, "checkBoxActivate").Checked = true;
+            TestHost.Call(dlg, "butCreateConfig_Click", null, System.EventArgs.Empty);
+
+            ConfigSettings cs = ReviToDWG_App.configManager.GetCurSetting();
+            Assert.Equal("FromSetup", cs.getName());
+            Assert.Equal("Standard", cs.getExpSettingName());
+            Assert.Equal("AIA", cs.getLayerStandardName());
+            Assert.True(cs.readLayerAssignmentFile());
+            List<string> rows = cs.getLayerAssignment().getDataTable().Rows.Cast<DataRow>().Select(r => string.Join(";", r.ItemArray)).ToList();
+            Assert.Contains("-2000011;-1;0;A-WALL;A-WALL-CUT;2;1", rows);
+            Assert.Contains("1000010;-1;0;A-DOOR-SWNG;A-DOOR-SWNG;3;3", rows);
+            Assert.Contains("-2000460;-1;1;A-DOOR-IDEN;A-DOOR-IDEN;7;7", rows);
+            Assert.True(File.Exists(ReviToDWG_App.configManager.getCurConfigDir() + "Door_Win_Settings.csv"));
+        }
     }
 }
