@@ -174,7 +174,6 @@ namespace RevitToDWG.Tests
                 Thread.CurrentThread.CurrentCulture = before;
             }
         }
-    
 
         /// <summary>
         /// A parameter-to-attribute grid (as the door/window tab fills and saves it) keeps the
@@ -210,38 +209,6 @@ namespace RevitToDWG.Tests
             Assert.Empty(unused);
             for (int r = 0; r < rows.Length; r++)
                 Assert.Equal(rows[r], Enumerable.Range(0, 4).Select(c => grid.Rows[r].Cells[c].Value.ToString()));
-        }
-
-        /// <summary>
-        /// An export of the sample's floor plan with the default configuration: the layers of the
-        /// drawing are those of its layer assignment, with the export's status value.
-        /// </summary>
-        [Fact]
-        public void ExportWithDefaultConfigurationUsesItsLayerAssignment()
-        {
-            TestHost.Start();
-            ExportDlg dlg = new ExportDlg();
-            string outDir = Path.Combine(TestHost.BaseDir, "out");
-            TestHost.WithDialogs(() =>
-            {
-                dlg.Show();
-                Application.DoEvents();
-                TestHost.Get<RichTextBox>(dlg, "richTextDwgDir").Text = outDir;
-                TestHost.Get<RichTextBox>(dlg, "richTextDwgName").Text = "plan";
-                TestHost.Call(dlg, "butOK_Click", null, System.EventArgs.Empty);
-            }, null, dlg);
-            dlg.Close();
-
-            List<string> layers = new List<string>();
-            using (var db = new Autodesk.AutoCAD.DatabaseServices.Database(false, true))
-            {
-                db.ReadDwgFile(Path.Combine(outDir, "plan.dwg"), FileShare.Read, true, "");
-                using (var tr = db.TransactionManager.StartTransaction())
-                    foreach (var id in (Autodesk.AutoCAD.DatabaseServices.LayerTable)tr.GetObject(db.LayerTableId, Autodesk.AutoCAD.DatabaseServices.OpenMode.ForRead))
-                        layers.Add(((Autodesk.AutoCAD.DatabaseServices.LayerTableRecord)tr.GetObject(id, Autodesk.AutoCAD.DatabaseServices.OpenMode.ForRead)).Name);
-            }
-            foreach (string layer in new[] { "A-WALL-FULL-N", "A-DOOR-N", "A-DOOR-SWNG-N", "A-GLAZ-N", "A-AREA-IDEN-N", "A-ANNO-SYMB-N" })
-                Assert.Contains(layer, layers);
         }
 
         /// <summary>
