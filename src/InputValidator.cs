@@ -27,10 +27,9 @@ namespace RevitToDWG
             if (!char.IsControl(e.KeyChar) && (Array.IndexOf(Path.GetInvalidFileNameChars(), e.KeyChar) != -1 || "<>:\"/\\|?*".IndexOf(e.KeyChar) != -1)) e.Handled = true;
         }
 
-        // Also lets the separators through, so a sub folder can be named.
+        // A name that is a file name and a folder name (a configuration's row and folder): no separators.
         public void acceptValidFileAndDirectoryNameKeyPress(object sender, KeyPressEventArgs e)
         {
-            if (e.KeyChar == '\\' || e.KeyChar == '/') return;
             acceptValidFileNameKeyPress(sender, e);
         }
 
