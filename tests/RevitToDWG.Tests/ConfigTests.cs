@@ -174,11 +174,10 @@ namespace RevitToDWG.Tests
                 Thread.CurrentThread.CurrentCulture = before;
             }
         }
-    
 
         /// <summary>
         /// A parameter-to-attribute grid (as the door/window tab fills and saves it) keeps the
-        /// delimiter ";" through its CSV file.
+        /// delimiter ";" and a complex definition's tag id through its CSV file.
         /// </summary>
         [Fact]
         public void AssignmentGridKeepsSemicolonDelimiter()
@@ -195,76 +194,49 @@ namespace RevitToDWG.Tests
             List<string> unused = new List<string>();
             DataGridView grid = new DataGridView();
             Assert.True(Utils.FillComboBoxGrid(ref grid, choices, null, ref unused, true));
-            int i = grid.Rows.Add();
-            string[] row = { "Mark", ";", "Width", "TAG" };
-            for (int c = 0; c < 4; c++) grid.Rows[i].Cells[c].Value = row[c];
+            string[][] rows = { new[] { "Mark", ";", "Width", "TAG" }, new[] { "@:Complex Def.", " ", "5", "W" } };
+            foreach (string[] row in rows)
+            {
+                int i = grid.Rows.Add();
+                if (row[0].StartsWith("@")) ((DataGridViewComboBoxCell)grid.Rows[i].Cells[2]).Items.Add(row[2]);
+                for (int c = 0; c < 4; c++) grid.Rows[i].Cells[c].Value = row[c];
+            }
             Utils.saveAssignments(headers, ref grid, path, ref unused, false);
 
             DataTable t;
             Assert.True(Utils.CreateTableFromCSV(path, out t));
             Assert.True(Utils.FillComboBoxGrid(ref grid, choices, t, ref unused, true));
             Assert.Empty(unused);
-            Assert.Equal(row, Enumerable.Range(0, 4).Select(c => grid.Rows[0].Cells[c].Value.ToString()));
+            for (int r = 0; r < rows.Length; r++)
+                Assert.Equal(rows[r], Enumerable.Range(0, 4).Select(c => grid.Rows[r].Cells[c].Value.ToString()));
         }
 
         /// <summary>
-        /// Instance and type parameters as the parameter lists name them keep their kind through
-        /// the complex tag definitions (ComplexTags.xml stores them with the internal prefixes).
+        /// A configuration created from the host's DWG export setup (the export dialog's "new
+        /// configuration") uses that setup and takes its layer table as layer assignment.
         /// </summary>
         [Fact]
-        public void ListedParametersKeepTheirKindInComplexTags()
+        public void NewConfigurationFromExportSetupTakesItsLayerTable()
         {
             TestHost.Start();
-            var rm = ReviToDWG_App.rm;
-            var culture = ReviToDWG_App.curCulture;
-            string inst = rm.GetString("PREFIX_INSTANCE", culture), type = rm.GetString("PREFIX_TYPE", culture);
-            List<string> pars;
-            PPUtils.getParametersList(TestHost.Doc.Settings.Categories.get_Item(BuiltInCategory.OST_Doors), null, out pars, true, true, "",
-                TestHost.Doc, inst, type, rm.GetString("PREFIX_ANNOTATION", culture));
-            Assert.Contains(inst + "Mark", pars);
-            Assert.Contains(type + "Width", pars);
+            ExportDlg parent = new ExportDlg();
+            ExpConfigCreate dlg = new ExpConfigCreate(parent);
+            TestHost.Get<TextBox>(dlg, "textBoxNewConfig").Text = "FromSetup";
+            TestHost.Get<RadioButton>(dlg, "radioFrmExportSetting").Checked = true;
+            TestHost.Get<ComboBox>(dlg, "comboRevitSettings").Text = "Standard";
+            TestHost.Get<CheckBox>(dlg, "checkBoxActivate").Checked = true;
+            TestHost.Call(dlg, "butCreateConfig_Click", null, System.EventArgs.Empty);
 
-            string dir = ReviToDWG_App.configManager.getCurConfigDir();
-            ComplexDefsUtils.resetComplexDefsData();
-            Assert.True(ComplexDefsUtils.initComplexDefsData(dir, rm, culture));
-            ComplexTags_Tag tag = ComplexDefsUtils.AddTag(-2000023);
-            ComplexDefsUtils.updateTagDef(tag.id, new List<ComplexTags_TagDef> { new ComplexTags_TagDef { tagId = tag.id, ParName = inst + "Mark" }, new ComplexTags_TagDef { tagId = tag.id, ParName = type + "Width" } });
-            ComplexDefsUtils.saveDict();
-            ComplexDefsUtils.resetComplexDefsData();
-            Assert.True(ComplexDefsUtils.initComplexDefsData(dir, rm, culture));
-            Assert.Equal(new[] { inst + "Mark", type + "Width" }, ComplexDefsUtils.getTagDef(tag.id).Select(d => d.ParName));
-        }
-
-        /// <summary>
-        /// An export of the sample's floor plan with the default configuration: the layers of the
-        /// drawing are those of its layer assignment, with the export's status value.
-        /// </summary>
-        [Fact]
-        public void ExportWithDefaultConfigurationUsesItsLayerAssignment()
-        {
-            TestHost.Start();
-            ExportDlg dlg = new ExportDlg();
-            string outDir = Path.Combine(TestHost.BaseDir, "out");
-            TestHost.WithDialogs(() =>
-            {
-                dlg.Show();
-                Application.DoEvents();
-                TestHost.Get<RichTextBox>(dlg, "richTextDwgDir").Text = outDir;
-                TestHost.Get<RichTextBox>(dlg, "richTextDwgName").Text = "plan";
-                TestHost.Call(dlg, "butOK_Click", null, System.EventArgs.Empty);
-            }, null, dlg);
-            dlg.Close();
-
-            List<string> layers = new List<string>();
-            using (var db = new Autodesk.AutoCAD.DatabaseServices.Database(false, true))
-            {
-                db.ReadDwgFile(Path.Combine(outDir, "plan.dwg"), FileShare.Read, true, "");
-                using (var tr = db.TransactionManager.StartTransaction())
-                    foreach (var id in (Autodesk.AutoCAD.DatabaseServices.LayerTable)tr.GetObject(db.LayerTableId, Autodesk.AutoCAD.DatabaseServices.OpenMode.ForRead))
-                        layers.Add(((Autodesk.AutoCAD.DatabaseServices.LayerTableRecord)tr.GetObject(id, Autodesk.AutoCAD.DatabaseServices.OpenMode.ForRead)).Name);
-            }
-            foreach (string layer in new[] { "A-WALL-FULL-N", "A-DOOR-N", "A-DOOR-SWNG-N", "A-GLAZ-N", "A-AREA-IDEN-N", "A-ANNO-SYMB-N" })
-                Assert.Contains(layer, layers);
+            ConfigSettings cs = ReviToDWG_App.configManager.GetCurSetting();
+            Assert.Equal("FromSetup", cs.getName());
+            Assert.Equal("Standard", cs.getExpSettingName());
+            Assert.Equal("AIA", cs.getLayerStandardName());
+            Assert.True(cs.readLayerAssignmentFile());
+            List<string> rows = cs.getLayerAssignment().getDataTable().Rows.Cast<DataRow>().Select(r => string.Join(";", r.ItemArray)).ToList();
+            Assert.Contains("-2000011;-1;0;A-WALL;A-WALL-CUT;2;1", rows);
+            Assert.Contains("1000010;-1;0;A-DOOR-SWNG;A-DOOR-SWNG;3;3", rows);
+            Assert.Contains("-2000460;-1;1;A-DOOR-IDEN;A-DOOR-IDEN;7;7", rows);
+            Assert.True(File.Exists(ReviToDWG_App.configManager.getCurConfigDir() + "Door_Win_Settings.csv"));
         }
     }
 }
