@@ -20,6 +20,7 @@
 //     Element, ElementType, FamilySymbol, FamilyInstance, AnnotationSymbol, Wall, WallType,
 //     Material, Room, IndependentTag, SpatialElementTag, RoomTag, ImportInstance, View, ViewSheetSet,
 //     ExportDWGSettings
+//     (an Element of the Levels category is a Level; a View's "Associated Level" parameter names its level)
 //     Attributes of every element: id, name, category (a category id), type (id of its type
 //     element), level (id of a level element: gives a "Level" parameter), location="x,y",
 //     rotation (degrees), text (for a text element).

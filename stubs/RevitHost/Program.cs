@@ -1,12 +1,14 @@
 // The example host (stands in for the CAD host program): loads a model file, starts the add-in,
-// shows its ribbon buttons, runs a button's command for the active view, raises Idling from a
-// timer and shuts the add-in down when the window closes.
+// shows its ribbon buttons and the views (the chosen one is active), runs a button's command for
+// the active view, raises Idling from a timer and shuts the add-in down when the window closes.
 // Usage: RevitHost.exe MODEL.xml
 using System;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using View = Autodesk.Revit.DB.View;
 
 static class Program
 {
@@ -26,6 +28,17 @@ static class Program
         var form = new Form { Text = doc.Title + " - " + doc.ActiveView?.Name, Width = 640, Height = 200 };
         var bar = new FlowLayoutPanel { Dock = DockStyle.Fill };
         var tips = new ToolTip();
+        // The active view, as the host's project browser chooses it.
+        var views = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 160 };
+        foreach (Element v in new FilteredElementCollector(doc).OfClass(typeof(View))) views.Items.Add(v.Name);
+        views.SelectedItem = doc.ActiveView?.Name;
+        views.SelectedIndexChanged += (s, e) =>
+        {
+            app.CreateCommandData().Application.ActiveUIDocument.ActiveView =
+                (View)new FilteredElementCollector(doc).OfClass(typeof(View)).ElementAt(views.SelectedIndex);
+            form.Text = doc.Title + " - " + doc.ActiveView?.Name;
+        };
+        bar.Controls.Add(views);
         foreach (RibbonPanel panel in app.Panels)
         {
             bar.Controls.Add(new Label { Text = panel.Name + ":", AutoSize = true, Margin = new Padding(3, 9, 3, 3) });
