@@ -26,6 +26,7 @@ namespace RevitToDWG
         private Button butOK;
         private Button butCancel;
         private object[] original;
+        private string originalRule;
 
         public AutomaticName(ExportDlg parent)
         {
@@ -45,7 +46,7 @@ namespace RevitToDWG
             comboParameters.Items.AddRange(parent.comboParameters_Items.ToArray());
             // The parent keeps only the parameter's name from the stored rule ("~<count><letters>...");
             // its index is found here, when the rule's letters hold P.
-            string rule = parent.DwgNameRule ?? "";
+            string rule = originalRule = parent.DwgNameRule ?? "";
             int count = rule.Length > 1 && char.IsDigit(rule[1]) ? rule[1] - '0' : 0;
             bool withPar = rule.Length >= 2 + count && rule.Substring(2, count).Contains("P");
             int index = withPar ? parent.comboParameters_Items.IndexOf(parent.comboParameters_Text ?? "") : 0;
@@ -72,6 +73,9 @@ namespace RevitToDWG
             parent.comboParameters_SelectedIndex = (int)original[6];
             parent.comboParameters_Text = (string)original[7];
             parent.updateDwgName();
+            // The stored rule itself goes back too (a recomposed rule may differ in its spelling).
+            parent.DwgNameRule = originalRule;
+            ReviToDWG_App.registry.SaveDwgNameRule(originalRule);
         }
 
         private void ruleChanged(object sender, EventArgs e)

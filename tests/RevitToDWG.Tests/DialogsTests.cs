@@ -227,6 +227,24 @@ namespace RevitToDWG.Tests
             exp.Close();
         }
 
+        // A cancelled name rule dialog leaves the rule and the current view's DWG name as they were.
+        [Fact]
+        public void CancelledNameRuleLeavesRuleAndName()
+        {
+            Start();
+            ExportDlg exp = OpenExportDlg();
+            string rule = ReviToDWG_App.registry.getDwgNameRule(), name = Get<RichTextBox>(exp, "richTextDwgName").Text;
+            WithDialogs(() => Call(exp, "btnName_Click", exp, EventArgs.Empty), f =>
+            {
+                if (!(f is AutomaticName a)) { f.Close(); return; }
+                Get<CheckBox>(a, "checkViewName").Checked = !Get<CheckBox>(a, "checkViewName").Checked;
+                Get<Button>(a, "butCancel").PerformClick();
+            }, exp);
+            Assert.Equal(rule, ReviToDWG_App.registry.getDwgNameRule());
+            Assert.Equal(name, Get<RichTextBox>(exp, "richTextDwgName").Text);
+            exp.Close();
+        }
+
         // Composed tag: two parameters with prefix, suffix, blanks (one a length with its unit
         // format) are saved to ComplexTags.xml and shown again after a reload.
         [Fact]
