@@ -238,5 +238,132 @@ namespace RevitToDWG.Tests
             Assert.Contains("-2000460;-1;1;A-DOOR-IDEN;A-DOOR-IDEN;7;7", rows);
             Assert.True(File.Exists(ReviToDWG_App.configManager.getCurConfigDir() + "Door_Win_Settings.csv"));
         }
+        /// <summary>Opens the export dialog as the Export button does (shown, so that its Load runs).</summary>
+        static ExportDlg OpenExportDlg()
+        {
+            ExportDlg dlg = new ExportDlg();
+            TestHost.WithDialogs(() => { dlg.Show(); Application.DoEvents(); }, null, dlg);
+            return dlg;
+        }
+
+        /// <summary>Answers a message box with the button of that text; returns the forms seen.</summary>
+        static List<string> Answer(System.Action action, string button, Form keep) =>
+            TestHost.WithDialogs(action, f => TestHost.AllControls(f).OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick(), keep);
+
+        /// <summary>The text of a message box (Mono draws it, no label holds it).</summary>
+        static string MsgText(Form f) =>
+            f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(f) as string ?? f.Text;
+
+        /// <summary>
+        /// A configuration chosen in the export dialog's combo becomes the current one; saved to
+        /// the registry as the export saves it, a new start reads it with its layer standard.
+        /// </summary>
+        [Fact]
+        public void ConfigurationChosenInExportDialogIsCurrentAfterNewStart()
+        {
+            TestHost.Start();
+            ExportDlg dlg = OpenExportDlg();
+            List<string> seen = TestHost.WithDialogs(() => TestHost.Get<ComboBox>(dlg, "comboConfigs").SelectedItem = "ON_6240_4", null, dlg);
+            Assert.Empty(seen);
+            Assert.Equal("ON_6240_4", ReviToDWG_App.configManager.getCurrentConfigName());
+            Assert.True(ReviToDWG_App.configManager.checkCurrentConfig());
+            ReviToDWG_App.registry.SaveCurConfig();
+            dlg.Close();
+
+            ReviToDWG_App.log?.Close();
+            new ReviToDWG_App().OnStartup(new Autodesk.Revit.UI.UIControlledApplication(TestHost.Doc));
+            Assert.Equal("ON_6240_4", ReviToDWG_App.configManager.GetCurSetting().getName());
+            Assert.Equal("Fach", ReviToDWG_App.configManager.getCurrentLayerStandard().getComponent(0).getComponentName());
+        }
+
+        /// <summary>
+        /// A configuration whose folder is missing, chosen in the export dialog: answered No, the
+        /// current configuration stays; answered Yes, the folder is created and it becomes current.
+        /// </summary>
+        [Fact]
+        public void MissingConfigurationFolderIsCreatedOnlyWhenConfirmed()
+        {
+            TestHost.Start();
+            string dir = Path.Combine(TestHost.BaseDir, "Configurations", "ON_6240_4");
+            Directory.Delete(dir, true);
+            ExportDlg dlg = OpenExportDlg();
+            ComboBox combo = TestHost.Get<ComboBox>(dlg, "comboConfigs");
+            Assert.False(ReviToDWG_App.configManager.checkConfigDir("ON_6240_4"));
+
+            List<string> seen = Answer(() => combo.SelectedItem = "ON_6240_4", "No", dlg);
+            Assert.Single(seen);
+            Assert.Equal("AIA", combo.Text);
+            Assert.Equal("AIA", ReviToDWG_App.configManager.getCurrentConfigName());
+            Assert.False(Directory.Exists(dir));
+
+            seen = Answer(() => combo.SelectedItem = "ON_6240_4", "Yes", dlg);
+            Assert.Single(seen);
+            Assert.True(Directory.Exists(dir));
+            Assert.Equal("ON_6240_4", ReviToDWG_App.configManager.getCurrentConfigName());
+            Assert.True(ReviToDWG_App.configManager.checkCurrentConfig());
+            dlg.Close();
+        }
+
+        /// <summary>
+        /// The key filters as the dialogs attach them: the layer standard dialog filters by the
+        /// grid column (delimiter: layer name characters, length: digits, component: file name
+        /// characters); a new configuration's name takes no path separator.
+        /// </summary>
+        [Fact]
+        public void KeyFiltersRefuseWhatTheFieldCannotHold()
+        {
+            TestHost.Start();
+            LayerStdDlg lsd = new LayerStdDlg(ReviToDWG_App.configManager.getCurrentLayerStandard(), false);
+            lsd.Show();
+            Application.DoEvents();
+            DataGridView dgv = TestHost.Get<DataGridView>(lsd, "dgv");
+            System.Func<LayerStdDlg.dlgcols, char, bool> refused = (col, c) =>
+            {
+                dgv.CurrentCell = dgv.Rows[0].Cells[(int)col];
+                KeyPressEventArgs e = new KeyPressEventArgs(c);
+                TestHost.Call(lsd, "dlg_KeyPress", lsd, e);
+                return e.Handled;
+            };
+            Assert.Equal(new[] { false, true, true, false }, new[] { '-', ';', '?', '\b' }.Select(c => refused(LayerStdDlg.dlgcols.Delimiter, c)));
+            Assert.Equal(new[] { false, true, true }, new[] { '7', 'a', '-' }.Select(c => refused(LayerStdDlg.dlgcols.Length, c)));
+            Assert.Equal(new[] { false, false, true, true }, new[] { 'K', '-', '/', '*' }.Select(c => refused(LayerStdDlg.dlgcols.Component, c)));
+            lsd.Close();
+
+            ExpConfigCreate dlg = new ExpConfigCreate(new ExportDlg());
+            TextBox name = TestHost.Get<TextBox>(dlg, "textBoxNewConfig");
+            System.Func<char, bool> nameRefused = c =>
+            {
+                KeyPressEventArgs e = new KeyPressEventArgs(c);
+                TestHost.Call(name, "OnKeyPress", e);
+                return e.Handled;
+            };
+            Assert.Equal(new[] { false, false, true, true, true }, new[] { 'A', '_', '\\', '/', ':' }.Select(nameRefused));
+        }
+
+        /// <summary>
+        /// The general settings refuse colours outside 0..255 or not a number, name each in one
+        /// message and leave the configuration as it was; 0 and 255 pass.
+        /// </summary>
+        [Fact]
+        public void SpaceColoursOutOfRangeAreRefused()
+        {
+            TestHost.Start();
+            GeneralSettings dlg = new GeneralSettings();
+            TestHost.Get<CheckBox>(dlg, "checkExportSpaces").Checked = true;
+            TestHost.Get<TextBox>(dlg, "textColSpacePoly").Text = "256";
+            TestHost.Get<TextBox>(dlg, "textColSubPoly").Text = "x";
+            List<string> texts = new List<string>();
+            TestHost.WithDialogs(() => TestHost.Call(dlg, "butOK_Click", null, System.EventArgs.Empty), f => { texts.Add(MsgText(f)); f.Close(); });
+            string Text(string key) => ReviToDWG_App.rm.GetString(key, ReviToDWG_App.GetCulture());
+            Assert.Equal(Text("NO_COL_SUB") + "\n" + Text("NO_COL_SPACE") + "\n", Assert.Single(texts));
+            Assert.False(dlg.changes);
+            Assert.False(ReviToDWG_App.configManager.GetCurSetting().getExportSpaces());
+
+            TestHost.Get<TextBox>(dlg, "textColSpacePoly").Text = "255";
+            TestHost.Get<TextBox>(dlg, "textColSubPoly").Text = "0";
+            Assert.Empty(TestHost.WithDialogs(() => TestHost.Call(dlg, "butOK_Click", null, System.EventArgs.Empty)));
+            Assert.Equal(255, ReviToDWG_App.configManager.GetCurSetting().getColLayerSpace());
+            Assert.Equal(0, ReviToDWG_App.configManager.GetCurSetting().getColLayerSub());
+        }
     }
 }
