@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Xunit;
+using Acad = Autodesk.AutoCAD.DatabaseServices;
 
 namespace RevitToDWG.Tests
 {
@@ -364,6 +365,66 @@ namespace RevitToDWG.Tests
             Assert.Empty(TestHost.WithDialogs(() => TestHost.Call(dlg, "butOK_Click", null, System.EventArgs.Empty)));
             Assert.Equal(255, ReviToDWG_App.configManager.GetCurSetting().getColLayerSpace());
             Assert.Equal(0, ReviToDWG_App.configManager.GetCurSetting().getColLayerSub());
+        }
+        /// <summary>
+        /// The annotation tab packs a category's settings (its menu switches, two of them shown
+        /// inverted, and the option for unassigned attributes) into the row's flag; the flag is
+        /// written to Annotation_Assignments.csv and unpacked into the same settings on reopening.
+        /// </summary>
+        [Fact]
+        public void AnnotationSettingsOfCategoryArePackedAndUnpacked()
+        {
+            TestHost.Start();
+            using (Acad.Database db = new Acad.Database(true, true))
+            {
+                using (Acad.Transaction tr = db.TransactionManager.StartTransaction())
+                {
+                    var bt = (Acad.BlockTable)tr.GetObject(db.BlockTableId, Acad.OpenMode.ForWrite);
+                    var btr = new Acad.BlockTableRecord { Name = "DOOR_TAG" };
+                    bt.Add(btr);
+                    tr.AddNewlyCreatedDBObject(btr, true);
+                    tr.Commit();
+                }
+                db.SaveAs(Path.Combine(TestHost.BaseDir, "Block_DWGS", "TEMPLATE.dwg"), Acad.DwgVersion.AC1032);
+            }
+            ConfigSettings cs = ReviToDWG_App.configManager.GetCurSetting();
+            cs.setbDoAnnotations(true);
+            cs.setPathTemplateDrawing("TEMPLATE.dwg");
+            ReviToDWG_App.configManager.UpdateSettingsToFile();
+            string file = ReviToDWG_App.configManager.getCurConfigDir() + "Annotation_Assignments.csv";
+            // flag 41: ignore host graphics (bit 0), option 2 (bits 2-3), do not modify the attribute layer (bit 5)
+            File.WriteAllLines(file, new[] { "Process:bool;Auto:bool;Category:int;Block:string;AnnoSettingsFlag:int", "True;False;-2000460;DOOR_TAG;41" });
+
+            ExpConfig dlg = OpenAnnotationTab(out ToolStripItemCollection menu, out ComboBox unassigned);
+            Assert.Equal(new[] { true, false, false, false, true }, menu.Cast<ToolStripMenuItem>().Take(5).Select(i => i.Checked));
+            Assert.Equal(2, unassigned.SelectedIndex);
+            foreach (int i in new[] { 0, 1, 2, 4 }) ((ToolStripMenuItem)menu[i]).Checked = !((ToolStripMenuItem)menu[i]).Checked;
+            unassigned.SelectedIndex = 1;
+            TestHost.WithDialogs(() => TestHost.Get<Button>(dlg, "butApply").PerformClick(), null, dlg);
+            dlg.Close();
+            DataTable t;
+            Assert.True(Utils.CreateTableFromCSV(file, out t));
+            // now: host graphics kept, AutoCAD positions, option 1, attribute style, layer kept, not all attributes
+            Assert.Equal(2 + 4 + 16 + 32 + 64, t.Rows.Cast<DataRow>().Single(r => (int)r["Category"] == -2000460)["AnnoSettingsFlag"]);
+
+            dlg = OpenAnnotationTab(out menu, out unassigned);
+            Assert.Equal(new[] { false, true, true, false, false }, menu.Cast<ToolStripMenuItem>().Take(5).Select(i => i.Checked));
+            Assert.Equal(1, unassigned.SelectedIndex);
+            dlg.Close();
+        }
+
+        /// <summary>ExpConfig with its annotation tab, as ConfigPreDlg opens it; the row of the door tags selected.</summary>
+        static ExpConfig OpenAnnotationTab(out ToolStripItemCollection menu, out ComboBox unassigned)
+        {
+            ExpConfig dlg = new ExpConfig(new[] { false, false, false, false, true, false });
+            TestHost.WithDialogs(() => { dlg.Show(); Application.DoEvents(); }, null, dlg);
+            DataGridView grid = TestHost.Get<DataGridView>(dlg, "dgAnnotationFamilies");
+            DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["Category"].Value.ToString() == "Door Tags");
+            grid.ClearSelection();
+            TestHost.WithDialogs(() => { row.Selected = true; Application.DoEvents(); }, null, dlg);
+            menu = TestHost.Get<ToolStripDropDownButton>(dlg, "toolStripDropDownButton1").DropDownItems;
+            unassigned = TestHost.Get<ComboBox>(dlg, "comboUnassignedAtts");
+            return dlg;
         }
     }
 }
