@@ -159,20 +159,112 @@ namespace RevitToDWG.Tests
             try
             {
                 string path = Path.Combine(Path.GetTempPath(), "rtd-csv-" + System.Guid.NewGuid().ToString("N") + ".csv");
-                File.WriteAllText(path, "catId:int;BlockName:string;bModifyBlock:bool;scaleX:double\n-2000023;Tür 1;True;0.5\n7;;False;-12.25\n");
+                File.WriteAllText(path, "catId:int;BlockName:string;bModifyBlock:bool;scaleX:double\n-2000023;Tür 1;True;0.5\n7;\"a;b\";False;-12.25\n");
                 DataTable t;
                 Assert.True(Utils.CreateTableFromCSV(path, out t));
                 Assert.True(Utils.CreateCSV_FromTable(t, path));
                 Assert.True(Utils.CreateTableFromCSV(path, out t));
                 Assert.Equal(new[] { typeof(int), typeof(string), typeof(bool), typeof(double) }, t.Columns.Cast<DataColumn>().Select(c => c.DataType));
                 Assert.Equal(new object[] { -2000023, "Tür 1", true, 0.5 }, t.Rows[0].ItemArray);
-                Assert.Equal(new object[] { 7, "", false, -12.25 }, t.Rows[1].ItemArray);
+                Assert.Equal(new object[] { 7, "a;b", false, -12.25 }, t.Rows[1].ItemArray);
                 Assert.False(Utils.CreateTableFromCSV(path + ".missing", out t));
             }
             finally
             {
                 Thread.CurrentThread.CurrentCulture = before;
             }
+        }
+    
+
+        /// <summary>
+        /// A parameter-to-attribute grid (as the door/window tab fills and saves it) keeps the
+        /// delimiter ";" through its CSV file.
+        /// </summary>
+        [Fact]
+        public void AssignmentGridKeepsSemicolonDelimiter()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "rtd-pars-" + System.Guid.NewGuid().ToString("N") + ".csv");
+            List<List<string>> choices = new List<List<string>>
+            {
+                new List<string> { "@:Complex Def.", "Mark", "Width" },
+                new List<string> { " ", ",", ";", "/", "_", "-" },
+                new List<string> { "Mark", "Width" },
+                new List<string> { "TAG", "W" },
+            };
+            List<string> headers = new List<string> { "Parameter", "Del", "Parameter2", "Attribute" };
+            List<string> unused = new List<string>();
+            DataGridView grid = new DataGridView();
+            Assert.True(Utils.FillComboBoxGrid(ref grid, choices, null, ref unused, true));
+            int i = grid.Rows.Add();
+            string[] row = { "Mark", ";", "Width", "TAG" };
+            for (int c = 0; c < 4; c++) grid.Rows[i].Cells[c].Value = row[c];
+            Utils.saveAssignments(headers, ref grid, path, ref unused, false);
+
+            DataTable t;
+            Assert.True(Utils.CreateTableFromCSV(path, out t));
+            Assert.True(Utils.FillComboBoxGrid(ref grid, choices, t, ref unused, true));
+            Assert.Empty(unused);
+            Assert.Equal(row, Enumerable.Range(0, 4).Select(c => grid.Rows[0].Cells[c].Value.ToString()));
+        }
+
+        /// <summary>
+        /// Instance and type parameters as the parameter lists name them keep their kind through
+        /// the complex tag definitions (ComplexTags.xml stores them with the internal prefixes).
+        /// </summary>
+        [Fact]
+        public void ListedParametersKeepTheirKindInComplexTags()
+        {
+            TestHost.Start();
+            var rm = ReviToDWG_App.rm;
+            var culture = ReviToDWG_App.curCulture;
+            string inst = rm.GetString("PREFIX_INSTANCE", culture), type = rm.GetString("PREFIX_TYPE", culture);
+            List<string> pars;
+            PPUtils.getParametersList(TestHost.Doc.Settings.Categories.get_Item(BuiltInCategory.OST_Doors), null, out pars, true, true, "",
+                TestHost.Doc, inst, type, rm.GetString("PREFIX_ANNOTATION", culture));
+            Assert.Contains(inst + "Mark", pars);
+            Assert.Contains(type + "Width", pars);
+
+            string dir = ReviToDWG_App.configManager.getCurConfigDir();
+            ComplexDefsUtils.resetComplexDefsData();
+            Assert.True(ComplexDefsUtils.initComplexDefsData(dir, rm, culture));
+            ComplexTags_Tag tag = ComplexDefsUtils.AddTag(-2000023);
+            ComplexDefsUtils.updateTagDef(tag.id, new List<ComplexTags_TagDef> { new ComplexTags_TagDef { tagId = tag.id, ParName = inst + "Mark" }, new ComplexTags_TagDef { tagId = tag.id, ParName = type + "Width" } });
+            ComplexDefsUtils.saveDict();
+            ComplexDefsUtils.resetComplexDefsData();
+            Assert.True(ComplexDefsUtils.initComplexDefsData(dir, rm, culture));
+            Assert.Equal(new[] { inst + "Mark", type + "Width" }, ComplexDefsUtils.getTagDef(tag.id).Select(d => d.ParName));
+        }
+
+        /// <summary>
+        /// An export of the sample's floor plan with the default configuration: the layers of the
+        /// drawing are those of its layer assignment, with the export's status value.
+        /// </summary>
+        [Fact]
+        public void ExportWithDefaultConfigurationUsesItsLayerAssignment()
+        {
+            TestHost.Start();
+            ExportDlg dlg = new ExportDlg();
+            string outDir = Path.Combine(TestHost.BaseDir, "out");
+            TestHost.WithDialogs(() =>
+            {
+                dlg.Show();
+                Application.DoEvents();
+                TestHost.Get<RichTextBox>(dlg, "richTextDwgDir").Text = outDir;
+                TestHost.Get<RichTextBox>(dlg, "richTextDwgName").Text = "plan";
+                TestHost.Call(dlg, "butOK_Click", null, System.EventArgs.Empty);
+            }, null, dlg);
+            dlg.Close();
+
+            List<string> layers = new List<string>();
+            using (var db = new Autodesk.AutoCAD.DatabaseServices.Database(false, true))
+            {
+                db.ReadDwgFile(Path.Combine(outDir, "plan.dwg"), FileShare.Read, true, "");
+                using (var tr = db.TransactionManager.StartTransaction())
+                    foreach (var id in (Autodesk.AutoCAD.DatabaseServices.LayerTable)tr.GetObject(db.LayerTableId, Autodesk.AutoCAD.DatabaseServices.OpenMode.ForRead))
+                        layers.Add(((Autodesk.AutoCAD.DatabaseServices.LayerTableRecord)tr.GetObject(id, Autodesk.AutoCAD.DatabaseServices.OpenMode.ForRead)).Name);
+            }
+            foreach (string layer in new[] { "A-WALL-FULL-N", "A-DOOR-N", "A-DOOR-SWNG-N", "A-GLAZ-N", "A-AREA-IDEN-N", "A-ANNO-SYMB-N" })
+                Assert.Contains(layer, layers);
         }
     }
 }
