@@ -205,11 +205,13 @@ namespace RevitToDWG
         }
 
         /// <summary>
-        /// Stores the mapping table and writes it at once.
+        /// Stores the mapping table and writes it at once when the standard is on disk under its
+        /// name (a new standard or a copy writes it with save()).
         /// </summary>
         public void setMappingTable(string componentName, DataTable mappingTable)
         {
             mappingTables[componentName] = mappingTable;
+            if (!loaded || name != catInfoName) return;
             Directory.CreateDirectory(dirOf(name));
             Utils.CreateCSV_FromTable(mappingTable, dirOf(name) + "\\Mapping_" + componentName + ".csv");
         }

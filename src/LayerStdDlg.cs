@@ -1112,7 +1112,7 @@ namespace RevitToDWG
 									// then it will not be written in output database or to a schedule
 									string s1 = ReviToDWG_App.rm.GetString("CONTEXT_NOT_ALLOW", ReviToDWG_App.curCulture);
 									System.Windows.Forms.MessageBox.Show(s1);
-									string s = "L_STD_VALUE_" + val.ToString();
+									string s = "L_STD_VALUE_" + LayerStandard.values.Any.ToString();
 									comboBox.Text = ReviToDWG_App.rm.GetString(s, ReviToDWG_App.curCulture);
 								}
 								else
@@ -1185,8 +1185,8 @@ namespace RevitToDWG
 									}
 								}
 
-								btnParam.Enabled = true;
-								button.Enabled = true;
+								btnParam.Enabled = bValueEnable;
+								button.Enabled = bValueEnable;
 								break;
 							default:
 								btnParam.Enabled = false;
@@ -1425,7 +1425,7 @@ namespace RevitToDWG
 					DialogResult dlgr = dlg.ShowDialog();
 					if (dlgr == DialogResult.OK)
 					{
-						instance.bModified = dlg.bComponentSettingsChanged;
+						instance.bModified = instance.bModified || dlg.bComponentSettingsChanged;
 						if (dlg.bComponentSettingsChanged)
 						{
 							instance.setFrom(dlg.component);
@@ -1460,7 +1460,7 @@ namespace RevitToDWG
 				}
 				else
 				{
-					RevitMappingsDlg dlgrmd = new RevitMappingsDlg(c, t, con);
+					RevitMappingsDlg dlgrmd = new RevitMappingsDlg(c, t, con, layerStandard);
 					dlgrmd.FormClosed += new FormClosedEventHandler(this.revitMappingsDlg_FormClosed);
 					dlgrmd.ShowDialog();
 				}
@@ -1674,8 +1674,9 @@ namespace RevitToDWG
 
 		void dlg_KeyPress(object sender, KeyPressEventArgs e)
 		{
-			// KeyPreview routes key presses here first. They are filtered by the current cell's
-			// column.
+			// KeyPreview routes key presses here first. Those in the grid are filtered by the
+			// current cell's column.
+			if (!dgv.ContainsFocus) return;
 			LayerStdDlg.dlgcols col = (LayerStdDlg.dlgcols)dgv.CurrentCell.ColumnIndex;
 			switch (col)
 			{

@@ -34,6 +34,7 @@ namespace RevitToDWG
         CategoryInfo_MappingTableEntry curMappingItemEntry;
 
         int iCountNewItems = 0;
+        Dictionary<int, Tuple<CategoryInfo_MappingTableEntry, bool, bool, string>> entriesOnOpen;
         bool bContentSaved = false;
         bool bChangesMade = false;
         /// <summary>
@@ -60,23 +61,21 @@ namespace RevitToDWG
         }
 
         /// <summary>
-        /// Entries with negative keys were added in this dialog and exist only in memory. Unless OK
-        /// was pressed, they are removed from the shared mapping table here, so cancelling or
-        /// closing the window discards every addition.
+        /// Unless OK was pressed, the shared mapping table is set back to its state on opening:
+        /// additions are removed, deleted, flagged and updated entries restored.
         /// </summary>
         private void ParameterMappingDlg_FormClosing(object sender, FormClosingEventArgs e)
         {
             if (bContentSaved)
                 return;
 
-            List<int> lRemoveKeys = new System.Collections.Generic.List<int>();
-            foreach (KeyValuePair<int, CategoryInfo_MappingTableEntry> keyval in lstd.dict_CategoryInfo_MappingTable)
+            foreach (KeyValuePair<int, Tuple<CategoryInfo_MappingTableEntry, bool, bool, string>> p in entriesOnOpen)
             {
-                if (keyval.Key < 0)
-                    lRemoveKeys.Add(keyval.Key);
+                p.Value.Item1.bToBeDeleted = p.Value.Item2;
+                p.Value.Item1.bModified = p.Value.Item3;
+                p.Value.Item1.LayerValue = p.Value.Item4;
             }
-            foreach (int removeKey in lRemoveKeys)
-                lstd.dict_CategoryInfo_MappingTable.Remove(removeKey);
+            lstd.dict_CategoryInfo_MappingTable = entriesOnOpen.ToDictionary(p => p.Key, p => p.Value.Item1);
         }
 
         /// <summary>
@@ -193,6 +192,7 @@ namespace RevitToDWG
 
             butOK.Enabled = false;
             textCompName.Text = compName;
+            entriesOnOpen = lstd.dict_CategoryInfo_MappingTable.ToDictionary(p => p.Key, p => Tuple.Create(p.Value, p.Value.bToBeDeleted, p.Value.bModified, p.Value.LayerValue));
 
             compId = lstd.dict_ComponentNameToDatabaseId[compName];
             component = lstd.dict_CategoryInfo_Components[compId];
@@ -314,10 +314,10 @@ namespace RevitToDWG
             }
 
             textToleranz.Enabled = bHasInterval && component.ParStorageType == (int)StorageType.Double;
-            // Default tolerance, written with a comma as decimal separator. It is copied into the
+            // Default tolerance, written in the current culture. It is copied into the
             // tolerance field of each new double range whose tolerance was left empty.
             if (textToleranz.Enabled)
-                textToleranz.Text = "0,1";
+                textToleranz.Text = (0.1).ToString();
 
 
             // Buttons initialisieren

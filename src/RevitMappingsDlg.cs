@@ -16,13 +16,15 @@ namespace RevitToDWG
         DataTable componentValuesTable = null;
         DataTable mappingTable = null;
         LayerStandard.context context;
+        LayerStandard lstd;                     // the standard open in LayerStdDlg
 
         Dictionary<string, string> mappingsDict = null;            // Revit type, layer std value (LayerStandard.mappingcolumns)
         Dictionary<string, int> layerStdMappingCountDict = null;   // layer std value, number of mapped elements
 
-        public RevitMappingsDlg(string component, DataTable componentValuesTable, LayerStandard.context context)
+        public RevitMappingsDlg(string component, DataTable componentValuesTable, LayerStandard.context context, LayerStandard lstd)
         {
             InitializeComponent();
+            this.lstd = lstd;
 
             this.component = component;
             this.componentValuesTable = componentValuesTable;
@@ -79,7 +81,7 @@ namespace RevitToDWG
 
         private void prepareMappingsDictionary()
         {
-            mappingTable = ReviToDWG_App.configManager.getCurrentLayerStandard().getMappingTable(component);
+            mappingTable = lstd.getMappingTable(component);
             if (mappingTable != null)
             {
                 string key_layerstd = Enum.GetName(typeof(LayerStandard.mappintablecolumns), LayerStandard.mappintablecolumns.Layerstandard);
@@ -167,6 +169,8 @@ namespace RevitToDWG
         {
             // Every Revit row is recoloured against the newly selected layer standard value, and
             // its tick box shows whether it maps to that value.
+            // (Mono raises this while the grid is bound, before it has a current row)
+            if (dgvLayerStd.CurrentRow == null) return;
             dgvRevitElements.Enabled = true;
             dgvRevitElements.ClearSelection();
             string layerStd = dgvLayerStd.CurrentRow.Cells[(int)LayerStdListValuesDlg.cols.Value].Value.ToString();
@@ -258,6 +262,12 @@ namespace RevitToDWG
                                 // update value of key (revit type)
                                 mappingsDict.Remove(revitType);
                                 mappingsDict.Add(revitType, layerStd);
+
+                                // move the count from the former value to this one and recolour
+                                layerStdMappingCountDict[val] -= 1;
+                                layerStdMappingCountDict.TryGetValue(layerStd, out int num);
+                                layerStdMappingCountDict[layerStd] = num + 1;
+                                foreach (DataGridViewRow r in dgvLayerStd.Rows) setColorForLayerStdRow(r, r.Cells[(int)LayerStdListValuesDlg.cols.Value].Value.ToString());
                             }
                         }
                         else
@@ -378,7 +388,7 @@ namespace RevitToDWG
             }
 
             // save changed mapping table
-            ReviToDWG_App.configManager.getCurrentLayerStandard().setMappingTable(component, mappingTable);
+            lstd.setMappingTable(component, mappingTable);
             
             this.DialogResult = DialogResult.OK;
             this.Close();

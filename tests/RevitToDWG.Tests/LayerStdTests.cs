@@ -43,7 +43,11 @@ namespace RevitToDWG.Tests
         {
             DataGridView dgv = Grid(dlg);
             dgv.CurrentCell = dgv.Rows[row].Cells[(int)col];
-            return TestHost.WithDialogs(() => TestHost.Call(dlg, "dgv_CellContentClick", dgv, new DataGridViewCellEventArgs((int)col, row)), onForm, dlg);
+            List<string> errors = new List<string>();
+            Action<Form> handle = onForm == null ? null : (Action<Form>)(f => { try { onForm(f); } catch (Exception e) { errors.Add(e.ToString()); f.Close(); } });
+            List<string> seen = TestHost.WithDialogs(() => TestHost.Call(dlg, "dgv_CellContentClick", dgv, new DataGridViewCellEventArgs((int)col, row)), handle, dlg);
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            return seen;
         }
 
         static void Ok(Form f, string button = "butOK") => TestHost.Get<Button>(f, button).PerformClick();
@@ -121,6 +125,122 @@ namespace RevitToDWG.Tests
             Assert.Equal("Fire Rating", lstd.getCategoryInfo_Component("Fire").ParameterName);
             Assert.Equal(new[] { -2000023 }, lstd.getCategoriesList("Fire"));
             dlg.Close();
+        }
+
+        // A stored standard (not the current one) with a fixed-list component "Major" for all
+        // categories and a parameter component "Occ" (Occupants, an integer) of the rooms.
+        static void MakeStandard(string name)
+        {
+            DataTable t = new DataTable();
+            LayerStandard.createColumns(ref t);
+            t.Rows.Add("Major", 4, false, "-", false, false, "UserDefinedPerCategoryAndRepresentation", "FixedList", false, false);
+            t.Rows.Add("Occ", 2, false, "", false, false, "Parameter", "Any", false, false);
+            LayerStandard l = new LayerStandard();
+            l.setName(name, true);
+            l.setDataTable(t);
+            DataTable v = l.getComponentValuesTable("Major");
+            v.Rows.Add("WALL", "Walls");
+            v.Rows.Add("DOOR", "Doors");
+            l.setComponentValuesTable("Major", v);
+            l.dict_CategoryInfo_Components[-1] = new CategoryInfo_Components { Component = "Major" };
+            l.dict_CategoryInfo_Components[-2] = new CategoryInfo_Components { Component = "Occ", AllCategories = false, DefineByCatUsed = true, ParameterName = "Occupants", ParStorageType = 1 };
+            l.dict_CategoryInfo_Categories[-1] = new CategoryInfo_Categories { Component_ID = -2, Category_ID = -2000160 };
+            l.save();
+        }
+
+        // Editing a stored standard: the fixed list gets a value, and the component, no longer
+        // for all categories, gets two categories; both are saved and read back.
+        [Fact]
+        public void FixedListValuesAndCategorySelectionAreSavedAndReadBack()
+        {
+            TestHost.Start();
+            MakeStandard("Other");
+            LayerStdDlg dlg = Open(ReviToDWG_App.configManager.getLayerStandard("Other"), false);
+            Click(dlg, 0, LayerStdDlg.dlgcols.ValuesBtn, f =>
+            {
+                TestHost.Get<DataGridView>(f, "dgv").Rows.Add("", "WIND", "Windows");
+                Ok(f);
+            });
+            Click(dlg, 0, LayerStdDlg.dlgcols.AllCategories);
+            Set(dlg, 0, LayerStdDlg.dlgcols.AllCategories, false);
+            Click(dlg, 0, LayerStdDlg.dlgcols.CategoriesBtn, f =>
+            {
+                CheckedListBox list = TestHost.Get<CheckedListBox>(f, "listCategories");
+                list.SetItemChecked(list.Items.IndexOf("Walls"), true);
+                list.SetItemChecked(list.Items.IndexOf("Windows"), true);
+                Ok(f);
+            });
+            List<string> msgs = TestHost.WithDialogs(() => TestHost.Get<Button>(dlg, "butSave").PerformClick(), null, dlg);
+            Assert.True(dlg.DialogResult == DialogResult.OK, string.Join(" | ", msgs));
+            dlg.Dispose();
+
+            LayerStandard lstd = ReviToDWG_App.configManager.getLayerStandard("Other");
+            Assert.Equal(new[] { "WALL", "DOOR", "WIND" }, lstd.getComponentValuesTable("Major").Rows.Cast<DataRow>().Select(r => r["Value"].ToString()));
+            Assert.False(lstd.isForAllCategories("Major"));
+            Assert.Equal(new[] { -2000011, -2000014 }, lstd.getCategoriesList("Major").OrderByDescending(c => c));
+        }
+
+        // A host-type mapping (category Walls to a value) made from LayerStdDlg is saved with the
+        // standard open there, not the configuration's current one; moving the type to another
+        // value moves the mark (grey) to that value's row.
+        [Fact]
+        public void HostTypeMappingIsSavedForTheStandardBeingEdited()
+        {
+            TestHost.Start();
+            MakeStandard("Other");
+            LayerStdDlg dlg = Open(ReviToDWG_App.configManager.getLayerStandard("Other"), false);
+            List<System.Drawing.Color> colours = null;
+            Click(dlg, 0, LayerStdDlg.dlgcols.MappingBtn, f =>
+            {
+                DataGridView std = TestHost.Get<DataGridView>(f, "dgvLayerStd");
+                DataGridView revit = TestHost.Get<DataGridView>(f, "dgvRevitElements");
+                DataGridViewRow walls = revit.Rows.Cast<DataGridViewRow>().First(r => r.Cells[1].Value.ToString() == "Walls");
+                revit.CurrentCell = walls.Cells[0];
+                foreach (int value in new[] { 0, 1 })
+                {
+                    // (a selected type row would select its value again)
+                    revit.ClearSelection();
+                    std.CurrentCell = std.Rows[value].Cells[0];
+                    walls.Cells[0].Value = true;
+                    TestHost.Call(f, "dgvRevitElements_CellContentClick", revit, new DataGridViewCellEventArgs(0, walls.Index));
+                }
+                colours = std.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Style.BackColor).ToList();
+                Ok(f, "butSave");
+            });
+            dlg.Close();
+
+            Assert.Equal(new[] { System.Drawing.Color.White, System.Drawing.Color.LightGray }, colours);
+            string[] lines = File.ReadAllLines(Path.Combine(TestHost.BaseDir, "LayerStandards", "Other", "Mapping_Major.csv"));
+            Assert.Equal(new[] { "Walls", "DOOR" }, lines[1].Split(';'));
+        }
+
+        // An integer range that overlaps one already mapped is refused; the first range is
+        // saved with the standard.
+        [Fact]
+        public void ParameterMappingWithOverlappingRangeIsRefused()
+        {
+            TestHost.Start();
+            MakeStandard("Other");
+            LayerStdDlg dlg = Open(ReviToDWG_App.configManager.getLayerStandard("Other"), false);
+            List<string> seen = Click(dlg, 1, LayerStdDlg.dlgcols.MappingBtn, f =>
+            {
+                if (!(f is ParameterMappingDlg)) { f.Close(); return; }
+                foreach (string[] range in new[] { new[] { "1", "4", "S" }, new[] { "3", "6", "L" } })
+                {
+                    TestHost.Get<TextBox>(f, "textLower").Text = range[0];
+                    TestHost.Get<TextBox>(f, "textUpper").Text = range[1];
+                    TestHost.Get<TextBox>(f, "textValue").Text = range[2];
+                    Ok(f, "butAdd");
+                }
+                Ok(f);
+            });
+            Assert.Contains(seen, t => t.Contains(ReviToDWG_App.rm.GetString("OVERLAP_ERR")));
+            TestHost.WithDialogs(() => TestHost.Get<Button>(dlg, "butSave").PerformClick(), null, dlg);
+            dlg.Dispose();
+
+            LayerStandard lstd = ReviToDWG_App.configManager.getLayerStandard("Other");
+            CategoryInfo_MappingTableEntry entry = lstd.dict_CategoryInfo_MappingTable.Values.Single();
+            Assert.Equal(new object[] { 1, 4, "S" }, new object[] { entry.Value_Int_Lower, entry.Value_Int_Upper, entry.LayerValue });
         }
     }
 }
