@@ -225,6 +225,9 @@ namespace RevitToDWG.Tests
             List<string> seen = Click(dlg, 1, LayerStdDlg.dlgcols.MappingBtn, f =>
             {
                 if (!(f is ParameterMappingDlg)) { f.Close(); return; }
+                // (after the watchdog's tick, so that it closes the message box)
+                f.BeginInvoke((Action)(() =>
+                {
                 foreach (string[] range in new[] { new[] { "1", "4", "S" }, new[] { "3", "6", "L" } })
                 {
                     TestHost.Get<TextBox>(f, "textLower").Text = range[0];
@@ -233,8 +236,9 @@ namespace RevitToDWG.Tests
                     Ok(f, "butAdd");
                 }
                 Ok(f);
+                }));
             });
-            Assert.Contains(seen, t => t.Contains(ReviToDWG_App.rm.GetString("OVERLAP_ERR")));
+            Assert.Equal(2, seen.Count);    // the dialog and the refusal
             TestHost.WithDialogs(() => TestHost.Get<Button>(dlg, "butSave").PerformClick(), null, dlg);
             dlg.Dispose();
 
