@@ -446,6 +446,14 @@ namespace RevitToDWG
                 {
                     end = (i == last || delim.Length == 0) ? -1 : layerName.IndexOf(delim, pos, StringComparison.Ordinal);
                     if (end < 0) end = layerName.Length;
+                    // a wildcard ("??") is the place of a later component whose value is found at
+                    // export: an omittable component with a value of its own is then missing
+                    if (c.isOmittable() && i < last && end > pos && layerName.Substring(pos, end - pos).Trim('?').Length == 0 &&
+                        (c.getContext() == context.UserDefinedPerCategory || c.getContext() == context.UserDefinedPerCategoryAndRepresentation || c.getContext() == context.Constant))
+                    {
+                        spans.Add(new int[] { pos, 0 });
+                        continue;
+                    }
                 }
                 spans.Add(new int[] { pos, end - pos });
                 pos = end + (!c.isFixedSize() && end < layerName.Length ? delim.Length : 0);
@@ -460,7 +468,8 @@ namespace RevitToDWG
         /// </summary>
         public int decomposeLayer(string layerName, Category cat, out List<string> compValues, out List<int> compLengths)
         {
-            List<int[]> spans = splitLayer(layerName ?? "", cat);
+            layerName = layerName ?? "";
+            List<int[]> spans = splitLayer(layerName, cat);
             compValues = new List<string>();
             compLengths = new List<int>();
             for (int i = 0; i < spans.Count; i++)
@@ -476,7 +485,7 @@ namespace RevitToDWG
         /// <summary>
         /// Builds a layer name from one value per component. A length of 0 marks a value as
         /// missing: an omittable component is then left out together with its delimiter.
-        /// Components not used for cat (when given) are left out.
+        /// Components not used for cat (when given) and empty values at the end are left out.
         /// </summary>
         public string composeLayerName(List<string> compValues, List<int> compLengths, Category cat)
         {
@@ -491,6 +500,8 @@ namespace RevitToDWG
                 if (len == 0) v = "";
                 parts.Add(c.isFixedSize() ? new string[] { c.getCorrectLayerName(v), "" } : new string[] { v, c.getDelimiter() });
             }
+            // empty values at the end are not present: no delimiter is left before them
+            while (parts.Count > 0 && parts[parts.Count - 1][0].Length == 0) parts.RemoveAt(parts.Count - 1);
             string name = "";
             for (int k = 0; k < parts.Count; k++) name += parts[k][0] + (k < parts.Count - 1 ? parts[k][1] : "");
             return name;

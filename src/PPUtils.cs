@@ -203,9 +203,11 @@ namespace RevitToDWG
         }
 
         /// <summary>
-        /// Reads the DWG file dwgPath and adds its model space to db as the block definition
-        /// blockName. Returns the id of the new definition, ObjectId.Null if the file can't be read.
-        /// bOpenForWrite is not needed by the stand-alone database and is ignored.
+        /// Reads the DWG file dwgPath and adds its definition blockName (a template's block), else its
+        /// model space, to db as the block definition blockName; the layers, text styles and blocks
+        /// its entities use are taken over (records of the same name in db are kept). Returns the id
+        /// of the new definition, ObjectId.Null if the file can't be read. bOpenForWrite is not
+        /// needed by the stand-alone database and is ignored.
         /// </summary>
         public static Acad.ObjectId insertBlockIntoDwg(string dwgPath, string blockName, bool bOpenForWrite, ref Acad.BlockTable bt, ref Acad.Database db)
         {
@@ -223,19 +225,16 @@ namespace RevitToDWG
                 using (Acad.Transaction tr = db.TransactionManager.StartTransaction())
                 {
                     Acad.BlockTable btSource = (Acad.BlockTable)trSource.GetObject(source.BlockTableId, Acad.OpenMode.ForRead);
-                    Acad.BlockTableRecord ms = (Acad.BlockTableRecord)trSource.GetObject(btSource[Acad.BlockTableRecord.ModelSpace], Acad.OpenMode.ForRead);
+                    // a drawing that defines the block (a template) gives that definition, any other its model space
+                    Acad.BlockTableRecord ms = (Acad.BlockTableRecord)trSource.GetObject(btSource[btSource.Has(blockName) ? blockName : Acad.BlockTableRecord.ModelSpace], Acad.OpenMode.ForRead);
                     Acad.BlockTableRecord btr = new Acad.BlockTableRecord();
                     btr.Name = blockName;
                     Acad.ObjectId id = bt.Add(btr);
                     tr.AddNewlyCreatedDBObject(btr, true);
-                    foreach (Acad.ObjectId entId in ms)
-                    {
-                        Acad.Entity ent = trSource.GetObject(entId, Acad.OpenMode.ForRead) as Acad.Entity;
-                        if (ent == null) continue;
-                        Acad.Entity copy = (Acad.Entity)ent.Clone();
-                        btr.AppendEntity(copy);
-                        tr.AddNewlyCreatedDBObject(copy, true);
-                    }
+                    // The model space is copied into the definition with what it refers to (layers, text styles, nested blocks).
+                    Acad.ObjectIdCollection ids = new Acad.ObjectIdCollection();
+                    foreach (Acad.ObjectId entId in ms) ids.Add(entId);
+                    source.WblockCloneObjects(ids, id, new Acad.IdMapping(), Acad.DuplicateRecordCloning.Ignore, false);
                     tr.Commit();
                     return id;
                 }

@@ -75,12 +75,43 @@ namespace RevitToDWG
 
         static object csvValue(string s, Type t)
         {
-            if (s.Length >= 2 && s[0] == '"' && s[s.Length - 1] == '"') s = s.Substring(1, s.Length - 2);
             if (t == typeof(string)) return s;
             s = s.Trim();
             if (t == typeof(bool)) return s == "1" || s == "T" || s.Equals("true", StringComparison.OrdinalIgnoreCase);
             if (t == typeof(int)) return s.Length == 0 ? 0 : Convert.ToInt32(s, CultureInfo.InvariantCulture);
             return s.Length == 0 ? 0.0 : Convert.ToDouble(s, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// The cells of a line; a cell in double quotes may hold ';' (a doubled quote stands for one).
+        /// </summary>
+        static List<string> csvCells(string line)
+        {
+            List<string> cells = new List<string>();
+            StringBuilder cur = new StringBuilder();
+            bool quoted = false;
+            for (int i = 0; i < line.Length; i++)
+            {
+                char ch = line[i];
+                if (ch == '"' && quoted && i + 1 < line.Length && line[i + 1] == '"') cur.Append(line[++i]);
+                else if (ch == '"') quoted = !quoted;
+                else if (ch == ';' && !quoted)
+                {
+                    cells.Add(cur.ToString());
+                    cur.Clear();
+                }
+                else cur.Append(ch);
+            }
+            cells.Add(cur.ToString());
+            return cells;
+        }
+
+        /// <summary>
+        /// A cell as written: in double quotes when it holds ';' or '"'.
+        /// </summary>
+        static string csvCell(string s)
+        {
+            return s.IndexOfAny(new[] { ';', '"' }) < 0 ? s : "\"" + s.Replace("\"", "\"\"") + "\"";
         }
 
         /// <summary>
@@ -104,10 +135,10 @@ namespace RevitToDWG
                 for (int l = 1; l < lines.Length; l++)
                 {
                     if (lines[l].Length == 0) continue;
-                    string[] cells = lines[l].Split(';');
+                    List<string> cells = csvCells(lines[l]);
                     DataRow row = t.NewRow();
                     for (int c = 0; c < t.Columns.Count; c++)
-                        row[c] = csvValue(c < cells.Length ? cells[c] : "", t.Columns[c].DataType);
+                        row[c] = csvValue(c < cells.Count ? cells[c] : "", t.Columns[c].DataType);
                     t.Rows.Add(row);
                 }
                 t.AcceptChanges();
@@ -132,7 +163,7 @@ namespace RevitToDWG
                 foreach (DataRow row in table.Rows)
                 {
                     if (row.RowState == DataRowState.Deleted) continue;
-                    sb.AppendLine(string.Join(";", row.ItemArray.Select(v => Convert.ToString(v, CultureInfo.InvariantCulture))));
+                    sb.AppendLine(string.Join(";", row.ItemArray.Select(v => csvCell(Convert.ToString(v, CultureInfo.InvariantCulture)))));
                 }
                 File.WriteAllText(path, sb.ToString(), Encoding.UTF8);
                 return true;
@@ -405,7 +436,8 @@ namespace RevitToDWG
         /// <summary>
         /// One combo-box column per list of choices (plus a button column when there are four or
         /// more lists and bButtonColumn is set); a data row whose values are not all among the
-        /// choices goes to unusedEntries as "a;b;c;d".
+        /// choices goes to unusedEntries as "a;b;c;d". A complex definition row (first value
+        /// "@:...") keeps the tag id of its third column.
         /// </summary>
         public static bool FillComboBoxGrid(ref DataGridView grid, List<List<string>> choicesPerColumn, DataTable data, ref List<string> unusedEntries, bool bButtonColumn)
         {
@@ -425,15 +457,19 @@ namespace RevitToDWG
                 List<string> vals = new List<string>();
                 for (int c = 0; c < choicesPerColumn.Count; c++)
                     vals.Add(c < data.Columns.Count ? r[c].ToString() : "");
+                // a complex definition ("@:...") holds its tag id in the third column
+                bool complexDef = vals[0].StartsWith("@") && vals.Count > 2;
                 bool ok = true;
                 for (int c = 0; c < vals.Count; c++)
-                    if (vals[c].Length > 0 && !choicesPerColumn[c].Contains(vals[c])) ok = false;
+                    if (vals[c].Length > 0 && !choicesPerColumn[c].Contains(vals[c]) && !(complexDef && c == 2)) ok = false;
                 if (!ok)
                 {
-                    unusedEntries.Add(string.Join(";", vals));
+                    unusedEntries.Add(string.Join(";", vals.Select(csvCell)));
                     continue;
                 }
                 int i = grid.Rows.Add();
+                if (complexDef && vals[2].Length > 0 && !choicesPerColumn[2].Contains(vals[2]))
+                    ((DataGridViewComboBoxCell)grid.Rows[i].Cells[2]).Items.Add(vals[2]);
                 for (int c = 0; c < vals.Count; c++)
                     if (vals[c].Length > 0) grid.Rows[i].Cells[c].Value = vals[c];
             }
@@ -455,7 +491,7 @@ namespace RevitToDWG
                 for (int c = 0; c < headers.Count; c++)
                 {
                     object v = row.Cells[c].Value;
-                    vals.Add(bQuote ? "\"" + v + "\"" : Convert.ToString(v));
+                    vals.Add(bQuote ? "\"" + Convert.ToString(v).Replace("\"", "\"\"") + "\"" : csvCell(Convert.ToString(v)));
                 }
                 if (vals.All(s => s.Length == 0 || s == "\"\"")) continue;
                 sb.AppendLine(string.Join(";", vals));
