@@ -246,5 +246,29 @@ namespace RevitToDWG.Tests
             CategoryInfo_MappingTableEntry entry = lstd.dict_CategoryInfo_MappingTable.Values.Single();
             Assert.Equal(new object[] { 1, 4, "S" }, new object[] { entry.Value_Int_Lower, entry.Value_Int_Upper, entry.LayerValue });
         }
+
+        // ExpConfig's general tab renames the configuration's standard: its file and folder
+        // take the new name, and so does every configuration that uses it.
+        [Fact]
+        public void RenamingAStandardUpdatesTheConfigurationsUsingIt()
+        {
+            TestHost.Start();
+            string dir = Path.Combine(TestHost.BaseDir, "LayerStandards");
+            ExpConfig dlg = new ExpConfig();
+            TestHost.WithDialogs(() => { dlg.Show(); Application.DoEvents(); }, null, dlg);
+            Assert.Equal("AIA", TestHost.Get<ComboBox>(dlg, "comboLayerStandards").Text);
+            TestHost.Get<TextBox>(dlg, "textLayerStandardName").Text = "AIA new";
+            List<string> msgs = TestHost.WithDialogs(() => TestHost.Get<Button>(dlg, "butLstdRename").PerformClick(), null, dlg);
+            Assert.True(msgs.Count == 0, string.Join(" | ", msgs));
+            Assert.Equal("AIA new", TestHost.Get<ComboBox>(dlg, "comboLayerStandards").Text);
+            dlg.Close();
+
+            Assert.True(File.Exists(Path.Combine(dir, "AIA new.csv")) && Directory.Exists(Path.Combine(dir, "AIA new")));
+            Assert.False(File.Exists(Path.Combine(dir, "AIA.csv")) || Directory.Exists(Path.Combine(dir, "AIA")));
+            string[] rows = File.ReadAllLines(Path.Combine(TestHost.BaseDir, "Configurations", "ConfigSettings.csv"));
+            Assert.StartsWith("AIA;AIA new;", rows.Single(r => r.StartsWith("AIA;")));
+            ReviToDWG_App.configManager.readConfigSettings();
+            Assert.Equal("AIA new", ReviToDWG_App.configManager.getCurrentLayerStandard().getName());
+        }
     }
 }
