@@ -270,5 +270,46 @@ namespace RevitToDWG.Tests
             ReviToDWG_App.configManager.readConfigSettings();
             Assert.Equal("AIA new", ReviToDWG_App.configManager.getCurrentLayerStandard().getName());
         }
+
+        // The fixed list of the default standard's Status takes values from a DWG's layers:
+        // the Status part of each layer name, when new and not longer than the component.
+        [Fact]
+        public void FixedListImportsValuesFromTheLayersOfADwg()
+        {
+            TestHost.Start();
+            string dwg = Path.Combine(TestHost.BaseDir, "layers.dwg");
+            using (Autodesk.AutoCAD.DatabaseServices.Database db = new Autodesk.AutoCAD.DatabaseServices.Database(true, true))
+            {
+                using (Autodesk.AutoCAD.DatabaseServices.Transaction tr = db.TransactionManager.StartTransaction())
+                {
+                    Autodesk.AutoCAD.DatabaseServices.LayerTable lt = (Autodesk.AutoCAD.DatabaseServices.LayerTable)tr.GetObject(db.LayerTableId, Autodesk.AutoCAD.DatabaseServices.OpenMode.ForWrite);
+                    foreach (string name in new[] { "A-WALL-FULL-X", "A-DOOR-FULL-N", "A-WALL-FULL-XY" })
+                    {
+                        Autodesk.AutoCAD.DatabaseServices.LayerTableRecord l = new Autodesk.AutoCAD.DatabaseServices.LayerTableRecord { Name = name, Description = "from DWG" };
+                        lt.Add(l);
+                        tr.AddNewlyCreatedDBObject(l, true);
+                    }
+                    tr.Commit();
+                }
+                db.SaveAs(dwg, Autodesk.AutoCAD.DatabaseServices.DwgVersion.AC1032);
+            }
+            LayerStdDlg dlg = Open(ReviToDWG_App.configManager.getLayerStandard("AIA"), false);
+            Click(dlg, 3, LayerStdDlg.dlgcols.ValuesBtn, f =>
+            {
+                if (f is LayerStdListValuesDlg)
+                    f.BeginInvoke((Action)(() => { Ok(f, "butImport"); Ok(f); }));
+                else
+                {
+                    TestHost.AllControls(f).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = dwg;
+                    TestHost.AllControls(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "Open").PerformClick();
+                }
+            });
+            TestHost.WithDialogs(() => TestHost.Get<Button>(dlg, "butSave").PerformClick(), null, dlg);
+            dlg.Dispose();
+
+            DataTable values = ReviToDWG_App.configManager.getLayerStandard("AIA").getComponentValuesTable("Status");
+            Assert.Equal(new[] { "N", "E", "D", "F", "T", "M", "X" }, values.Rows.Cast<DataRow>().Select(r => r["Value"].ToString()));
+            Assert.Equal("from DWG", values.Rows[6]["Desc"]);
+        }
     }
 }
