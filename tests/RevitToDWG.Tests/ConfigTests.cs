@@ -321,6 +321,7 @@ namespace RevitToDWG.Tests
             System.Func<LayerStdDlg.dlgcols, char, bool> refused = (col, c) =>
             {
                 dgv.CurrentCell = dgv.Rows[0].Cells[(int)col];
+                dgv.Focus();
                 KeyPressEventArgs e = new KeyPressEventArgs(c);
                 TestHost.Call(lsd, "dlg_KeyPress", lsd, e);
                 return e.Handled;
