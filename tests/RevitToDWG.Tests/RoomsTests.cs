@@ -61,17 +61,12 @@ namespace RevitToDWG.Tests
                 .Select(r => r.get_Parameter(BuiltInParameter.ROOM_NAME)?.AsString() + " " + r.get_Parameter(BuiltInParameter.ROOM_NUMBER)?.AsString()).ToList();
 
         // On the second plan (a DWG with two space polylines and their tags placed in it) the
-        // dialog's OK makes two rooms with the tags' names and numbers, given the configuration's
-        // space layer and its assignment of the room tag attributes.
+        // dialog's OK makes two rooms with the tags' names and numbers, after the default
+        // configuration's space layer and its assignment of the room tag attributes.
         [Fact]
         public void CreateStepMakesRoomsFromTagsOfPlacedDwg()
         {
             ExternalCommandData cmd = Start();
-            string dir = ReviToDWG_App.configManager.getCurConfigDir();
-            File.AppendAllText(dir + "Annotation_Assignments.csv", "True;False;" + (int)BuiltInCategory.OST_RoomTags + ";RoomTag;-1" + Environment.NewLine);
-            string inst = Res("PREFIX_INSTANCE");
-            File.WriteAllText(dir + "ANNO_Room Tags.csv", "Parameter:string;Del:string;Parameter2:string;Attribute:string" + Environment.NewLine
-                + inst + "Name; ;;NAME" + Environment.NewLine + inst + "Number; ;;NUMBER" + Environment.NewLine);
 
             bool okEnabled = false;
             List<string> msgs = RunSpaces(cmd, 12, d => { okEnabled = Get<Button>(d, "butOK").Enabled; Get<Button>(d, "butOK").PerformClick(); }, out Result result, out string message);
