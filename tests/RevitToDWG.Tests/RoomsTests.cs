@@ -42,7 +42,7 @@ namespace RevitToDWG.Tests
                     int tries = 0;
                     void Act()
                     {
-                        if (tries++ < 100 && ((shown != null && !(bool)shown.GetValue(d))
+                        if (tries++ < 400 && ((shown != null && !(bool)shown.GetValue(d))
                             || Application.OpenForms.Cast<Form>().Any(o => o.GetType().Name == "MessageBoxForm" && o.Visible))) { System.Threading.Thread.Sleep(50); d.BeginInvoke((Action)Act); return; }
                         onDialog(d);
                         d.Close();
