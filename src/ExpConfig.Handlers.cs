@@ -80,12 +80,13 @@ namespace RevitToDWG {
 
 		/// <summary>
 		/// Called when a tab is entered: if the tab shown before has unsaved changes, the user is
-		/// asked whether to save them. Then the entered tab becomes the active one.
+		/// asked whether to discard them (CHANGES_MADE, as in ParameterMappingDlg); No saves them.
+		/// Then the entered tab becomes the active one.
 		/// </summary>
 		private void CheckChanges() {
 			tabs newTab = (tabs)getPropIndex();
 			if (iLastActiveTab != newTab && tabHasChanges(iLastActiveTab)) {
-				if (Utils.MsgYesNoForm("CHANGES_MADE", true) == DialogResult.Yes)
+				if (Utils.MsgYesNoForm("CHANGES_MADE", true) != DialogResult.Yes)
 					applyTab(iLastActiveTab);
 			}
 			iLastActiveTab = newTab;
