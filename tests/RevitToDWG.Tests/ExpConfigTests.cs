@@ -17,12 +17,12 @@ namespace RevitToDWG.Tests
         // ExpConfig(bool[]): layers, symbols, blocks, walls, annotation families, doors/windows
         // Opened with one tab as ConfigPreDlg does; a question (switch the tab's option on) is
         // answered Yes.
-        static ExpConfig Open(int tab, out List<string> seen)
+        static ExpConfig Open(int tab)
         {
             bool[] tabs = new bool[6];
             tabs[tab] = true;
             ExpConfig dlg = new ExpConfig(tabs);
-            seen = WithDialogs(() => { dlg.Show(); Application.DoEvents(); }, Yes, dlg);
+            WithDialogs(() => { dlg.Show(); Application.DoEvents(); }, Yes, dlg);
             return dlg;
         }
 
@@ -59,7 +59,7 @@ namespace RevitToDWG.Tests
         public void LayerAssignmentIsSavedAndReadBack()
         {
             Start();
-            ExpConfig dlg = Open(0, out _);
+            ExpConfig dlg = Open(0);
             SelectNode(dlg, "treeLayer", "Walls");
             TableLayoutPanel table = Get<TableLayoutPanel>(dlg, "tableLayersProjection");
             Assert.Equal("A-WALL-?", table.GetControlFromPosition(1, table.RowCount - 1).Text);
@@ -68,20 +68,20 @@ namespace RevitToDWG.Tests
             dlg.Close();
             Assert.Contains("-2000011;-1;0;A-EXTW-?;", ConfigFile("LayerAssignments.csv"));
 
-            dlg = Open(0, out _);
+            dlg = Open(0);
             SelectNode(dlg, "treeLayer", "Walls");
             table = Get<TableLayoutPanel>(dlg, "tableLayersProjection");
             Assert.Equal("A-EXTW-?", table.GetControlFromPosition(1, table.RowCount - 1).Text);
             dlg.Close();
         }
-    
+
         // Symbols: a family gets an override whose category is substituted; the row is written
         // with the new category and its layer, and both are shown again on reopening.
         [Fact]
         public void SymbolOverrideWithCategorySubstitutionIsSavedAndReadBack()
         {
             Start();
-            ExpConfig dlg = Open(1, out _);
+            ExpConfig dlg = Open(1);
             SelectNode(dlg, "treeSymbols", "Single-Flush");
             Get<Button>(dlg, "butAddSymbAssignment").PerformClick();
             Get<ComboBox>(dlg, "comboCatAssigned").SelectedItem = "Windows";
@@ -89,21 +89,21 @@ namespace RevitToDWG.Tests
             dlg.Close();
             Assert.Contains("-2000023;-2000014;Single-Flush;;A-GLAZ-?;4", ConfigFile("SymbolLayerAssignments.csv"));
 
-            dlg = Open(1, out _);
+            dlg = Open(1);
             SelectNode(dlg, "treeSymbols", "Single-Flush");
             TableLayoutPanel table = Get<TableLayoutPanel>(dlg, "tableLayoutPanelSymbols");
             Assert.Equal("Windows", Get<ComboBox>(dlg, "comboCatAssigned").Text);
             Assert.Equal("GLAZ", table.GetControlFromPosition(1, 2).Text);
             dlg.Close();
         }
-    
+
         // Blocks: a door type is renamed to a fixed block name and redefined, with its layers
         // moved to layer 0 in AdditionalBlockOptions; BlockSubst.csv holds it, and it comes back.
         [Fact]
         public void BlockSubstitutionIsSavedAndReadBack()
         {
             Start();
-            ExpConfig dlg = Open(2, out _);
+            ExpConfig dlg = Open(2);
             SelectNode(dlg, "treeBlockSubst", "0915 x 2134mm");
             Get<Button>(dlg, "butAddSubst").PerformClick();
             Get<RadioButton>(dlg, "radioBlockRename").Checked = true;
@@ -120,7 +120,7 @@ namespace RevitToDWG.Tests
             // iMultiFlag: bit 0 redefine, bit 2 layers to layer 0
             Assert.Matches("-2000023;Single-Flush;0915 x 2134mm;DOOR_915;True;.*;5\r?\n", ConfigFile("BlockSubst.csv"));
 
-            dlg = Open(2, out _);
+            dlg = Open(2);
             SelectNode(dlg, "treeBlockSubst", "0915 x 2134mm");
             Assert.Equal("DOOR_915", Get<TextBox>(dlg, "textBlockName").Text);
             Assert.True(Get<CheckBox>(dlg, "checkRedefineBlock").Checked);
@@ -133,7 +133,7 @@ namespace RevitToDWG.Tests
             Assert.True(layer0);
             dlg.Close();
         }
-    
+
         // Walls: the wall type of the model is given another material class, and that class a
         // material code of the layer standard (a Material component is added to the standard).
         [Fact]
@@ -143,7 +143,7 @@ namespace RevitToDWG.Tests
             string std = Path.Combine(BaseDir, "LayerStandards", "AIA");
             File.AppendAllText(std + ".csv", "Material;2;False;-;True;True;Material;FixedList;False;False\r\n");
             File.WriteAllText(Path.Combine(std, "Values_Material.csv"), "Value:string;Desc:string\r\nCO;Concrete\r\nPL;Plaster\r\n");
-            ExpConfig dlg = Open(3, out _);
+            ExpConfig dlg = Open(3);
             Edit(dlg, "dgvWalls", 0, 1, "Plaster");
             Get<DataGridView>(dlg, "dgMat").Rows.Add("Plaster", "PL | Plaster");
             Get<Button>(dlg, "butApply").PerformClick();
@@ -151,7 +151,7 @@ namespace RevitToDWG.Tests
             Assert.Contains("Exterior - Concrete 265;Plaster", ConfigFile("Wall_Assignments.csv"));
             Assert.Contains("Plaster;PL | Plaster", ConfigFile("Material_Assignments.csv"));
 
-            dlg = Open(3, out _);
+            dlg = Open(3);
             Assert.Equal("Plaster", Get<DataGridView>(dlg, "dgvWalls").Rows[0].Cells[1].Value);
             Assert.Equal("PL | Plaster", Get<DataGridView>(dlg, "dgMat").Rows[0].Cells[1].Value);
             dlg.Close();
@@ -164,7 +164,7 @@ namespace RevitToDWG.Tests
         {
             Start();
             Template("TAG_DOOR", "COMMENTS");
-            ExpConfig dlg = Open(4, out _);
+            ExpConfig dlg = Open(4);
             DataGridViewRow row = SelectDoorTags(dlg);
             row.Cells["Process"].Value = true;
             row.Cells[3].Value = "TAG_DOOR";   // the block column
@@ -175,7 +175,7 @@ namespace RevitToDWG.Tests
             Assert.Contains("True;False;-2000460;TAG_DOOR;", ConfigFile("Annotation_Assignments.csv"));
             Assert.Contains("\"I:Comments\";\" \";\"\";\"COMMENTS\"", ConfigFile("ANNO_Door Tags.csv"));
 
-            dlg = Open(4, out _);
+            dlg = Open(4);
             row = SelectDoorTags(dlg);
             Assert.Equal(true, row.Cells["Process"].Value);
             Assert.Equal("TAG_DOOR", row.Cells[3].Value);
@@ -192,13 +192,13 @@ namespace RevitToDWG.Tests
         {
             Start();
             Template("TAG_DOOR", "MARK");
-            ExpConfig dlg = Open(5, out _);
+            ExpConfig dlg = Open(5);
             Get<ComboBox>(dlg, "comboDoorO").SelectedItem = "TAG_DOOR";
             Get<Button>(dlg, "butApply").PerformClick();
             dlg.Close();
             Assert.Contains("BO;True;TAG_DOOR", ConfigFile("Door_Win_Settings.csv"));
 
-            dlg = Open(5, out _);
+            dlg = Open(5);
             Assert.Equal("TAG_DOOR", Get<ComboBox>(dlg, "comboDoorO").Text);
             dlg.Close();
         }
