@@ -562,7 +562,6 @@ namespace RevitToDWG
             this.comboCatAssigned.DropDownStyle = global::System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.comboCatAssigned.FormattingEnabled = true;
             this.comboCatAssigned.Name = "comboCatAssigned";
-            this.comboCatAssigned.Sorted = true;
             // butDelSymbAssignment
             resources.ApplyResources(this.butDelSymbAssignment, "butDelSymbAssignment");
             this.butDelSymbAssignment.Name = "butDelSymbAssignment";

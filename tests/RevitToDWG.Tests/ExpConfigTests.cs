@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using Xunit;
 using static RevitToDWG.Tests.TestHost;
 
@@ -94,6 +95,21 @@ namespace RevitToDWG.Tests
             TableLayoutPanel table = Get<TableLayoutPanel>(dlg, "tableLayoutPanelSymbols");
             Assert.Equal("Windows", Get<ComboBox>(dlg, "comboCatAssigned").Text);
             Assert.Equal("GLAZ", table.GetControlFromPosition(1, 2).Text);
+            dlg.Close();
+        }
+
+        // A family without override is offered the replacement its category was given most often
+        // (two families of doors to windows, one to walls).
+        [Fact]
+        public void CategorySubstitutionOffersTheMostCommonReplacementFirst()
+        {
+            Start();
+            File.WriteAllText(ReviToDWG_App.configManager.getCurConfigDir() + "SymbolLayerAssignments.csv",
+                "catId:int;catIdNew:int;familyName:string;typeName:string;Layer:string;col:int\r\n"
+                + "-2000023;-2000014;A;;A-GLAZ-?;4\r\n-2000023;-2000014;B;;A-GLAZ-?;4\r\n-2000023;-2000011;C;;A-WALL-?;2\r\n");
+            ExpConfig dlg = Open(1);
+            SelectNode(dlg, "treeSymbols", "Single-Flush");
+            Assert.Equal("Windows", Get<ComboBox>(dlg, "comboCatAssigned").Text);
             dlg.Close();
         }
 
@@ -247,6 +263,20 @@ namespace RevitToDWG.Tests
             Assert.Equal(new[] { ReviToDWG_App.rm.GetString("NO_COL_SPACE") + "\n" }, messages);
             Assert.True(open);
             Assert.Equal(before, File.ReadAllText(file));
+        }
+
+        // A stored export setup is kept by OK when the project has none to choose from.
+        [Fact]
+        public void StoredExportSetupIsKeptWhenTheProjectHasNone()
+        {
+            string model = Path.Combine(Path.GetTempPath(), "rtd-noexportsetup-" + Guid.NewGuid().ToString("N") + ".xml");
+            XDocument x = XDocument.Load(FindUp(Path.Combine("stubs", "RevitHost", "SampleModel.xml")));
+            x.Descendants("ExportDWGSettings").Remove();
+            x.Save(model);
+            Start(model: model);
+            EditGeneral(f => Get<Button>(f, "butOK").PerformClick());
+            ReviToDWG_App.configManager.readConfigSettings();
+            Assert.Equal("Standard", ReviToDWG_App.configManager.GetCurSetting().getExpSettingName());
         }
 
         // ConfigPreDlg with only the general settings ticked; onForm gets GeneralSettings (and
