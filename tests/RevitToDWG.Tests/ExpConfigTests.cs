@@ -76,6 +76,21 @@ namespace RevitToDWG.Tests
             dlg.Close();
         }
 
+        // A component with a constant value is skipped in the table; the components after it
+        // still show their own part of the layer name.
+        [Fact]
+        public void ComponentAfterAConstantOneShowsItsOwnPart()
+        {
+            Start();
+            string std = Path.Combine(BaseDir, "LayerStandards", "AIA.csv");
+            File.WriteAllText(std, File.ReadAllText(std).Replace("Discipline;1;False;-;False;False;UserDefinedPerCategory;Any", "Discipline;1;False;-;False;False;UserDefinedPerCategory;Constant"));
+            ExpConfig dlg = Open(0);
+            SelectNode(dlg, "treeLayer", "Walls");
+            TableLayoutPanel table = Get<TableLayoutPanel>(dlg, "tableLayersProjection");
+            Assert.Equal("WALL", table.GetControlFromPosition(1, 2).Text);
+            dlg.Close();
+        }
+
         // Symbols: a family gets an override whose category is substituted; the row is written
         // with the new category and its layer, and both are shown again on reopening.
         [Fact]
@@ -110,6 +125,21 @@ namespace RevitToDWG.Tests
             ExpConfig dlg = Open(1);
             SelectNode(dlg, "treeSymbols", "Single-Flush");
             Assert.Equal("Windows", Get<ComboBox>(dlg, "comboCatAssigned").Text);
+            dlg.Close();
+        }
+
+        // A component of constant context shows its value in the symbols' own table.
+        [Fact]
+        public void ConstantComponentIsShownInTheSymbolsTable()
+        {
+            Start();
+            string std = Path.Combine(BaseDir, "LayerStandards", "AIA");
+            File.WriteAllText(std + ".csv", File.ReadAllText(std + ".csv").Replace("Discipline;1;False;-;False;False;UserDefinedPerCategory", "Discipline;1;False;-;False;False;Constant"));
+            File.WriteAllText(Path.Combine(std, "Values_Discipline.csv"), "Value:string;Desc:string\r\nA;Architecture\r\n");
+            ExpConfig dlg = Open(1);
+            SelectNode(dlg, "treeSymbols", "Single-Flush");
+            TableLayoutPanel table = Get<TableLayoutPanel>(dlg, "tableLayoutPanelSymbols");
+            Assert.Equal("A", table.GetControlFromPosition(1, 1).Text);
             dlg.Close();
         }
 
