@@ -128,7 +128,8 @@ namespace RevitToDWG.Tests
         }
 
         // A stored standard (not the current one) with a fixed-list component "Major" for all
-        // categories and a parameter component "Occ" (Occupants, an integer) of the rooms.
+        // categories and a parameter component "Occ" (Occupants, an integer) of the rooms,
+        // whose values 1 to 4 are mapped to "S".
         static void MakeStandard(string name)
         {
             DataTable t = new DataTable();
@@ -145,6 +146,7 @@ namespace RevitToDWG.Tests
             l.dict_CategoryInfo_Components[-1] = new CategoryInfo_Components { Component = "Major" };
             l.dict_CategoryInfo_Components[-2] = new CategoryInfo_Components { Component = "Occ", AllCategories = false, DefineByCatUsed = true, ParameterName = "Occupants", ParStorageType = 1 };
             l.dict_CategoryInfo_Categories[-1] = new CategoryInfo_Categories { Component_ID = -2, Category_ID = -2000160 };
+            l.dict_CategoryInfo_MappingTable[-1] = new CategoryInfo_MappingTableEntry { Component_ID = -2, iStorageType = 1, Value_Int_Lower = 1, Value_Int_Upper = 4, LayerValue = "S" };
             l.save();
         }
 
@@ -214,30 +216,30 @@ namespace RevitToDWG.Tests
             Assert.Equal(new[] { "Walls", "DOOR" }, lines[1].Split(';'));
         }
 
-        // An integer range that overlaps one already mapped is refused; the first range is
-        // saved with the standard.
+        // An integer range that overlaps the one already mapped is refused; the standard keeps
+        // the first.
         [Fact]
         public void ParameterMappingWithOverlappingRangeIsRefused()
         {
             TestHost.Start();
             MakeStandard("Other");
             LayerStdDlg dlg = Open(ReviToDWG_App.configManager.getLayerStandard("Other"), false);
+            int entries = 0;
             List<string> seen = Click(dlg, 1, LayerStdDlg.dlgcols.MappingBtn, f =>
             {
-                if (!(f is ParameterMappingDlg)) { f.Close(); return; }
+                if (!(f is ParameterMappingDlg)) { Yes(f); return; }
                 // (after the watchdog's tick, so that it closes the message box)
                 f.BeginInvoke((Action)(() =>
                 {
-                foreach (string[] range in new[] { new[] { "1", "4", "S" }, new[] { "3", "6", "L" } })
-                {
-                    TestHost.Get<TextBox>(f, "textLower").Text = range[0];
-                    TestHost.Get<TextBox>(f, "textUpper").Text = range[1];
-                    TestHost.Get<TextBox>(f, "textValue").Text = range[2];
-                    Ok(f, "butAdd");
-                }
-                Ok(f);
+                TestHost.Get<TextBox>(f, "textLower").Text = "3";
+                TestHost.Get<TextBox>(f, "textUpper").Text = "6";
+                TestHost.Get<TextBox>(f, "textValue").Text = "L";
+                Ok(f, "butAdd");
+                entries = ((ParameterMappingDlg)f).lstd.dict_CategoryInfo_MappingTable.Count;
+                Ok(f, "butCancel");
                 }));
             });
+            Assert.Equal(1, entries);
             Assert.Equal(2, seen.Count);    // the dialog and the refusal
             TestHost.WithDialogs(() => TestHost.Get<Button>(dlg, "butSave").PerformClick(), null, dlg);
             dlg.Dispose();
@@ -310,6 +312,73 @@ namespace RevitToDWG.Tests
             DataTable values = ReviToDWG_App.configManager.getLayerStandard("AIA").getComponentValuesTable("Status");
             Assert.Equal(new[] { "N", "E", "D", "F", "T", "M", "X" }, values.Rows.Cast<DataRow>().Select(r => r["Value"].ToString()));
             Assert.Equal("from DWG", values.Rows[6]["Desc"]);
+        }
+
+        static void Yes(Form f)
+        {
+            Button yes = TestHost.AllControls(f).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Yes");
+            if (yes != null) yes.PerformClick(); else f.Close();
+        }
+
+        // From ExpConfig's general tab: a copy of the configuration's standard is saved under
+        // a new name with the source's values and category settings; chosen (keeping the layer
+        // assignments) and deleted, its file and folder are gone.
+        [Fact]
+        public void CopyOfAStandardIsSavedAndDeletedFromTheConfiguration()
+        {
+            TestHost.Start();
+            string dir = Path.Combine(TestHost.BaseDir, "LayerStandards");
+            ExpConfig cfg = new ExpConfig();
+            TestHost.WithDialogs(() => { cfg.Show(); Application.DoEvents(); }, null, cfg);
+            TestHost.WithDialogs(() => TestHost.Get<Button>(cfg, "butCreateLayerStd").PerformClick(), f =>
+            {
+                if (!(f is LayerStdDlg)) { f.Close(); return; }
+                f.BeginInvoke((Action)(() =>
+                {
+                    TestHost.Get<TextBox>(f, "textBoxLayerStd").Text = "AIA copy";
+                    TestHost.Get<Button>(f, "butSave").PerformClick();
+                }));
+            }, cfg);
+            ComboBox combo = TestHost.Get<ComboBox>(cfg, "comboLayerStandards");
+            Assert.Contains("AIA copy", combo.Items.Cast<string>());
+            LayerStandard copy = ReviToDWG_App.configManager.getLayerStandard("AIA copy");
+            LayerStandard source = ReviToDWG_App.configManager.getLayerStandard("AIA");
+            Assert.Equal(source.getComponentValuesTable("Status").Rows.Count, copy.getComponentValuesTable("Status").Rows.Count);
+            Assert.Equal(source.dict_CategoryInfo_Components.Values.Select(c => c.Component + c.AllCategories),
+                copy.dict_CategoryInfo_Components.Values.Select(c => c.Component + c.AllCategories));
+
+            List<string> seen = TestHost.WithDialogs(() => combo.SelectedItem = "AIA copy",
+                f => { if (f is LayerStandadChangeWarning) f.BeginInvoke((Action)(() => Ok(f))); else f.Close(); }, cfg);
+            Assert.Single(seen);
+            TestHost.WithDialogs(() => TestHost.Get<Button>(cfg, "butDeleteLayerStd").PerformClick(), Yes, cfg);
+            cfg.Close();
+            Assert.False(File.Exists(Path.Combine(dir, "AIA copy.csv")) || Directory.Exists(Path.Combine(dir, "AIA copy")));
+            Assert.True(File.Exists(Path.Combine(dir, "AIA.csv")));
+        }
+
+        // A mapping deleted in ParameterMappingDlg and then cancelled stays in the standard.
+        [Fact]
+        public void CancelledParameterMappingKeepsADeletedEntry()
+        {
+            TestHost.Start();
+            MakeStandard("Other");
+            LayerStdDlg dlg = Open(ReviToDWG_App.configManager.getLayerStandard("Other"), false);
+            List<string> seen = Click(dlg, 1, LayerStdDlg.dlgcols.MappingBtn, f =>
+            {
+                if (!(f is ParameterMappingDlg)) { Yes(f); return; }
+                f.BeginInvoke((Action)(() =>
+                {
+                    TestHost.Get<DataGridView>(f, "dgvMappings").Rows[0].Selected = true;
+                    Ok(f, "butDel");
+                    Ok(f, "butCancel");
+                }));
+            });
+            Assert.Equal(2, seen.Count);    // the dialog and the question to discard the changes
+            TestHost.WithDialogs(() => TestHost.Get<Button>(dlg, "butSave").PerformClick(), null, dlg);
+            dlg.Dispose();
+
+            CategoryInfo_MappingTableEntry entry = ReviToDWG_App.configManager.getLayerStandard("Other").dict_CategoryInfo_MappingTable.Values.Single();
+            Assert.Equal("S", entry.LayerValue);
         }
     }
 }
