@@ -380,5 +380,20 @@ namespace RevitToDWG.Tests
             CategoryInfo_MappingTableEntry entry = ReviToDWG_App.configManager.getLayerStandard("Other").dict_CategoryInfo_MappingTable.Values.Single();
             Assert.Equal("S", entry.LayerValue);
         }
+
+        // The Parameter context is refused for a component used for all categories; its
+        // parameter and mapping buttons then stay off.
+        [Fact]
+        public void RefusedParameterContextLeavesItsButtonsOff()
+        {
+            TestHost.Start();
+            LayerStdDlg dlg = Open(null, true);
+            List<string> seen = TestHost.WithDialogs(() => Choose(dlg, 0, LayerStdDlg.dlgcols.Context, contexts[(int)LayerStandard.context.Parameter]), null, dlg);
+            Assert.Single(seen);
+            DataGridViewRow row = Grid(dlg).Rows[0];
+            Assert.False(((DataGridViewDisableButtonCell)row.Cells[(int)LayerStdDlg.dlgcols.ParameterBtn]).Enabled);
+            Assert.False(((DataGridViewDisableButtonCell)row.Cells[(int)LayerStdDlg.dlgcols.MappingBtn]).Enabled);
+            dlg.Close();
+        }
     }
 }
