@@ -395,5 +395,29 @@ namespace RevitToDWG.Tests
             Assert.False(((DataGridViewDisableButtonCell)row.Cells[(int)LayerStdDlg.dlgcols.MappingBtn]).Enabled);
             dlg.Close();
         }
+
+        // The form-wide key filter follows the grid's current column only for keys typed in
+        // the grid: the name box takes a letter while the grid stands on Length.
+        [Fact]
+        public void KeyFilterOfTheGridLeavesTheNameBoxAlone()
+        {
+            TestHost.Start();
+            LayerStdDlg dlg = Open(null, true);
+            DataGridView dgv = Grid(dlg);
+            dgv.CurrentCell = dgv.Rows[0].Cells[(int)LayerStdDlg.dlgcols.Length];
+            TextBox name = TestHost.Get<TextBox>(dlg, "textBoxLayerStd");
+            bool[] handled = new bool[2];
+            int i = 0;
+            foreach (Control c in new Control[] { name, dgv })
+            {
+                c.Focus();
+                Application.DoEvents();
+                KeyPressEventArgs e = new KeyPressEventArgs('a');
+                TestHost.Call(dlg, "dlg_KeyPress", c, e);
+                handled[i++] = e.Handled;
+            }
+            dlg.Close();
+            Assert.Equal(new[] { false, true }, handled);
+        }
     }
 }
