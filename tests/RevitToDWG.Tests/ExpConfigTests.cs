@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using Xunit;
 using static RevitToDWG.Tests.TestHost;
 
@@ -17,23 +18,20 @@ namespace RevitToDWG.Tests
         // ExpConfig(bool[]): layers, symbols, blocks, walls, annotation families, doors/windows
         // Opened with one tab as ConfigPreDlg does; a question (switch the tab's option on) is
         // answered Yes.
-        static ExpConfig Open(int tab, out List<string> seen)
+        static ExpConfig Open(int tab)
         {
             bool[] tabs = new bool[6];
             tabs[tab] = true;
             ExpConfig dlg = new ExpConfig(tabs);
-            seen = WithDialogs(() => { dlg.Show(); Application.DoEvents(); }, Yes, dlg);
+            WithDialogs(() => { dlg.Show(); Application.DoEvents(); }, Yes, dlg);
             return dlg;
         }
 
         static void Yes(Form f)
         {
-            try { Dump("MSG " + Get<string>(f, "msgbox_text")); } catch { }
             Button yes = AllControls(f).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Yes");
             if (yes != null) yes.PerformClick(); else f.Close();
         }
-
-        static void Dump(object o) => File.AppendAllText("/tmp/expconfig-dbg.txt", o + "\n");
 
         static string ConfigFile(string name) =>
             File.ReadAllText(ReviToDWG_App.configManager.getCurConfigDir() + name);
@@ -62,7 +60,7 @@ namespace RevitToDWG.Tests
         public void LayerAssignmentIsSavedAndReadBack()
         {
             Start();
-            ExpConfig dlg = Open(0, out _);
+            ExpConfig dlg = Open(0);
             SelectNode(dlg, "treeLayer", "Walls");
             TableLayoutPanel table = Get<TableLayoutPanel>(dlg, "tableLayersProjection");
             Assert.Equal("A-WALL-?", table.GetControlFromPosition(1, table.RowCount - 1).Text);
@@ -71,20 +69,20 @@ namespace RevitToDWG.Tests
             dlg.Close();
             Assert.Contains("-2000011;-1;0;A-EXTW-?;", ConfigFile("LayerAssignments.csv"));
 
-            dlg = Open(0, out _);
+            dlg = Open(0);
             SelectNode(dlg, "treeLayer", "Walls");
             table = Get<TableLayoutPanel>(dlg, "tableLayersProjection");
             Assert.Equal("A-EXTW-?", table.GetControlFromPosition(1, table.RowCount - 1).Text);
             dlg.Close();
         }
-    
+
         // Symbols: a family gets an override whose category is substituted; the row is written
         // with the new category and its layer, and both are shown again on reopening.
         [Fact]
         public void SymbolOverrideWithCategorySubstitutionIsSavedAndReadBack()
         {
             Start();
-            ExpConfig dlg = Open(1, out _);
+            ExpConfig dlg = Open(1);
             SelectNode(dlg, "treeSymbols", "Single-Flush");
             Get<Button>(dlg, "butAddSymbAssignment").PerformClick();
             Get<ComboBox>(dlg, "comboCatAssigned").SelectedItem = "Windows";
@@ -92,21 +90,36 @@ namespace RevitToDWG.Tests
             dlg.Close();
             Assert.Contains("-2000023;-2000014;Single-Flush;;A-GLAZ-?;4", ConfigFile("SymbolLayerAssignments.csv"));
 
-            dlg = Open(1, out _);
+            dlg = Open(1);
             SelectNode(dlg, "treeSymbols", "Single-Flush");
             TableLayoutPanel table = Get<TableLayoutPanel>(dlg, "tableLayoutPanelSymbols");
             Assert.Equal("Windows", Get<ComboBox>(dlg, "comboCatAssigned").Text);
             Assert.Equal("GLAZ", table.GetControlFromPosition(1, 2).Text);
             dlg.Close();
         }
-    
+
+        // A family without override is offered the replacement its category was given most often
+        // (two families of doors to windows, one to walls).
+        [Fact]
+        public void CategorySubstitutionOffersTheMostCommonReplacementFirst()
+        {
+            Start();
+            File.WriteAllText(ReviToDWG_App.configManager.getCurConfigDir() + "SymbolLayerAssignments.csv",
+                "catId:int;catIdNew:int;familyName:string;typeName:string;Layer:string;col:int\r\n"
+                + "-2000023;-2000014;A;;A-GLAZ-?;4\r\n-2000023;-2000014;B;;A-GLAZ-?;4\r\n-2000023;-2000011;C;;A-WALL-?;2\r\n");
+            ExpConfig dlg = Open(1);
+            SelectNode(dlg, "treeSymbols", "Single-Flush");
+            Assert.Equal("Windows", Get<ComboBox>(dlg, "comboCatAssigned").Text);
+            dlg.Close();
+        }
+
         // Blocks: a door type is renamed to a fixed block name and redefined, with its layers
         // moved to layer 0 in AdditionalBlockOptions; BlockSubst.csv holds it, and it comes back.
         [Fact]
         public void BlockSubstitutionIsSavedAndReadBack()
         {
             Start();
-            ExpConfig dlg = Open(2, out _);
+            ExpConfig dlg = Open(2);
             SelectNode(dlg, "treeBlockSubst", "0915 x 2134mm");
             Get<Button>(dlg, "butAddSubst").PerformClick();
             Get<RadioButton>(dlg, "radioBlockRename").Checked = true;
@@ -123,7 +136,7 @@ namespace RevitToDWG.Tests
             // iMultiFlag: bit 0 redefine, bit 2 layers to layer 0
             Assert.Matches("-2000023;Single-Flush;0915 x 2134mm;DOOR_915;True;.*;5\r?\n", ConfigFile("BlockSubst.csv"));
 
-            dlg = Open(2, out _);
+            dlg = Open(2);
             SelectNode(dlg, "treeBlockSubst", "0915 x 2134mm");
             Assert.Equal("DOOR_915", Get<TextBox>(dlg, "textBlockName").Text);
             Assert.True(Get<CheckBox>(dlg, "checkRedefineBlock").Checked);
@@ -136,7 +149,7 @@ namespace RevitToDWG.Tests
             Assert.True(layer0);
             dlg.Close();
         }
-    
+
         // Walls: the wall type of the model is given another material class, and that class a
         // material code of the layer standard (a Material component is added to the standard).
         [Fact]
@@ -146,7 +159,7 @@ namespace RevitToDWG.Tests
             string std = Path.Combine(BaseDir, "LayerStandards", "AIA");
             File.AppendAllText(std + ".csv", "Material;2;False;-;True;True;Material;FixedList;False;False\r\n");
             File.WriteAllText(Path.Combine(std, "Values_Material.csv"), "Value:string;Desc:string\r\nCO;Concrete\r\nPL;Plaster\r\n");
-            ExpConfig dlg = Open(3, out _);
+            ExpConfig dlg = Open(3);
             Edit(dlg, "dgvWalls", 0, 1, "Plaster");
             Get<DataGridView>(dlg, "dgMat").Rows.Add("Plaster", "PL | Plaster");
             Get<Button>(dlg, "butApply").PerformClick();
@@ -154,7 +167,7 @@ namespace RevitToDWG.Tests
             Assert.Contains("Exterior - Concrete 265;Plaster", ConfigFile("Wall_Assignments.csv"));
             Assert.Contains("Plaster;PL | Plaster", ConfigFile("Material_Assignments.csv"));
 
-            dlg = Open(3, out _);
+            dlg = Open(3);
             Assert.Equal("Plaster", Get<DataGridView>(dlg, "dgvWalls").Rows[0].Cells[1].Value);
             Assert.Equal("PL | Plaster", Get<DataGridView>(dlg, "dgMat").Rows[0].Cells[1].Value);
             dlg.Close();
@@ -167,7 +180,7 @@ namespace RevitToDWG.Tests
         {
             Start();
             Template("TAG_DOOR", "COMMENTS");
-            ExpConfig dlg = Open(4, out _);
+            ExpConfig dlg = Open(4);
             DataGridViewRow row = SelectDoorTags(dlg);
             row.Cells["Process"].Value = true;
             row.Cells[3].Value = "TAG_DOOR";   // the block column
@@ -178,7 +191,7 @@ namespace RevitToDWG.Tests
             Assert.Contains("True;False;-2000460;TAG_DOOR;", ConfigFile("Annotation_Assignments.csv"));
             Assert.Contains("\"I:Comments\";\" \";\"\";\"COMMENTS\"", ConfigFile("ANNO_Door Tags.csv"));
 
-            dlg = Open(4, out _);
+            dlg = Open(4);
             row = SelectDoorTags(dlg);
             Assert.Equal(true, row.Cells["Process"].Value);
             Assert.Equal("TAG_DOOR", row.Cells[3].Value);
@@ -195,15 +208,87 @@ namespace RevitToDWG.Tests
         {
             Start();
             Template("TAG_DOOR", "MARK");
-            ExpConfig dlg = Open(5, out _);
+            ExpConfig dlg = Open(5);
             Get<ComboBox>(dlg, "comboDoorO").SelectedItem = "TAG_DOOR";
             Get<Button>(dlg, "butApply").PerformClick();
             dlg.Close();
             Assert.Contains("BO;True;TAG_DOOR", ConfigFile("Door_Win_Settings.csv"));
 
-            dlg = Open(5, out _);
+            dlg = Open(5);
             Assert.Equal("TAG_DOOR", Get<ComboBox>(dlg, "comboDoorO").Text);
             dlg.Close();
+        }
+
+        // General settings, from ConfigPreDlg's Edit with only that part ticked: another unit is
+        // written to ConfigSettings.csv and shown on reopening.
+        [Fact]
+        public void GeneralSettingIsSavedAndReadBack()
+        {
+            Start();
+            EditGeneral(f =>
+            {
+                Get<ComboBox>(f, "comboUnit").SelectedIndex = 2;
+                Get<Button>(f, "butOK").PerformClick();
+            });
+            ReviToDWG_App.configManager.readConfigSettings();   // read back from the file
+            int unit = -1;
+            EditGeneral(f => { unit = Get<ComboBox>(f, "comboUnit").SelectedIndex; f.Close(); });
+            Assert.Equal(2, unit);
+        }
+
+        // An invalid colour of the space polylines is refused with its message, the dialog stays
+        // open and the settings file keeps its text.
+        [Fact]
+        public void InvalidColourIsRefusedWithItsMessage()
+        {
+            Start();
+            string file = Path.Combine(BaseDir, "Configurations", "ConfigSettings.csv");
+            string before = File.ReadAllText(file);
+            List<string> messages = new List<string>();
+            bool open = false;
+            EditGeneral(f =>
+            {
+                if (!(f is GeneralSettings)) { messages.Add(Get<string>(f, "msgbox_text")); f.Close(); return; }
+                Get<CheckBox>(f, "checkExportSpaces").Checked = true;
+                Get<TextBox>(f, "textColSubPoly").Text = "1";
+                Get<TextBox>(f, "textColSpacePoly").Text = "300";
+                // clicked after this handler returns, so that its message box is seen too
+                f.BeginInvoke((Action)(() =>
+                {
+                    Get<Button>(f, "butOK").PerformClick();
+                    open = f.Visible;
+                    f.Close();
+                }));
+            });
+            Assert.Equal(new[] { ReviToDWG_App.rm.GetString("NO_COL_SPACE") + "\n" }, messages);
+            Assert.True(open);
+            Assert.Equal(before, File.ReadAllText(file));
+        }
+
+        // A stored export setup is kept by OK when the project has none to choose from.
+        [Fact]
+        public void StoredExportSetupIsKeptWhenTheProjectHasNone()
+        {
+            string model = Path.Combine(Path.GetTempPath(), "rtd-noexportsetup-" + Guid.NewGuid().ToString("N") + ".xml");
+            XDocument x = XDocument.Load(FindUp(Path.Combine("stubs", "RevitHost", "SampleModel.xml")));
+            x.Descendants("ExportDWGSettings").Remove();
+            x.Save(model);
+            Start(model: model);
+            EditGeneral(f => Get<Button>(f, "butOK").PerformClick());
+            ReviToDWG_App.configManager.readConfigSettings();
+            Assert.Equal("Standard", ReviToDWG_App.configManager.GetCurSetting().getExpSettingName());
+        }
+
+        // ConfigPreDlg with only the general settings ticked; onForm gets GeneralSettings (and
+        // any message box it opens).
+        static void EditGeneral(Action<Form> onForm)
+        {
+            ConfigPreDlg pre = new ConfigPreDlg();
+            CheckBox[] parts = Get<CheckBox[]>(pre, "checkTabs");
+            for (int i = 0; i < parts.Length; i++) parts[i].Checked = i == 0;
+            pre.Show();
+            WithDialogs(() => Get<Button>(pre, "butEdit").PerformClick(), onForm, pre);
+            pre.Close();
         }
 
         static DataGridViewRow SelectDoorTags(ExpConfig dlg)
