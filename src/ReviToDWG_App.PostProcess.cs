@@ -102,7 +102,7 @@ public partial class ReviToDWG_App
          processParametricLayers(dbDoc, db, tr, ents, lstd);
       }
       postProcessSteps(doc, db, tr, ents, lstd, cs);
-      if (bMain && cs.getbDoCreateXrefs()) processXrefs(doc, db, tr, cs, path);
+      if (cs.getbDoCreateXrefs()) processXrefs(doc, db, tr, cs, path, bMain);
    }
 
    static void closeProgress()
@@ -122,6 +122,7 @@ public partial class ReviToDWG_App
    {
       List<Tuple<ObjectId, Element>> ents = new List<Tuple<ObjectId, Element>>();
       PostProcessContent = new Dictionary<Category, Dictionary<ElementId, ObjectIdCollection>>();
+      bool bLinks = configManager.GetCurSetting().getPostProcessRevitLinks();
       BlockTable bt = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForRead);
       foreach (ObjectId btrId in bt)
       {
@@ -133,7 +134,10 @@ public partial class ReviToDWG_App
             if (ent == null) continue;
             ElementId elId = ElementId.InvalidElementId, typeId = ElementId.InvalidElementId;
             BuiltInCategory cat = (BuiltInCategory)(-1), subCat = (BuiltInCategory)(-1);
-            if (!getEED_Info(ent, ref elId, ref cat, ref subCat, ref typeId)) continue;
+            // a linked model's elements ("id_linkId") are read only with getPostProcessRevitLinks, in
+            // the link's xref, whose document is then dbDoc
+            ElementId elIdLink = null;
+            if (!(bLinks ? getEED_Info_ext(ent, ref elId, ref elIdLink, ref cat, ref subCat, ref typeId) : getEED_Info(ent, ref elId, ref cat, ref subCat, ref typeId))) continue;
             Element el = dbDoc.GetElement(elId);
             if (el == null || el.Category == null) continue;
             ents.Add(new Tuple<ObjectId, Element>(id, el));

@@ -113,7 +113,7 @@ namespace Autodesk.Revit.UI
 
     public class UIDocument
     {
-        internal UIDocument(Document doc) { Document = doc; }
+        public UIDocument(Document doc) { Document = doc; }
         public Document Document { get; }
         public View ActiveView { get => Document.activeView; set => Document.activeView = value; }
         public void RefreshActiveView() { }

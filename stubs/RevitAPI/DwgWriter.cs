@@ -1,6 +1,7 @@
 // Stand-in for the CAD host's DWG export (Document.Export): writes the elements shown in the
 // given views into one drawing through the DWG library stand-in (without MergedViews, a sheet's
-// placed views each into a drawing of their own, referenced from the sheet as xrefs). Each element becomes one entity
+// placed views each into a drawing of their own, referenced from the sheet as xrefs; a linked model
+// shown in a view likewise into a drawing of its own, its elements' id xdata "id_linkId"). Each element becomes one entity
 // (a block reference for a family instance, whose block holds its type's geometry; a polyline or
 // line otherwise; a text for a tag or text element), on the layer and colour the options' export
 // layer table gives its category or subcategory, with "REVIT" xdata: 1070 1 -> element id,
@@ -42,6 +43,8 @@ namespace Autodesk.Revit.DB
         Acad.Transaction tr;
         BlockTable blocks;
         LayerTable layers;
+        string path;
+        ElementId linkId;          // set when writing a linked model: the host's link instance
 
         public DwgWriter(Document doc, DWGExportOptions options)
         {
@@ -60,6 +63,7 @@ namespace Autodesk.Revit.DB
 
         public void Write(IEnumerable<View> views, string path)
         {
+            this.path = path;
             using (tr = db.TransactionManager.StartTransaction())
             {
                 blocks = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForWrite);
@@ -114,6 +118,11 @@ namespace Autodesk.Revit.DB
                     break;
                 case Wall w when w.curves.Count > 0 && w.WallType != null && w.WallType.GetCompoundStructure().GetWidth() > 0:
                     yield return Style(WallOutline(w.curves[0], w.WallType.GetCompoundStructure().GetWidth()), e, null, cut);
+                    break;
+                case RevitLinkInstance li when !options.MergedViews:
+                    yield return Style(LinkXref(li), e, null, false);
+                    break;
+                case RevitLinkInstance _:
                     break;
                 case Room _:
                     if (options.ExportingAreas)
@@ -177,6 +186,18 @@ namespace Autodesk.Revit.DB
             return pl;
         }
 
+        /// <summary>A linked model's active view written to a drawing of its own, referenced at the link's place.</summary>
+        BlockReference LinkXref(RevitLinkInstance li)
+        {
+            Document linked = li.GetLinkDocument();
+            string xrefName = Path.GetFileNameWithoutExtension(path) + "-RVT-" + linked.Title;
+            new DwgWriter(linked, options) { linkId = li.Id }.Write(new[] { linked.activeView }, Path.Combine(Path.GetDirectoryName(path), xrefName + ".dwg"));
+            var xref = new BlockTableRecord { Name = xrefName, PathName = xrefName + ".dwg" };
+            blocks.Add(xref);
+            tr.AddNewlyCreatedDBObject(xref, true);
+            return new BlockReference(new Point3d(li.x * factor, li.y * factor, 0), xref.ObjectId) { Rotation = li.rotation * Math.PI / 180 };
+        }
+
         /// <summary>The block of a family type, made on first use: its curves on their (sub)category layers.</summary>
         ObjectId Block(FamilySymbol symbol, View view)
         {
@@ -220,7 +241,7 @@ namespace Autodesk.Revit.DB
                 rb.Add(new TypedValue((int)DxfCode.ExtendedDataInteger16, (short)code));
                 rb.Add(new TypedValue((int)DxfCode.ExtendedDataAsciiString, value.ToString()));
             }
-            if (e != null) Add(1, e.Id);
+            if (e != null) Add(1, linkId == null ? e.Id.ToString() : e.Id + "_" + linkId);
             if (top != null) Add(2, top.Id);
             if (sub?.Parent != null) Add(3, sub.Id);
             if (e != null && e.typeId != ElementId.InvalidElementId) Add(5, e.typeId);

@@ -154,6 +154,14 @@ namespace Autodesk.Revit.DB
     /// <summary>A DWG placed in a view: its file (relative to the model file) and its insertion.</summary>
     public class ImportInstance : Instance { internal string path; }
 
+    /// <summary>A linked model placed in the host: its model file (relative to the host's) and its insertion.</summary>
+    public class RevitLinkInstance : Instance
+    {
+        internal string path;
+        Document linked;
+        public Document GetLinkDocument() => linked ?? (linked = ModelFile.Load(path));
+    }
+
     /// <summary>Rotation about the z axis, then a move to the origin.</summary>
     public class Transform
     {
@@ -192,6 +200,12 @@ namespace Autodesk.Revit.DB
         public int Scale => scale;
         /// <summary>The level of a plan: its "Associated Level" parameter.</summary>
         public Level GenLevel => doc.GetElement(parameters.FirstOrDefault(p => p.definition.name == "Associated Level")?.AsElementId()) as Level;
+    }
+
+    /// <summary>A sheet (a view of type DrawingSheet in the model file).</summary>
+    public class ViewSheet : View
+    {
+        public ISet<ElementId> GetAllPlacedViews() => new HashSet<ElementId>(placedViews);
     }
 
     public class ViewSheetSet : Element

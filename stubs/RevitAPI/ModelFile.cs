@@ -18,7 +18,7 @@
 //   </projectParameters>
 //   <elements>  one child per element; the tag is the element's class:
 //     Element, ElementType, FamilySymbol, FamilyInstance, AnnotationSymbol, Wall, WallType,
-//     Material, Room, IndependentTag, SpatialElementTag, RoomTag, ImportInstance, View, ViewSheetSet,
+//     Material, Room, IndependentTag, SpatialElementTag, RoomTag, ImportInstance, RevitLinkInstance, View, ViewSheetSet,
 //     ExportDWGSettings
 //     Attributes of every element: id, name, category (a category id), type (id of its type
 //     element), level (id of a level element: gives a "Level" parameter), location="x,y",
@@ -30,6 +30,7 @@
 //     <Wall type="WALLTYPE-ID"><line points="0,0 5000,0"/></Wall>          the location line
 //     <IndependentTag|SpatialElementTag|RoomTag tagged="ID" label="PARAMETER-NAME"/>  text = that value
 //     <ImportInstance path="plan.dwg" location="x,y" rotation="0"/>       path relative to the model
+//     <RevitLinkInstance path="linked.xml" location="x,y" rotation="0"/>  a linked model file (its active view's elements are exported)
 //     <View viewType="FloorPlan|Section|DrawingSheet|..." scale="100" elements="ID ID ..."
 //           views="ID ..."/>                     elements visible; views placed on a sheet
 //     <ViewSheetSet views="ID ID ..."/>
@@ -61,7 +62,7 @@ namespace Autodesk.Revit.DB
         {
             typeof(Element), typeof(ElementType), typeof(FamilySymbol), typeof(FamilyInstance), typeof(AnnotationSymbol),
             typeof(Wall), typeof(WallType), typeof(Material), typeof(Room), typeof(IndependentTag), typeof(SpatialElementTag),
-            typeof(RoomTag), typeof(ImportInstance), typeof(View), typeof(ViewSheetSet), typeof(ExportDWGSettings),
+            typeof(RoomTag), typeof(ImportInstance), typeof(RevitLinkInstance), typeof(View), typeof(ViewSheetSet), typeof(ExportDWGSettings),
         }.ToDictionary(t => t.Name);
 
         static string Attr(XElement x, string name) => (string)x.Attribute(name);
@@ -123,6 +124,8 @@ namespace Autodesk.Revit.DB
                     throw new InvalidDataException(path + ": unknown element class " + x.Name.LocalName);
                 // An element of the Levels category is a level.
                 if (type == typeof(Element) && Attr(x, "category") == ((int)BuiltInCategory.OST_Levels).ToString()) type = typeof(Level);
+                // A view of type DrawingSheet is a sheet.
+                if (type == typeof(View) && Attr(x, "viewType") == nameof(ViewType.DrawingSheet)) type = typeof(ViewSheet);
                 var e = (Element)Activator.CreateInstance(type, true);
                 e.doc = doc;
                 e.id = new ElementId(Int(Attr(x, "id")));
@@ -171,6 +174,7 @@ namespace Autodesk.Revit.DB
                     case IndependentTag it: it.taggedId = new ElementId(Int(Attr(x, "tagged"))); it.label = Attr(x, "label"); break;
                     case SpatialElementTag st: st.taggedId = new ElementId(Int(Attr(x, "tagged"))); st.label = Attr(x, "label"); break;
                     case ImportInstance ii: ii.path = Path.Combine(doc.folder, Attr(x, "path")); break;
+                    case RevitLinkInstance rl: rl.path = Path.Combine(doc.folder, Attr(x, "path")); break;
                     case View v:
                         v.viewType = Enum(Attr(x, "viewType"), ViewType.FloorPlan);
                         v.scale = Int(Attr(x, "scale") ?? "100");
