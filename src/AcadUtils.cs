@@ -1974,6 +1974,9 @@ namespace RevitToDWG {
             // layout is left out. Returns false when the file cannot be read.
             bool bRes = false;
             Database dbRead = null;
+            // a template directly in Block_DWGS is stored as a bare name (ExpConfig butSelTemplate_Click)
+            if (!File.Exists (dwgPath))
+                dwgPath = ReviToDWG_App.getBaseDir () + "\\Block_DWGS\\" + dwgPath;
 
             using (dbRead = new Database (false, true)) {
                 try {
