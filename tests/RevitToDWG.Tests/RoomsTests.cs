@@ -85,10 +85,11 @@ namespace RevitToDWG.Tests
         {
             ExternalCommandData cmd = Start();
             int roomsBefore = new FilteredElementCollector(Doc).OfClass(typeof(Room)).Count();
-            bool okEnabled = true;
-            List<string> msgs = RunSpaces(cmd, 10, d => okEnabled = Get<Button>(d, "butOK").Enabled, out Result result, out string message);
+            CreateRoomsDlg dlg = null;
+            List<string> msgs = RunSpaces(cmd, 10, d => dlg = d, out Result result, out string message);
             Assert.Contains(Res("SP_NO_DWG_ATTACHED"), msgs);
-            Assert.False(okEnabled, string.Join(" | ", msgs));
+            // Read once the dialog has ended, so its Load has run to the end.
+            Assert.False(Get<Button>(dlg, "butOK").Enabled, string.Join(" | ", msgs));
             Assert.Equal(roomsBefore, new FilteredElementCollector(Doc).OfClass(typeof(Room)).Count());
         }
 
