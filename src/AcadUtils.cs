@@ -1636,7 +1636,7 @@ namespace RevitToDWG {
                             Layout Targetlayout;
                             bool bIsNew;
 
-                            if (lo.Contains (layoutName)) {
+                            if (lo.Contains (targetLayout)) {
                                 Targetlayout = (Layout)lo.GetAt (targetLayout).GetObject (OpenMode.ForWrite);
                                 pspace = (BlockTableRecord)newtr.GetObject (Targetlayout.BlockTableRecordId, OpenMode.ForWrite);
                                 bIsNew = false;
