@@ -652,8 +652,8 @@ public class ExportDlg : System.Windows.Forms.Form
         FilteredElementIterator dwgSettingsItor;
 
         // Only layer table entries whose CategoryType name is in this list are reassigned. Others
-        // pass through into dictLayerKeys unchanged.
-        List<string> prefLayerNames = new List<string>(){"Model", "Unsorted", "Annotation", "Modifier", "AnalyticalModel"};
+        // pass through into dictLayerKeys unchanged. The space polygon entry has the type Invalid.
+        List<string> prefLayerNames = new List<string>(){"Model", "Unsorted", "Annotation", "Modifier", "AnalyticalModel", "Invalid"};
         int intCatType = 0; 
         int specialType = 0;
         DataRow assignmentRow;
