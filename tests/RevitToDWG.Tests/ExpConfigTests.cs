@@ -76,6 +76,26 @@ namespace RevitToDWG.Tests
             dlg.Close();
         }
 
+        // An edit of the layer tab left for another tab: CHANGES_MADE is asked; discarding it and
+        // Cancel leave LayerAssignments.csv as it was.
+        [Fact]
+        public void LeftEditIsAskedForAndDiscardedByCancel()
+        {
+            Start();
+            string before = ConfigFile("LayerAssignments.csv");
+            ExpConfig dlg = new ExpConfig(new[] { true, true, false, false, false, false });
+            WithDialogs(() => { dlg.Show(); Application.DoEvents(); }, Yes, dlg);
+            SelectNode(dlg, "treeLayer", "Walls");
+            TableLayoutPanel table = Get<TableLayoutPanel>(dlg, "tableLayersProjection");
+            table.GetControlFromPosition(1, 2).Text = "EXTW";
+            List<string> asked = new List<string>();
+            WithDialogs(() => { Get<TabControl>(dlg, "propSheet").SelectedTab = Get<TabPage>(dlg, "tabLayerSymbols"); Application.DoEvents(); },
+                f => { asked.Add(Get<string>(f, "msgbox_text")); Yes(f); }, dlg);
+            Get<Button>(dlg, "butCancel").PerformClick();
+            Assert.Contains(ReviToDWG_App.rm.GetString("CHANGES_MADE"), asked);
+            Assert.Equal(before, ConfigFile("LayerAssignments.csv"));
+        }
+
         // A component with a constant value is skipped in the table; the components after it
         // still show their own part of the layer name.
         [Fact]
