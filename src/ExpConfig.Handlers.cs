@@ -20,7 +20,9 @@ namespace RevitToDWG {
 			tabBlocks.Enter += TabBlocks_Enter;
 			tabLayerWalls.Enter += tabLayerWalls_Enter;
 			tabAnnotationFamilies.Enter += tabAnnotationFamilies_Enter;
-			tabDoorsWindows.Enter += tabDoorsWindows_Enter;
+			// Mono enters a page chosen by its header, and again when the focus then moves into
+			// it: the doors tab reloads itself only when it is entered from another tab.
+			tabDoorsWindows.Enter += (s, e) => { if (iLastActiveTab != tabs.DOORS) tabDoorsWindows_Enter(s, e); };
 			// The page shown first is entered when the dialog opens.
 			this.Shown += (s, e) => propSheet.SelectedTab?.SelectNextControl(null, true, true, true, false);
 

@@ -16,12 +16,12 @@ namespace RevitToDWG.Tests
     public class ExpConfigTests
     {
         // ExpConfig(bool[]): layers, symbols, blocks, walls, annotation families, doors/windows
-        // Opened with one tab as ConfigPreDlg does; a question (switch the tab's option on) is
+        // Opened with the given tabs as ConfigPreDlg does; a question (switch the tab's option on) is
         // answered Yes.
-        static ExpConfig Open(int tab)
+        static ExpConfig Open(params int[] tab)
         {
             bool[] tabs = new bool[6];
-            tabs[tab] = true;
+            foreach (int t in tab) tabs[t] = true;
             ExpConfig dlg = new ExpConfig(tabs);
             WithDialogs(() => { dlg.Show(); Application.DoEvents(); }, Yes, dlg);
             return dlg;
@@ -251,15 +251,19 @@ namespace RevitToDWG.Tests
             dlg.Close();
         }
 
-        // Doors and windows: the tag block above the door is a template block; Door_Win_Settings.csv
-        // holds it, and it comes back.
+        // Doors and windows, reached from the layer tab by its header: the tag block above the
+        // door is a template block, chosen as the focus moves into the page (which must not
+        // reload it); Door_Win_Settings.csv holds it, and it comes back.
         [Fact]
         public void DoorTagBlockIsSavedAndReadBack()
         {
             Start();
             Template("TAG_DOOR", "MARK");
-            ExpConfig dlg = Open(5);
-            Get<ComboBox>(dlg, "comboDoorO").SelectedItem = "TAG_DOOR";
+            ExpConfig dlg = Open(0, 5);
+            WithDialogs(() => { Get<TabControl>(dlg, "propSheet").SelectedTab = Get<TabPage>(dlg, "tabDoorsWindows"); Application.DoEvents(); }, Yes, dlg);
+            ComboBox door = Get<ComboBox>(dlg, "comboDoorO");
+            door.SelectedItem = "TAG_DOOR";
+            WithDialogs(() => { door.Focus(); Application.DoEvents(); }, Yes, dlg);
             Get<Button>(dlg, "butApply").PerformClick();
             dlg.Close();
             Assert.Contains("BO;True;TAG_DOOR", ConfigFile("Door_Win_Settings.csv"));
