@@ -16,12 +16,12 @@ namespace RevitToDWG.Tests
     public class ExpConfigTests
     {
         // ExpConfig(bool[]): layers, symbols, blocks, walls, annotation families, doors/windows
-        // Opened with one tab as ConfigPreDlg does; a question (switch the tab's option on) is
+        // Opened with the given tabs as ConfigPreDlg does; a question (switch the tab's option on) is
         // answered Yes.
-        static ExpConfig Open(int tab)
+        static ExpConfig Open(params int[] tab)
         {
             bool[] tabs = new bool[6];
-            tabs[tab] = true;
+            foreach (int t in tab) tabs[t] = true;
             ExpConfig dlg = new ExpConfig(tabs);
             WithDialogs(() => { dlg.Show(); Application.DoEvents(); }, Yes, dlg);
             return dlg;
@@ -74,6 +74,26 @@ namespace RevitToDWG.Tests
             table = Get<TableLayoutPanel>(dlg, "tableLayersProjection");
             Assert.Equal("A-EXTW-?", table.GetControlFromPosition(1, table.RowCount - 1).Text);
             dlg.Close();
+        }
+
+        // An edit of the layer tab left for another tab: CHANGES_MADE is asked; discarding it and
+        // Cancel leave LayerAssignments.csv as it was.
+        [Fact]
+        public void LeftEditIsAskedForAndDiscardedByCancel()
+        {
+            Start();
+            string before = ConfigFile("LayerAssignments.csv");
+            ExpConfig dlg = new ExpConfig(new[] { true, true, false, false, false, false });
+            WithDialogs(() => { dlg.Show(); Application.DoEvents(); }, Yes, dlg);
+            SelectNode(dlg, "treeLayer", "Walls");
+            TableLayoutPanel table = Get<TableLayoutPanel>(dlg, "tableLayersProjection");
+            table.GetControlFromPosition(1, 2).Text = "EXTW";
+            List<string> asked = new List<string>();
+            WithDialogs(() => { Get<TabControl>(dlg, "propSheet").SelectedTab = Get<TabPage>(dlg, "tabLayerSymbols"); Application.DoEvents(); },
+                f => { asked.Add(Get<string>(f, "msgbox_text")); Yes(f); }, dlg);
+            Get<Button>(dlg, "butCancel").PerformClick();
+            Assert.Contains(ReviToDWG_App.rm.GetString("CHANGES_MADE"), asked);
+            Assert.Equal(before, ConfigFile("LayerAssignments.csv"));
         }
 
         // A component with a constant value is skipped in the table; the components after it
@@ -231,15 +251,19 @@ namespace RevitToDWG.Tests
             dlg.Close();
         }
 
-        // Doors and windows: the tag block above the door is a template block; Door_Win_Settings.csv
-        // holds it, and it comes back.
+        // Doors and windows, reached from the layer tab by its header: the tag block above the
+        // door is a template block, chosen as the focus moves into the page (which must not
+        // reload it); Door_Win_Settings.csv holds it, and it comes back.
         [Fact]
         public void DoorTagBlockIsSavedAndReadBack()
         {
             Start();
             Template("TAG_DOOR", "MARK");
-            ExpConfig dlg = Open(5);
-            Get<ComboBox>(dlg, "comboDoorO").SelectedItem = "TAG_DOOR";
+            ExpConfig dlg = Open(0, 5);
+            WithDialogs(() => { Get<TabControl>(dlg, "propSheet").SelectedTab = Get<TabPage>(dlg, "tabDoorsWindows"); Application.DoEvents(); }, Yes, dlg);
+            ComboBox door = Get<ComboBox>(dlg, "comboDoorO");
+            door.SelectedItem = "TAG_DOOR";
+            WithDialogs(() => { door.Focus(); Application.DoEvents(); }, Yes, dlg);
             Get<Button>(dlg, "butApply").PerformClick();
             dlg.Close();
             Assert.Contains("BO;True;TAG_DOOR", ConfigFile("Door_Win_Settings.csv"));
