@@ -362,7 +362,7 @@ namespace RevitToDWG
         {
             int id;
             if (!dict_ComponentNameToDatabaseId.TryGetValue(componentName, out id)) return new List<int>();
-            return dict_CategoryInfo_Categories.Values.Where(c => c.Component_ID == id && !c.bToBeDeleted).Select(c => c.Category_ID).ToList();
+            return PPUtils.getCategoriesList(this, null, id);
         }
 
         public bool bHasCategoryDependantComponents()

@@ -239,21 +239,9 @@ namespace RevitToDWG.Tests
             Assert.Contains("-2000460;-1;1;A-DOOR-IDEN;A-DOOR-IDEN;7;7", rows);
             Assert.True(File.Exists(ReviToDWG_App.configManager.getCurConfigDir() + "Door_Win_Settings.csv"));
         }
-        /// <summary>Opens the export dialog as the Export button does (shown, so that its Load runs).</summary>
-        static ExportDlg OpenExportDlg()
-        {
-            ExportDlg dlg = new ExportDlg();
-            TestHost.WithDialogs(() => { dlg.Show(); Application.DoEvents(); }, null, dlg);
-            return dlg;
-        }
-
         /// <summary>Answers a message box with the button of that text; returns the forms seen.</summary>
         static List<string> Answer(System.Action action, string button, Form keep) =>
             TestHost.WithDialogs(action, f => TestHost.AllControls(f).OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick(), keep);
-
-        /// <summary>The text of a message box (Mono draws it, no label holds it).</summary>
-        static string MsgText(Form f) =>
-            f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(f) as string ?? f.Text;
 
         /// <summary>
         /// A configuration chosen in the export dialog's combo becomes the current one; saved to
@@ -263,7 +251,7 @@ namespace RevitToDWG.Tests
         public void ConfigurationChosenInExportDialogIsCurrentAfterNewStart()
         {
             TestHost.Start();
-            ExportDlg dlg = OpenExportDlg();
+            ExportDlg dlg = TestHost.OpenExportDlg();
             List<string> seen = TestHost.WithDialogs(() => TestHost.Get<ComboBox>(dlg, "comboConfigs").SelectedItem = "ON_6240_4", null, dlg);
             Assert.Empty(seen);
             Assert.Equal("ON_6240_4", ReviToDWG_App.configManager.getCurrentConfigName());
@@ -287,7 +275,7 @@ namespace RevitToDWG.Tests
             TestHost.Start();
             string dir = Path.Combine(TestHost.BaseDir, "Configurations", "ON_6240_4");
             Directory.Delete(dir, true);
-            ExportDlg dlg = OpenExportDlg();
+            ExportDlg dlg = TestHost.OpenExportDlg();
             ComboBox combo = TestHost.Get<ComboBox>(dlg, "comboConfigs");
             Assert.False(ReviToDWG_App.configManager.checkConfigDir("ON_6240_4"));
 
@@ -355,7 +343,7 @@ namespace RevitToDWG.Tests
             TestHost.Get<TextBox>(dlg, "textColSpacePoly").Text = "256";
             TestHost.Get<TextBox>(dlg, "textColSubPoly").Text = "x";
             List<string> texts = new List<string>();
-            TestHost.WithDialogs(() => TestHost.Call(dlg, "butOK_Click", null, System.EventArgs.Empty), f => { texts.Add(MsgText(f)); f.Close(); });
+            TestHost.WithDialogs(() => TestHost.Call(dlg, "butOK_Click", null, System.EventArgs.Empty), f => { texts.Add(TestHost.MsgText(f)); f.Close(); });
             string Text(string key) => ReviToDWG_App.rm.GetString(key, ReviToDWG_App.GetCulture());
             Assert.Equal(Text("NO_COL_SUB") + "\n" + Text("NO_COL_SPACE") + "\n", Assert.Single(texts));
             Assert.False(dlg.changes);

@@ -19,17 +19,6 @@ namespace RevitToDWG.Tests
     {
         static string Cfg => Path.Combine(BaseDir, "Configurations");
 
-        static ExportDlg OpenExportDlg()
-        {
-            ExportDlg exp = new ExportDlg();
-            WithDialogs(() => { exp.Show(); Application.DoEvents(); }, null, exp);
-            return exp;
-        }
-
-        /// <summary>The text of a message box (Mono draws it, no label holds it).</summary>
-        static string MsgText(Form f) =>
-            f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(f) as string ?? f.Text;
-
         static string Res(string key, string arg) => string.Format(ReviToDWG_App.rm.GetString(key, ReviToDWG_App.GetCulture()), arg);
 
         /// <summary>Picks path in an open folder browser and presses OK.</summary>

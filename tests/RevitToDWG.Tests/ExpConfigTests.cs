@@ -27,12 +27,6 @@ namespace RevitToDWG.Tests
             return dlg;
         }
 
-        static void Yes(Form f)
-        {
-            Button yes = AllControls(f).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Yes");
-            if (yes != null) yes.PerformClick(); else f.Close();
-        }
-
         static string ConfigFile(string name) =>
             File.ReadAllText(ReviToDWG_App.configManager.getCurConfigDir() + name);
 
@@ -83,8 +77,7 @@ namespace RevitToDWG.Tests
         {
             Start();
             string before = ConfigFile("LayerAssignments.csv");
-            ExpConfig dlg = new ExpConfig(new[] { true, true, false, false, false, false });
-            WithDialogs(() => { dlg.Show(); Application.DoEvents(); }, Yes, dlg);
+            ExpConfig dlg = Open(0, 1);
             SelectNode(dlg, "treeLayer", "Walls");
             TableLayoutPanel table = Get<TableLayoutPanel>(dlg, "tableLayersProjection");
             table.GetControlFromPosition(1, 2).Text = "EXTW";

@@ -227,7 +227,7 @@ namespace RevitToDWG.Tests
             int entries = 0;
             List<string> seen = Click(dlg, 1, LayerStdDlg.dlgcols.MappingBtn, f =>
             {
-                if (!(f is ParameterMappingDlg)) { Yes(f); return; }
+                if (!(f is ParameterMappingDlg)) { TestHost.Yes(f); return; }
                 // (after the watchdog's tick, so that it closes the message box)
                 f.BeginInvoke((Action)(() =>
                 {
@@ -314,12 +314,6 @@ namespace RevitToDWG.Tests
             Assert.Equal("from DWG", values.Rows[6]["Desc"]);
         }
 
-        static void Yes(Form f)
-        {
-            Button yes = TestHost.AllControls(f).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Yes");
-            if (yes != null) yes.PerformClick(); else f.Close();
-        }
-
         // From ExpConfig's general tab: a copy of the configuration's standard is saved under
         // a new name with the source's values and category settings; chosen (keeping the layer
         // assignments) and deleted, its file and folder are gone.
@@ -350,7 +344,7 @@ namespace RevitToDWG.Tests
             List<string> seen = TestHost.WithDialogs(() => combo.SelectedItem = "AIA copy",
                 f => { if (f is LayerStandadChangeWarning) f.BeginInvoke((Action)(() => Ok(f))); else f.Close(); }, cfg);
             Assert.Single(seen);
-            TestHost.WithDialogs(() => TestHost.Get<Button>(cfg, "butDeleteLayerStd").PerformClick(), Yes, cfg);
+            TestHost.WithDialogs(() => TestHost.Get<Button>(cfg, "butDeleteLayerStd").PerformClick(), TestHost.Yes, cfg);
             cfg.Close();
             Assert.False(File.Exists(Path.Combine(dir, "AIA copy.csv")) || Directory.Exists(Path.Combine(dir, "AIA copy")));
             Assert.True(File.Exists(Path.Combine(dir, "AIA.csv")));
@@ -365,7 +359,7 @@ namespace RevitToDWG.Tests
             LayerStdDlg dlg = Open(ReviToDWG_App.configManager.getLayerStandard("Other"), false);
             List<string> seen = Click(dlg, 1, LayerStdDlg.dlgcols.MappingBtn, f =>
             {
-                if (!(f is ParameterMappingDlg)) { Yes(f); return; }
+                if (!(f is ParameterMappingDlg)) { TestHost.Yes(f); return; }
                 f.BeginInvoke((Action)(() =>
                 {
                     TestHost.Get<DataGridView>(f, "dgvMappings").Rows[0].Selected = true;

@@ -20,9 +20,6 @@ namespace RevitToDWG.Tests
     {
         static string Res(string key) => ReviToDWG_App.rm.GetString(key, ReviToDWG_App.GetCulture());
 
-        static string MsgText(Form f) =>
-            f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(f) as string ?? f.Text;
-
         /// <summary>
         /// Runs the Spaces command in view viewId; the rooms dialog is handed to onDialog from its
         /// own loop (so that message boxes it opens are closed); returns the messages shown.

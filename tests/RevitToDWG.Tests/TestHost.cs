@@ -81,6 +81,25 @@ namespace RevitToDWG.Tests
             return seen;
         }
 
+        /// <summary>Opens the export dialog as the Export button does (shown, so that its Load runs).</summary>
+        public static ExportDlg OpenExportDlg()
+        {
+            ExportDlg dlg = new ExportDlg();
+            WithDialogs(() => { dlg.Show(); Application.DoEvents(); }, null, dlg);
+            return dlg;
+        }
+
+        /// <summary>Answers a question with Yes; closes any other form.</summary>
+        public static void Yes(Form f)
+        {
+            Button yes = AllControls(f).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Yes");
+            if (yes != null) yes.PerformClick(); else f.Close();
+        }
+
+        /// <summary>The text of a message box (Mono draws it, no label holds it).</summary>
+        public static string MsgText(Form f) =>
+            f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(f) as string ?? f.Text;
+
         public static IEnumerable<Control> AllControls(Control parent)
         {
             foreach (Control c in parent.Controls)
