@@ -274,9 +274,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             foreach (var c in o.Children.ToList()) if (c.db == null) AddObject(c, o);
         }
 
-        public ObjectId GetObjectId(bool createIfNotFound, Handle handle, int identifier) =>
-            objects.TryGetValue(handle.Value, out var o) ? o.ObjectId : ObjectId.Null;
-
         /// <summary>Id of the first viewport of the current (else the first) paper space layout.</summary>
         public ObjectId PaperSpaceVportId
         {

@@ -103,7 +103,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public int NumberOfVertices => points.Count;
         public Point2d GetPoint2dAt(int index) => points[index];
         public Point3d GetPoint3dAt(int index) => new Point3d(points[index].X, points[index].Y, Elevation);
-        public double GetBulgeAt(int index) => bulges[index];
 
         public void AddVertexAt(int index, Point2d pt, double bulge, double startWidth, double endWidth)
         {

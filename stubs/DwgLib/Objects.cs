@@ -27,7 +27,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Database Database => db;
         public ObjectId ObjectId => db == null ? ObjectId.Null : new ObjectId(this);
         public ObjectId Id => ObjectId;
-        public ObjectId OwnerId => owner?.ObjectId ?? ObjectId.Null;
         public Handle Handle => new Handle(handle);
         public bool IsErased => erased;
         public virtual bool IsNull => false;
