@@ -1137,7 +1137,7 @@ namespace RevitToDWG
             bool bNameAlreadyUsed = false;
             foreach (string szDir in subDirectories)
             {
-                int index = szDir.LastIndexOf("\\");
+                int index = szDir.LastIndexOf(Path.DirectorySeparatorChar);
                 string szShortDir;
                 szShortDir = szDir.Substring(index + 1);
 
@@ -1166,7 +1166,7 @@ namespace RevitToDWG
 
                 foreach (string szFile in filesInDir)
                 {
-                    int index = szFile.LastIndexOf("\\");
+                    int index = szFile.LastIndexOf(Path.DirectorySeparatorChar);
                     string szShortDir;
                     szShortDir = szFile.Substring(index + 1);
 

@@ -1542,6 +1542,8 @@ namespace RevitToDWG
 						dlgfix.ShowDialog();
 						break;
 					case LayerStandard.values.ContextList:
+						// a component being set to a context list keeps each value's context
+						if (!t.Columns.Contains("Context")) t.Columns.Add("Context", typeof(string)).SetOrdinal(0);
 						ContextListValuesDlg dlgcon = new ContextListValuesDlg(c, t, len);
 						// Context-list values come from the preceding row's value table, so row 0
 						// opens nothing.

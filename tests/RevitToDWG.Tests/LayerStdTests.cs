@@ -127,6 +127,70 @@ namespace RevitToDWG.Tests
             dlg.Close();
         }
 
+        // A context list after a fixed list: its values are saved with their contexts and are
+        // read back, with them, when the standard is loaded and its list opened again.
+        [Fact]
+        public void ContextListKeepsItsContextsAndReopens()
+        {
+            TestHost.Start();
+            LayerStdDlg dlg = Open(null, true);
+            TestHost.Get<TextBox>(dlg, "textBoxLayerStd").Text = "Context";
+            Define(dlg, 0, "Major", 4, "-");
+            Choose(dlg, 0, LayerStdDlg.dlgcols.Context, contexts[(int)LayerStandard.context.UserDefinedPerCategory]);
+            Choose(dlg, 0, LayerStdDlg.dlgcols.Values, values[(int)LayerStandard.values.FixedList]);
+            Click(dlg, 0, LayerStdDlg.dlgcols.ValuesBtn, f =>
+            {
+                DataGridView g = TestHost.Get<DataGridView>(f, "dgv");
+                g.Rows.Add("", "WALL", "Walls");
+                g.Rows.Add("", "DOOR", "Doors");
+                Ok(f);
+            });
+            Append(dlg);
+            Define(dlg, 1, "Minor", 4, "");
+            Choose(dlg, 1, LayerStdDlg.dlgcols.Context, contexts[(int)LayerStandard.context.UserDefinedPerCategory]);
+            Choose(dlg, 1, LayerStdDlg.dlgcols.Values, values[(int)LayerStandard.values.ContextList]);
+            string[] rows = { "WALL/EXT/Exterior", "WALL/INT/Interior", "DOOR/ENT/Entrance" };
+            Click(dlg, 1, LayerStdDlg.dlgcols.ValuesBtn, f =>
+            {
+                DataGridView g = TestHost.Get<DataGridView>(f, "dgv");
+                foreach (string r in rows) g.Rows.Add(r.Split('/'));
+                f.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();   // a private field of the base dialog
+            });
+            List<string> msgs = TestHost.WithDialogs(() => TestHost.Get<Button>(dlg, "butSave").PerformClick(), null, dlg);
+            Assert.True(dlg.DialogResult == DialogResult.OK, string.Join(" | ", msgs));
+            dlg.Dispose();
+
+            LayerStandard lstd = ReviToDWG_App.configManager.getLayerStandard("Context");
+            Assert.Equal(rows, lstd.getComponentValuesTable("Minor").Rows.Cast<DataRow>().Select(r => r["Context"] + "/" + r["Value"] + "/" + r["Desc"]));
+            dlg = Open(lstd, false);
+            List<string> shown = new List<string>();
+            Click(dlg, 1, LayerStdDlg.dlgcols.ValuesBtn, f =>
+            {
+                shown.AddRange(TestHost.Get<DataGridView>(f, "dgv").Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow)
+                    .Select(r => string.Join("/", r.Cells.Cast<DataGridViewCell>().Select(c => c.Value))));
+                f.Close();
+            });
+            Assert.Equal(rows, shown);
+            dlg.Close();
+
+            // the layer assignment offers the values of the context chosen before
+            ReviToDWG_App.configManager.GetCurSetting().setLayerStandardName("Context");
+            ExpConfig cfg = new ExpConfig(new[] { true, false, false, false, false, false });
+            TestHost.WithDialogs(() => { cfg.Show(); Application.DoEvents(); }, TestHost.Yes, cfg);
+            List<string> offered = new List<string>();
+            TestHost.WithDialogs(() =>
+            {
+                TreeView tree = TestHost.Get<TreeView>(cfg, "treeLayer");
+                tree.SelectedNode = tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>().Prepend(n)).First(n => n.Text == "Walls");
+                TableLayoutPanel table = TestHost.Get<TableLayoutPanel>(cfg, "tableLayersProjection");
+                ComboBox major = (ComboBox)table.GetControlFromPosition(1, 1);
+                major.SelectedIndex = major.Items.Cast<object>().Select(i => i.ToString()).ToList().FindIndex(t => t.StartsWith("DOOR"));
+                offered.AddRange(((ComboBox)table.GetControlFromPosition(1, 2)).Items.Cast<object>().Select(i => i.ToString()));
+                cfg.Close();
+            }, null, cfg);
+            Assert.Equal(new[] { "ENT|Entrance" }, offered);
+        }
+
         // A stored standard (not the current one) with a fixed-list component "Major" for all
         // categories and a parameter component "Occ" (Occupants, an integer) of the rooms,
         // whose values 1 to 4 are mapped to "S".
@@ -259,6 +323,12 @@ namespace RevitToDWG.Tests
             ExpConfig dlg = new ExpConfig();
             TestHost.WithDialogs(() => { dlg.Show(); Application.DoEvents(); }, null, dlg);
             Assert.Equal("AIA", TestHost.Get<ComboBox>(dlg, "comboLayerStandards").Text);
+            // the name of another standard is refused, and nothing is renamed
+            TestHost.Get<TextBox>(dlg, "textLayerStandardName").Text = "ON_6240_4";
+            List<string> refused = new List<string>();
+            TestHost.WithDialogs(() => TestHost.Get<Button>(dlg, "butLstdRename").PerformClick(), f => { refused.Add(TestHost.MsgText(f)); f.Close(); }, dlg);
+            Assert.Equal(new[] { string.Format(ReviToDWG_App.rm.GetString("LAYER_CONF_ALREADY_EXISTS"), "ON_6240_4") }, refused.Select(m => m.TrimEnd()));
+            Assert.True(File.Exists(Path.Combine(dir, "AIA.csv")) && File.Exists(Path.Combine(dir, "ON_6240_4.csv")));
             TestHost.Get<TextBox>(dlg, "textLayerStandardName").Text = "AIA new";
             List<string> msgs = TestHost.WithDialogs(() => TestHost.Get<Button>(dlg, "butLstdRename").PerformClick(), null, dlg);
             Assert.True(msgs.Count == 0, string.Join(" | ", msgs));
