@@ -60,6 +60,21 @@ namespace RevitToDWG.Tests
             Set(dlg, row, LayerStdDlg.dlgcols.Delimiter, delimiter);
         }
 
+        // A fixed-list component "Major" (per category) with the values WALL and DOOR.
+        static void DefineMajor(LayerStdDlg dlg, int row)
+        {
+            Define(dlg, row, "Major", 4, "-");
+            Choose(dlg, row, LayerStdDlg.dlgcols.Context, contexts[(int)LayerStandard.context.UserDefinedPerCategory]);
+            Choose(dlg, row, LayerStdDlg.dlgcols.Values, values[(int)LayerStandard.values.FixedList]);
+            Click(dlg, row, LayerStdDlg.dlgcols.ValuesBtn, f =>
+            {
+                DataGridView g = TestHost.Get<DataGridView>(f, "dgv");
+                g.Rows.Add("", "WALL", "Walls");
+                g.Rows.Add("", "DOOR", "Doors");
+                Ok(f);
+            });
+        }
+
         static void Append(LayerStdDlg dlg) => TestHost.Get<Button>(dlg, "butAppend").PerformClick();
 
         // A new standard with a constant, a fixed-list and a parameter component is saved to
@@ -77,16 +92,7 @@ namespace RevitToDWG.Tests
             Click(dlg, 0, LayerStdDlg.dlgcols.ValuesBtn, f => { TestHost.Get<TextBox>(f, "textValue").Text = "A"; Ok(f); });
 
             Append(dlg);
-            Define(dlg, 1, "Major", 4, "-");
-            Choose(dlg, 1, LayerStdDlg.dlgcols.Context, contexts[(int)LayerStandard.context.UserDefinedPerCategory]);
-            Choose(dlg, 1, LayerStdDlg.dlgcols.Values, values[(int)LayerStandard.values.FixedList]);
-            Click(dlg, 1, LayerStdDlg.dlgcols.ValuesBtn, f =>
-            {
-                DataGridView g = TestHost.Get<DataGridView>(f, "dgv");
-                g.Rows.Add("", "WALL", "Walls");
-                g.Rows.Add("", "DOOR", "Doors");
-                Ok(f);
-            });
+            DefineMajor(dlg, 1);
 
             Append(dlg);
             Define(dlg, 2, "Fire", 4, "");
@@ -135,16 +141,7 @@ namespace RevitToDWG.Tests
             TestHost.Start();
             LayerStdDlg dlg = Open(null, true);
             TestHost.Get<TextBox>(dlg, "textBoxLayerStd").Text = "Context";
-            Define(dlg, 0, "Major", 4, "-");
-            Choose(dlg, 0, LayerStdDlg.dlgcols.Context, contexts[(int)LayerStandard.context.UserDefinedPerCategory]);
-            Choose(dlg, 0, LayerStdDlg.dlgcols.Values, values[(int)LayerStandard.values.FixedList]);
-            Click(dlg, 0, LayerStdDlg.dlgcols.ValuesBtn, f =>
-            {
-                DataGridView g = TestHost.Get<DataGridView>(f, "dgv");
-                g.Rows.Add("", "WALL", "Walls");
-                g.Rows.Add("", "DOOR", "Doors");
-                Ok(f);
-            });
+            DefineMajor(dlg, 0);
             Append(dlg);
             Define(dlg, 1, "Minor", 4, "");
             Choose(dlg, 1, LayerStdDlg.dlgcols.Context, contexts[(int)LayerStandard.context.UserDefinedPerCategory]);
