@@ -1,6 +1,7 @@
 // The example host (stands in for the CAD host program): loads a model file, starts the add-in,
 // shows its ribbon buttons and the views (the chosen one is active), runs a button's command for
-// the active view, raises Idling from a timer and shuts the add-in down when the window closes.
+// the active view, raises Idling from a timer while no command runs and shuts the add-in down
+// when the window closes.
 // Usage: RevitHost.exe MODEL.xml
 using System;
 using System.Linq;
@@ -12,6 +13,8 @@ using View = Autodesk.Revit.DB.View;
 
 static class Program
 {
+    static bool commandRunning;    // the host raises no Idling while an external command runs
+
     [STAThread]
     static int Main(string[] args)
     {
@@ -46,14 +49,14 @@ static class Program
             {
                 var button = new Button { Text = data.Text, AutoSize = true };
                 tips.SetToolTip(button, data.ToolTip);
-                button.Click += (s, e) => Report(data.Text, () => RunCommand(data, app));
+                button.Click += (s, e) => { commandRunning = true; Report(data.Text, () => RunCommand(data, app)); commandRunning = false; };
                 bar.Controls.Add(button);
             }
         }
         form.Controls.Add(bar);
 
         var idle = new Timer { Interval = 250 };
-        idle.Tick += (s, e) => app.RaiseIdling();
+        idle.Tick += (s, e) => { if (!commandRunning) app.RaiseIdling(); };
         idle.Start();
         form.FormClosed += (s, e) => { idle.Stop(); Report("OnShutdown", () => addin.OnShutdown(app)); };
         Application.Run(form);
