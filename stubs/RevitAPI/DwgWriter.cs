@@ -27,7 +27,9 @@ namespace Autodesk.Revit.DB
         {
             string path = Path.Combine(folder, name);
             if (!Path.GetExtension(path).Equals(".dwg", StringComparison.OrdinalIgnoreCase)) path += ".dwg";
-            new DwgWriter(this, options).Write(views.Select(GetElement).OfType<View>(), path);
+            // The host reports a failed write (an invalid layer name, say) as its own exception.
+            try { new DwgWriter(this, options).Write(views.Select(GetElement).OfType<View>(), path); }
+            catch (Autodesk.AutoCAD.Runtime.Exception ex) { throw new Exceptions.ApplicationException(ex.Message); }
             application?.OnFileExported(this, path);
             return true;
         }
