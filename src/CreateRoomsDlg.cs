@@ -12,15 +12,14 @@ using Acad = Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using Form = System.Windows.Forms.Form;
 using Control = System.Windows.Forms.Control;
-using ComboBox = System.Windows.Forms.ComboBox;
 using Point = System.Drawing.Point;
 using View = Autodesk.Revit.DB.View;
 
 namespace RevitToDWG
 {
     /// <summary>
-    /// Spaces button: choose a DWG placed in the active floor plan and the kind of element to
-    /// create (L_SP_CAT_1..4) from its space polylines. The command data comes from
+    /// Spaces button: choose a DWG placed in the active floor plan to create rooms from its space
+    /// polylines. The command data comes from
     /// ReviToDWG_App.gCommandData (set by CreateSpaces before ShowDialog).
     /// OK reads the DWG and creates one room on the plan's level for each closed polyline on the
     /// configuration's space layer (getLayerSpace, '?' standing for any character) that holds a
@@ -32,8 +31,6 @@ namespace RevitToDWG
     {
         private Label labelDwg;
         private ListBox listDwgs;
-        private Label labelCategory;
-        private ComboBox comboCategory;
         private Button butOK;
         private Button butCancel;
         private List<ImportInstance> dwgs = new List<ImportInstance>();
@@ -229,16 +226,12 @@ namespace RevitToDWG
             System.Globalization.CultureInfo culture = ReviToDWG_App.GetCulture();
             labelDwg = new Label { Text = "DWG", Location = new Point(12, 12), Size = new Size(300, 18) };
             listDwgs = new ListBox { Location = new Point(12, 32), Size = new Size(300, 120) };
-            labelCategory = new Label { Text = "Create", Location = new Point(12, 160), Size = new Size(300, 18) };
-            comboCategory = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(12, 180), Size = new Size(300, 21) };
-            for (int i = 1; i <= 4; i++) comboCategory.Items.Add(rm.GetString("L_SP_CAT_" + i, culture));
-            comboCategory.SelectedIndex = 0;
-            butOK = new Button { Text = "OK", Location = new Point(156, 215), Size = new Size(75, 23) };
+            butOK = new Button { Text = "OK", Location = new Point(156, 160), Size = new Size(75, 23) };
             butOK.Click += butOK_Click;
-            butCancel = new Button { Text = "Cancel", Location = new Point(237, 215), Size = new Size(75, 23), DialogResult = DialogResult.Cancel };
-            Controls.AddRange(new Control[] { labelDwg, listDwgs, labelCategory, comboCategory, butOK, butCancel });
+            butCancel = new Button { Text = "Cancel", Location = new Point(237, 160), Size = new Size(75, 23), DialogResult = DialogResult.Cancel };
+            Controls.AddRange(new Control[] { labelDwg, listDwgs, butOK, butCancel });
             Text = rm.GetString("DLG_SPACES", culture);
-            ClientSize = new Size(324, 250);
+            ClientSize = new Size(324, 195);
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = MinimizeBox = false;
             StartPosition = FormStartPosition.CenterParent;
