@@ -139,6 +139,9 @@ namespace RevitToDWG
         public void createNewConfig(string newName, string fromRevitExportSetting, string fromConfigName)
         {
             if (configTable == null && !readConfigSettings()) return;
+            // an empty or existing name is refused: nothing is created or changed
+            if (newName.Length == 0) { Utils.MsgForm("NO_NEW_CONF_NAME"); return; }
+            if (configTable.Rows.Cast<DataRow>().Any(r => r["Name"].ToString() == newName)) { Utils.MsgForm("NEW_CONF_NAME_DUPLICATE"); return; }
             string dir = getConfigDir() + newName;
             Directory.CreateDirectory(dir);
             DataRow row = configTable.NewRow();

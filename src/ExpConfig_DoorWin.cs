@@ -798,6 +798,7 @@ namespace RevitToDWG
                 // Overwrites the whole settings file with all door and window values.
                 Utils.CreateCSV_FromTable(dtDoorWinSettings, fnDoorWinSettings);
                 if (ComplexDefsUtils.getModified()) ComplexDefsUtils.saveDict();
+                bChangesDoorWin = false;
             }
 
             if (bParDoorWinAssignmentsMod)

@@ -625,6 +625,8 @@ namespace RevitToDWG
                 // The whole table is rewritten, including rows that were not shown in the grid.
                 Utils.CreateCSV_FromTable(dtWallAssignments, fn);
             }
+            // saved: the tab counts as unchanged
+            bMatSettingsChanged = bMatAssignmentsChanged = bOverridesChanged = false;
         }
 
         // studies of reaction to adding or removing  a row in the material DataGridView

@@ -108,6 +108,33 @@ namespace RevitToDWG.Tests
             exp.Close();
         }
 
+        // New configuration with an empty name, and with the name of an existing one (AIA made
+        // as a copy of ON_6240_4): each is refused with its message, and ConfigSettings.csv and
+        // AIA's files stay as they were.
+        [Fact]
+        public void EmptyOrExistingConfigurationNameIsRefused()
+        {
+            Start();
+            string settings = Path.Combine(Cfg, "ConfigSettings.csv"), assignments = Path.Combine(Cfg, "AIA", "LayerAssignments.csv");
+            string[] before = { File.ReadAllText(settings), File.ReadAllText(assignments) };
+            ExportDlg exp = OpenExportDlg();
+            List<string> msgs = new List<string>();
+            foreach (string name in new[] { "", "AIA" })
+                WithDialogs(() => Call(exp, "butCreateConfig_Click", exp, EventArgs.Empty), f =>
+                {
+                    if (!(f is ExpConfigCreate c)) { msgs.Add(MsgText(f).TrimEnd()); f.Close(); return; }
+                    Get<RadioButton>(c, "radioFromCurrent").Checked = true;
+                    Get<ComboBox>(c, "comboConfigTemplates").SelectedItem = "ON_6240_4";
+                    Get<TextBox>(c, "textBoxNewConfig").Text = name;
+                    // clicked after this handler returns, so that its message box is seen too
+                    c.BeginInvoke((Action)(() => Get<Button>(c, "butCreateConfig").PerformClick()));
+                }, exp);
+            exp.Close();
+            Assert.Equal(new[] { "NO_NEW_CONF_NAME", "NEW_CONF_NAME_DUPLICATE" }.Select(k => ReviToDWG_App.rm.GetString(k)), msgs);
+            Assert.Equal(before, new[] { File.ReadAllText(settings), File.ReadAllText(assignments) });
+            Assert.Equal(new[] { "AIA", "ON_6240_4" }, Directory.GetDirectories(Cfg).Select(Path.GetFileName).OrderBy(n => n));
+        }
+
         // Exchange: a configuration exported to a new exchange folder and imported into a second
         // base folder brings its layer standard; exported again from there into another new
         // folder (the earlier folder's lists must not stay) it carries that standard once more.

@@ -195,6 +195,7 @@ namespace RevitToDWG.Tests
 
         // Walls: the wall type of the model is given another material class, and that class a
         // material code of the layer standard (a Material component is added to the standard).
+        // Once applied, the tab is left without a question.
         [Fact]
         public void WallMaterialClassIsSavedAndReadBack()
         {
@@ -202,10 +203,12 @@ namespace RevitToDWG.Tests
             string std = Path.Combine(BaseDir, "LayerStandards", "AIA");
             File.AppendAllText(std + ".csv", "Material;2;False;-;True;True;Material;FixedList;False;False\r\n");
             File.WriteAllText(Path.Combine(std, "Values_Material.csv"), "Value:string;Desc:string\r\nCO;Concrete\r\nPL;Plaster\r\n");
-            ExpConfig dlg = Open(3);
+            ExpConfig dlg = Open(0, 3);
+            WithDialogs(() => { Get<TabControl>(dlg, "propSheet").SelectedTab = Get<TabPage>(dlg, "tabLayerWalls"); Application.DoEvents(); }, Yes, dlg);
             Edit(dlg, "dgvWalls", 0, 1, "Plaster");
             Get<DataGridView>(dlg, "dgMat").Rows.Add("Plaster", "PL | Plaster");
             Get<Button>(dlg, "butApply").PerformClick();
+            Assert.Empty(WithDialogs(() => { Get<TabControl>(dlg, "propSheet").SelectedTab = Get<TabPage>(dlg, "tabLayerGeneral"); Application.DoEvents(); }, null, dlg));
             dlg.Close();
             Assert.Contains("Exterior - Concrete 265;Plaster", ConfigFile("Wall_Assignments.csv"));
             Assert.Contains("Plaster;PL | Plaster", ConfigFile("Material_Assignments.csv"));
@@ -246,7 +249,8 @@ namespace RevitToDWG.Tests
 
         // Doors and windows, reached from the layer tab by its header: the tag block above the
         // door is a template block, chosen as the focus moves into the page (which must not
-        // reload it); Door_Win_Settings.csv holds it, and it comes back.
+        // reload it); Door_Win_Settings.csv holds it, and it comes back. Once applied, the tab is
+        // left without a question.
         [Fact]
         public void DoorTagBlockIsSavedAndReadBack()
         {
@@ -258,6 +262,7 @@ namespace RevitToDWG.Tests
             door.SelectedItem = "TAG_DOOR";
             WithDialogs(() => { door.Focus(); Application.DoEvents(); }, Yes, dlg);
             Get<Button>(dlg, "butApply").PerformClick();
+            Assert.Empty(WithDialogs(() => { Get<TabControl>(dlg, "propSheet").SelectedTab = Get<TabPage>(dlg, "tabLayerGeneral"); Application.DoEvents(); }, null, dlg));
             dlg.Close();
             Assert.Contains("BO;True;TAG_DOOR", ConfigFile("Door_Win_Settings.csv"));
 
