@@ -8,8 +8,9 @@ namespace RevitToDWG
     /// <summary>
     /// Entry to editing the current configuration: the user picks the parts to edit (kept in the
     /// registry as a bit mask, bit 0 = general settings, bits 1-6 = the ExpConfig tabs in the
-    /// order of ExpConfig(bool[])) and opens GeneralSettings and/or ExpConfig with them. It stays
-    /// open until it is closed, and reports what the opened dialogs changed.
+    /// order of ExpConfig(bool[]), bit 7 = the general options: ExpConfig with all its tabs) and
+    /// opens GeneralSettings and/or ExpConfig with them. It stays open until it is closed, and
+    /// reports what the opened dialogs changed.
     /// </summary>
     public class ConfigPreDlg : System.Windows.Forms.Form
     {
@@ -31,11 +32,11 @@ namespace RevitToDWG
         private void butEdit_Click(object sender, EventArgs e)
         {
             uint mask = 0;
-            bool[] selectedTabs = new bool[checkTabs.Length - 1];
+            bool[] selectedTabs = new bool[6];
             for (int i = 0; i < checkTabs.Length; i++)
             {
                 if (checkTabs[i].Checked) mask |= 1u << i;
-                if (i > 0) selectedTabs[i - 1] = checkTabs[i].Checked;
+                if (i > 0 && i <= 6) selectedTabs[i - 1] = checkTabs[i].Checked;
             }
             ReviToDWG_App.registry.SaveConigTabsSetting(mask);
 
@@ -45,9 +46,9 @@ namespace RevitToDWG
                 dlgGeneral.ShowDialog();
                 bSettingsChanged = bSettingsChanged || dlgGeneral.changes;
             }
-            if (Array.IndexOf(selectedTabs, true) >= 0)
+            if (checkTabs[7].Checked || Array.IndexOf(selectedTabs, true) >= 0)
             {
-                ExpConfig dlgConfig = new ExpConfig(selectedTabs);
+                ExpConfig dlgConfig = checkTabs[7].Checked ? new ExpConfig() : new ExpConfig(selectedTabs);
                 dlgConfig.ShowDialog();
                 bConfigPathChanged = bConfigPathChanged || dlgConfig.bConfigPathChanged;
                 // Apply may have saved settings even when the dialog was cancelled.
@@ -57,19 +58,20 @@ namespace RevitToDWG
 
         private void InitializeComponent()
         {
-            string[] names = { "General settings", "Layers", "Symbols", "Blocks", "Walls", "Annotation families", "Doors and windows" };
-            checkTabs = new CheckBox[names.Length];
-            for (int i = 0; i < names.Length; i++)
+            System.Resources.ResourceManager rm = ReviToDWG_App.rm;
+            System.Globalization.CultureInfo culture = ReviToDWG_App.GetCulture();
+            checkTabs = new CheckBox[8];
+            for (int i = 0; i < checkTabs.Length; i++)
             {
-                checkTabs[i] = new CheckBox { Text = names[i], Location = new Point(12, 12 + 26 * i), Size = new Size(200, 24) };
+                checkTabs[i] = new CheckBox { Text = rm.GetString("CFG_PART_" + i, culture), Location = new Point(12, 12 + 26 * i), Size = new Size(200, 24) };
                 Controls.Add(checkTabs[i]);
             }
-            butEdit = new Button { Text = "Edit", Location = new Point(12, 200), Size = new Size(75, 23) };
-            butClose = new Button { Text = "Close", Location = new Point(137, 200), Size = new Size(75, 23), DialogResult = DialogResult.OK };
+            butEdit = new Button { Text = rm.GetString("CFG_EDIT", culture), Location = new Point(12, 226), Size = new Size(75, 23) };
+            butClose = new Button { Text = rm.GetString("CFG_CLOSE", culture), Location = new Point(137, 226), Size = new Size(75, 23), DialogResult = DialogResult.OK };
             butEdit.Click += butEdit_Click;
             Controls.AddRange(new Control[] { butEdit, butClose });
-            Text = "Edit configuration";
-            ClientSize = new Size(224, 235);
+            Text = rm.GetString("CFG_EDIT_TITLE", culture);
+            ClientSize = new Size(224, 261);
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = MinimizeBox = false;
             StartPosition = FormStartPosition.CenterParent;
