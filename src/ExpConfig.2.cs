@@ -519,6 +519,8 @@ namespace RevitToDWG
                 int iCol = dgAnnotationFamilies.Columns.Count;
 
                 // Block column is alway visible, so I don't care about it
+                // Mono binds again when the grid's handle is created (a tab entered after another), putting the combo first: create it before.
+                _ = dgAnnotationFamilies.Handle;
                 dgAnnotationFamilies.DataSource = dtAnnoAssignments;
                 // Mono appends the generated columns after the combo; put it at its field's place (3) as .NET does.
                 if (cbCol.Index != 3) { dgAnnotationFamilies.Columns.Remove(cbCol); dgAnnotationFamilies.Columns.Insert(3, cbCol); }
