@@ -326,13 +326,51 @@ namespace RevitToDWG.Tests
             Assert.Equal("Standard", ReviToDWG_App.configManager.GetCurSetting().getExpSettingName());
         }
 
-        // ConfigPreDlg with only the general settings ticked; onForm gets GeneralSettings (and
-        // any message box it opens).
-        static void EditGeneral(Action<Form> onForm)
+        // General options, from ConfigPreDlg's Edit with only that part ticked: ExpConfig opens on
+        // its general tab; another layer standard (its warning answered OK), a template drawing
+        // picked in the file dialog and its layout are written and read back after a new start.
+        [Fact]
+        public void GeneralOptionsAreSavedAndReadBack()
+        {
+            Start();
+            using (var db = new Autodesk.AutoCAD.DatabaseServices.Database(true, true))
+            {
+                Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.WorkingDatabase = db;
+                Autodesk.AutoCAD.DatabaseServices.LayoutManager.Current.RenameLayout("Layout1", "A3 Sheet");
+                db.SaveAs(Path.Combine(BaseDir, "Block_DWGS", "SHEET.dwg"), Autodesk.AutoCAD.DatabaseServices.DwgVersion.Current);
+            }
+            string tab = null;
+            EditGeneral(f =>
+            {
+                Form[] open = Application.OpenForms.Cast<Form>().ToArray();
+                tab = Get<TabControl>(f, "propSheet").SelectedTab.Name;
+                WithDialogs(() => Get<ComboBox>(f, "comboLayerStandards").SelectedItem = "ON_6240_4", w => Get<Button>(w, "butOK").PerformClick(), open);
+                Get<CheckBox>(f, "checkTemplate").Checked = true;
+                WithDialogs(() => Get<Button>(f, "butSelTemplate").PerformClick(), d =>
+                {
+                    AllControls(d).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = "SHEET.dwg";
+                    AllControls(d).OfType<Button>().First(b => b.Text == "Open").PerformClick();
+                }, open);
+                Get<ComboBox>(f, "comboLayouts").SelectedItem = "A3 Sheet";
+                Get<Button>(f, "butOK").PerformClick();
+            }, 7);
+            ReviToDWG_App.log?.Close();
+            new ReviToDWG_App().OnStartup(new Autodesk.Revit.UI.UIControlledApplication(Doc));
+            ConfigSettings cs = ReviToDWG_App.configManager.GetCurSetting();
+            Assert.Equal("tabGeneralOptions", tab);
+            Assert.Equal("ON_6240_4", cs.getLayerStandardName());
+            Assert.True(cs.getbDoTemplateDWG());
+            Assert.EndsWith("SHEET.dwg", cs.getPathTemplateDrawing());
+            Assert.Equal("A3 Sheet", cs.getLayoutName());
+        }
+
+        // ConfigPreDlg with only one part ticked (the general settings unless another is given);
+        // onForm gets the dialog it opens (and any message box it opens).
+        static void EditGeneral(Action<Form> onForm, int part = 0)
         {
             ConfigPreDlg pre = new ConfigPreDlg();
             CheckBox[] parts = Get<CheckBox[]>(pre, "checkTabs");
-            for (int i = 0; i < parts.Length; i++) parts[i].Checked = i == 0;
+            for (int i = 0; i < parts.Length; i++) parts[i].Checked = i == part;
             pre.Show();
             WithDialogs(() => Get<Button>(pre, "butEdit").PerformClick(), onForm, pre);
             pre.Close();
