@@ -219,14 +219,16 @@ namespace RevitToDWG.Tests
             dlg.Close();
         }
 
-        // Annotation families: door tags are processed with a template block, and the tag's
-        // Comments go to the block's attribute COMMENTS; both files hold it, and it comes back.
+        // Annotation families, reached from the layer tab: door tags are processed with a
+        // template block, and the tag's Comments go to the block's attribute COMMENTS; both files
+        // hold it, and it comes back.
         [Fact]
         public void AnnotationAssignmentWithParameterToAttributeIsSavedAndReadBack()
         {
             Start();
             Template("TAG_DOOR", "COMMENTS");
-            ExpConfig dlg = Open(4);
+            ExpConfig dlg = Open(0, 4);
+            WithDialogs(() => { Get<TabControl>(dlg, "propSheet").SelectedTab = Get<TabPage>(dlg, "tabAnnotationFamilies"); Application.DoEvents(); }, Yes, dlg);
             DataGridViewRow row = SelectDoorTags(dlg);
             row.Cells["Process"].Value = true;
             row.Cells[3].Value = "TAG_DOOR";   // the block column
