@@ -19,8 +19,8 @@ namespace RevitToDWG
 {
     /// <summary>
     /// Spaces button: choose a DWG placed in the active floor plan to create rooms from its space
-    /// polylines. The command data comes from
-    /// ReviToDWG_App.gCommandData (set by CreateSpaces before ShowDialog).
+    /// polylines. The command data comes from ReviToDWG_App.gCommandData (set by CreateSpaces
+    /// before ShowDialog).
     /// OK reads the DWG and creates one room on the plan's level for each closed polyline on the
     /// configuration's space layer (getLayerSpace, '?' standing for any character) that holds a
     /// space tag: a block reference of the block that the configuration's annotation assignments
