@@ -588,6 +588,7 @@ namespace RevitToDWG
                     int iFlag = 0;
                     foreach (DataRow dr in dtCurAssignments.Rows)
                     {
+                        if (dr.RowState == DataRowState.Deleted) continue;
                         Int32 curCatInt = (Int32)dr["Category"];
                         try
                         {
@@ -748,6 +749,7 @@ namespace RevitToDWG
 
                     foreach (DataRow drc in dtCurAssignments.Rows)
                     {
+                        if (drc.RowState == DataRowState.Deleted) continue;
                         if ((int)drc["Category"] == iCategory)
                         {
                             drc["Process"] = dr["Process"];

@@ -383,6 +383,21 @@ namespace RevitToDWG.Tests
             pre.Close();
         }
 
+        // A stored category the model lacks does not hide the model's tag categories, and an
+        // assignment made beside it is saved.
+        [Fact]
+        public void CategoryTheModelLacksLeavesTheAnnotationTabUsable()
+        {
+            Start();
+            File.WriteAllLines(ReviToDWG_App.configManager.getCurConfigDir() + "Annotation_Assignments.csv",
+                new[] { "Process:bool;Auto:bool;Category:int;Block:string;AnnoSettingsFlag:int", "False;False;-2000999;RoomTag;-1" });
+            ExpConfig dlg = Open(4);
+            SelectDoorTags(dlg).Cells["Process"].Value = true;
+            Get<Button>(dlg, "butApply").PerformClick();
+            dlg.Close();
+            Assert.Contains("True;False;-2000460;", ConfigFile("Annotation_Assignments.csv"));
+        }
+
         static DataGridViewRow SelectDoorTags(ExpConfig dlg)
         {
             DataGridView anno = Get<DataGridView>(dlg, "dgAnnotationFamilies");
