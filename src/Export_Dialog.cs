@@ -144,6 +144,8 @@ namespace RevitToDWG
             txtOffset = info_p.txtOffset;
 
             bRedefineBlock = info_p.bRedefineBlock; 
+            bDontProcess = info_p.bDontProcess;
+            bModifyBlockLayersToLayer_0 = info_p.bModifyBlockLayersToLayer_0;
             
             // The packed flag travels with the copy, so the bGet methods on the copy read the
             // source's bits.

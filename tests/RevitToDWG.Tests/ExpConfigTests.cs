@@ -193,6 +193,36 @@ namespace RevitToDWG.Tests
             dlg.Close();
         }
 
+        // Blocks: a door type under a redefined family is set to "don't process"; removing its
+        // override shows the type without that choice again.
+        [Fact]
+        public void RemovedDontProcessOverrideIsNoLongerShown()
+        {
+            Start();
+            ExpConfig dlg = Open(2);
+            SelectNode(dlg, "treeBlockSubst", "Single-Flush");
+            Get<Button>(dlg, "butAddSubst").PerformClick();
+            Get<CheckBox>(dlg, "checkRedefineBlock").Checked = true;
+            Get<Button>(dlg, "butApply").PerformClick();
+            dlg.Close();
+
+            dlg = Open(2);
+            SelectNode(dlg, "treeBlockSubst", "0915 x 2134mm");
+            Get<Button>(dlg, "butAddSubst").PerformClick();
+            Get<RadioButton>(dlg, "radioDontProcess").Checked = true;
+            Get<Button>(dlg, "butApply").PerformClick();
+            dlg.Close();
+            // iMultiFlag: bit 1 don't process
+            Assert.Matches("-2000023;Single-Flush;0915 x 2134mm;.*;2\r?\n", ConfigFile("BlockSubst.csv"));
+
+            dlg = Open(2);
+            SelectNode(dlg, "treeBlockSubst", "0915 x 2134mm");
+            Assert.True(Get<RadioButton>(dlg, "radioDontProcess").Checked);
+            Get<Button>(dlg, "butRemSubst").PerformClick();
+            Assert.False(Get<RadioButton>(dlg, "radioDontProcess").Checked);
+            dlg.Close();
+        }
+
         // Walls: the wall type of the model is given another material class, and that class a
         // material code of the layer standard (a Material component is added to the standard).
         // Once applied, the tab is left without a question.
