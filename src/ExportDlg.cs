@@ -1559,6 +1559,8 @@ public class ExportDlg : System.Windows.Forms.Form
             if(ReviToDWG_App.log!=null) ReviToDWG_App.log.WriteLine("Export Returned");
             ReviToDWG_App.PostProcess(doc);
         }
+        // Later DWG exports of the host are not this dialog's.
+        ReviToDWG_App.viewProcessed = null;
         if (!radioCurrent.Checked)
         {
             doc.ActiveView = origView;

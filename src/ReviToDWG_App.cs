@@ -298,7 +298,9 @@ public partial class ReviToDWG_App : IExternalApplication
 
    private void ControlledApplication_FileExported(object sender, FileExportedEventArgs e)
    {
-      if (e.Format != ImportExportFileFormat.DWG) return;
+      // viewProcessed is only set while the export dialog exports, so a DWG from the host's own
+      // export is left alone.
+      if (e.Format != ImportExportFileFormat.DWG || viewProcessed == null) return;
       dwgPath = e.Path;
       if (log != null) log.WriteLine("Export Callback for: " + dwgPath);
 
