@@ -372,9 +372,12 @@ public partial class ReviToDWG_App : IExternalApplication
          BTNSpaces = panel.AddItem(buttonDataSpaces) as PushButton;
       }
       catch (Autodesk.Revit.Exceptions.ApplicationException excApplication) { System.Windows.Forms.MessageBox.Show(excApplication.Message); }
-      BTNSpaces.ToolTip = rm.GetString("TOOL_TIP_SPACES", curCulture);
-      BTNSpaces.Image = new BitmapImage(new Uri(System.IO.Path.Combine(imagesPath, "dwg-advexp-spaces.png"), UriKind.Absolute));
-      BTNSpaces.LargeImage = BTNSpaces.Image;
+      if (BTNSpaces != null)
+      {
+         BTNSpaces.ToolTip = rm.GetString("TOOL_TIP_SPACES", curCulture);
+         BTNSpaces.Image = new BitmapImage(new Uri(System.IO.Path.Combine(imagesPath, "dwg-advexp-spaces.png"), UriKind.Absolute));
+         BTNSpaces.LargeImage = BTNSpaces.Image;
+      }
 
       PushButtonData buttonDataAbout = new PushButtonData(rm.GetString("BUT_DATA_STRING_ABOUT", curCulture), rm.GetString("BUT_ABOUT", curCulture), assemblyPath, "RevitToDWG.DoAbout");
       buttonDataAbout.Image = new BitmapImage(new Uri(System.IO.Path.Combine(imagesPath, "Icon_R_About_16.png"), UriKind.Absolute));

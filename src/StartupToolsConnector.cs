@@ -145,7 +145,9 @@ namespace RevitToDWG
                                 UpdatedVersionAvailable = Version.TryParse(newRelease, out Version serverVersion) && serverVersion > _software.CurrentVersion;
                                 if (UpdatedVersionAvailable) newReleaseNumber = newRelease;
                             }
+                            response.Dispose();
                         }
+                        request.Dispose();
                     }
                 }
                 // The raw response body is returned unchanged whenever the request succeeded,

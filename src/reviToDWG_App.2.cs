@@ -745,6 +745,7 @@ namespace RevitToDWG
       if (hm != null)
       {
         string[] versions = hm.GetSubKeyNames();
+        hm.Close();
 
         foreach (string sVersion in versions)
         {
@@ -754,6 +755,7 @@ namespace RevitToDWG
           if (hm1 != null)
           {
             string[] prods = hm1.GetSubKeyNames();
+            hm1.Close();
 
             foreach (string sProd in prods)
             {
@@ -764,6 +766,7 @@ namespace RevitToDWG
               {
                 object
                   o = hm2.GetValue("GlobUPILocation");
+                hm2.Close();
 
                 if (o != null)
                 {
