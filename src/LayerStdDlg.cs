@@ -987,7 +987,7 @@ namespace RevitToDWG
 						return;
 					}
 
-					if (componentSettings != null && ((bParameter && !componentSettings.DefineByCatUsed) || componentSettings.DefineByCategoryType))
+					if (componentSettings != null && (bParameter && !(componentSettings.DefineByCatUsed || componentSettings.DefineByCategoryType)))
 					{
 						Utils.MsgFormatString("PAR_CONTEXT_NOT_INCLUDED", sName);
 						return;
@@ -1297,7 +1297,7 @@ namespace RevitToDWG
 					switch ((dlgcols)e.ColumnIndex)
 					{
 						case LayerStdDlg.dlgcols.Context:
-							int i = contextList.IndexOf(dgv.Rows[row].Cells[(int)LayerStdDlg.dlgcols.Context].Value.ToString());
+							int i = contextList.IndexOf(dgv.Rows[row].Cells[(int)LayerStdDlg.dlgcols.Context].Value?.ToString());
 							if (i == (int)LayerStandard.context.Parameter)
 							{ // contxt == Parameter
 								DataGridViewDisableButtonCell parbtn = (DataGridViewDisableButtonCell)dgv.Rows[row].Cells[(int)dlgcols.ParameterBtn];
@@ -1396,7 +1396,7 @@ namespace RevitToDWG
 				layerStandard.iCountNew_CategoryInfo_Components++;
 				index = -layerStandard.iCountNew_CategoryInfo_Components;
 				layerStandard.dict_CategoryInfo_Components.Add(index, instance);
-				layerStandard.dict_ComponentNameToDatabaseId.Add(sComponent, index);
+				layerStandard.dict_ComponentNameToDatabaseId[sComponent] = index;
 			}
 
 			int i = 0;

@@ -457,6 +457,39 @@ namespace RevitToDWG.Tests
             dlg.Close();
         }
 
+        // Categories by type: a stored fixed-list component so set is saved; a parameter
+        // component so set is refused for that reason.
+        [Fact]
+        public void CategoriesByTypeAreRefusedOnlyForAParameterComponent()
+        {
+            TestHost.Start();
+            MakeStandard("Other");
+            LayerStdDlg dlg = Open(ReviToDWG_App.configManager.getLayerStandard("Other"), false);
+            Click(dlg, 0, LayerStdDlg.dlgcols.AllCategories);
+            Set(dlg, 0, LayerStdDlg.dlgcols.AllCategories, false);
+            foreach (int row in new[] { 0, 1 })
+                Click(dlg, row, LayerStdDlg.dlgcols.CategoriesBtn, f =>
+                {
+                    TestHost.Get<RadioButton>(f, "radioByCatType").Checked = true;
+                    Ok(f);
+                });
+            List<string> msgs = new List<string>();
+            TestHost.WithDialogs(() => TestHost.Get<Button>(dlg, "butSave").PerformClick(), f => { msgs.Add(TestHost.MsgText(f)); f.Close(); }, dlg);
+            dlg.Close();
+            Assert.Equal(new[] { string.Format(ReviToDWG_App.rm.GetString("PAR_CONTEXT_BY_CATEGORIY_TYPE"), "Occ") }, msgs.Select(m => m.TrimEnd()));
+        }
+
+        // A click on the context drop-down of a new row, whose context is not chosen yet.
+        [Fact]
+        public void ContextComboOfANewRowTakesAClick()
+        {
+            TestHost.Start();
+            LayerStdDlg dlg = Open(null, true);
+            Append(dlg);
+            Click(dlg, 1, LayerStdDlg.dlgcols.Context);
+            dlg.Close();
+        }
+
         // The form-wide key filter follows the grid's current column only for keys typed in
         // the grid: the name box takes a letter while the grid stands on Length.
         [Fact]
