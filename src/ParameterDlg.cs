@@ -393,7 +393,7 @@ public class ParameterDlg : System.Windows.Forms.Form
                             dict_ParametersByCategory.Add(catId, dictPars);
                         }
                         else
-                            continue;
+                            dictPars = dict_ParametersByCategory[catId];
                     }
                 }
                 else
@@ -889,7 +889,7 @@ public class ParameterDlg : System.Windows.Forms.Form
                 if (rowIndex != -1)
                 {
                     dgvPars.Rows[rowIndex].Selected = true;
-                    if (!dgvPars.Rows[rowIndex].Displayed) dgvPars.FirstDisplayedScrollingRowIndex = rowIndex;
+                    if (dgvPars.Rows[rowIndex].Visible && !dgvPars.Rows[rowIndex].Displayed) dgvPars.FirstDisplayedScrollingRowIndex = rowIndex;
                 }
             }
             // Disabling the read button marks the list as loaded. The option handlers test this
