@@ -1636,8 +1636,9 @@ namespace RevitToDWG {
                             Layout Targetlayout;
                             bool bIsNew;
 
-                            if (lo.Contains (targetLayout)) {
-                                Targetlayout = (Layout)lo.GetAt (targetLayout).GetObject (OpenMode.ForWrite);
+                            // An empty target name means the layout of the same name (Layout1).
+                            if (lo.Contains (targetLayout.Length > 0 ? targetLayout : layoutName)) {
+                                Targetlayout = (Layout)lo.GetAt (targetLayout.Length > 0 ? targetLayout : layoutName).GetObject (OpenMode.ForWrite);
                                 pspace = (BlockTableRecord)newtr.GetObject (Targetlayout.BlockTableRecordId, OpenMode.ForWrite);
                                 bIsNew = false;
                             } else {
