@@ -288,6 +288,8 @@ namespace RevitToDWG {
                     return false;
                 }
 
+                // The working database is given back before dbRead is disposed.
+                Database dbWorking = Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.WorkingDatabase;
                 Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.WorkingDatabase = dbRead;
 
                 using (Transaction tr = dbRead.TransactionManager.StartTransaction ()) {
@@ -309,6 +311,7 @@ namespace RevitToDWG {
                         attribsList.Add (attDef.Tag);
                     }
                 }
+                Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.WorkingDatabase = dbWorking;
             }
 
             return (attribsList.Count > 0);
@@ -347,6 +350,7 @@ namespace RevitToDWG {
                 } catch {
                     return false;
                 }
+                Database dbWorking = Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.WorkingDatabase;
                 Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.WorkingDatabase = dbRead;
 
                 using (Transaction tr = dbRead.TransactionManager.StartTransaction ()) {
@@ -354,6 +358,7 @@ namespace RevitToDWG {
                     BlockTable bt = (BlockTable)tr.GetObject (dbRead.BlockTableId, OpenMode.ForRead);
                     bRes = bt.Has (blockname);
                 }
+                Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.WorkingDatabase = dbWorking;
             }
 
             return bRes;
