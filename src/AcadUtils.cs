@@ -1336,8 +1336,11 @@ namespace RevitToDWG {
             if (bIsLayout) {
                 using (Transaction tr = dbAdd.TransactionManager.StartTransaction ()) {
                     // ImportLayout starts its own transaction on dbAdd inside this one.
-                    if (!ImportLayout (ref dbAdd, "Layout1", dwgToBeInserted, LayoutName, scaleFactor))
+                    if (!ImportLayout (ref dbAdd, "Layout1", dwgToBeInserted, LayoutName, scaleFactor)) {
+                        tr.Dispose ();
+                        dbAdd.Dispose ();
                         return false;
+                    }
 
                     try {
                         tr.Commit ();
@@ -1356,6 +1359,8 @@ namespace RevitToDWG {
                             }
                             catch (Autodesk.AutoCAD.Runtime.Exception ex) {
                                 string erReport = ex.Message;
+                                tr.Dispose ();
+                                dbAdd.Dispose ();
                                 return false;
                             }
 
@@ -1579,6 +1584,7 @@ namespace RevitToDWG {
             }
             catch (Autodesk.AutoCAD.Runtime.Exception ex) {
                 string erReport = ex.Message;
+                dbAdd.Dispose ();
                 return false;
             }
             dbAdd.Dispose ();
