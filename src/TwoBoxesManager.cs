@@ -100,6 +100,7 @@ namespace RevitToDWG
             // The 1000 px layout width wraps longer text, so a measured width never goes above
             // 1000.
             tipSize = graphics.MeasureString(tip, box.Font, maxWidth);
+            graphics.Dispose();
 
             return (tipSize.Width > boxWidth);
         }
