@@ -39,17 +39,18 @@ namespace RevitToDWG
         if (!flag1)
         {
           string folderPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
-          // When the key exists, BaseDir must be present, otherwise ToString throws on null.
-          string lower = this.regKey.GetValue("BaseDir").ToString();
+          // A key without BaseDir is treated like a missing key too.
+          string lower = this.regKey.GetValue("BaseDir")?.ToString();
           // A base folder under the machine-wide application data folder is treated like a missing
           // key, so the defaults are rewritten into per-user folders. The comparison ignores case.
-          if (lower.Length >= folderPath.Length && string.Compare(lower.Substring(0, folderPath.Length).ToUpper(), folderPath.ToUpper()) == 0)
+          if (lower == null || lower.Length >= folderPath.Length && string.Compare(lower.Substring(0, folderPath.Length).ToUpper(), folderPath.ToUpper()) == 0)
             flag1 = true;
         }
         if (flag1)
         {
           string name = WindowsIdentity.GetCurrent().Name;
           string str1 = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\Autodesk\\Revit\\RevitToDWG";
+          this.regKey?.Close();
           this.regKey = global::Microsoft.Win32.Registry.CurrentUser.CreateSubKey("Software\\CAD Anwendungen Calvemex\\RevitToDWG");
           if (this.regKey == null)
           {
