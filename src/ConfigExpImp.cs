@@ -272,6 +272,8 @@ namespace RevitToDWG
             else System.IO.File.Copy(destCsv, sourceCsv);
 
             //then we add all the files we have in the app directory
+            foreach (string dir in System.IO.Directory.GetDirectories(destPath, "*", System.IO.SearchOption.AllDirectories))
+                System.IO.Directory.CreateDirectory(dir.Replace(destPath, memPath));
             foreach (string dir in System.IO.Directory.GetFiles(destPath, "*.*", System.IO.SearchOption.AllDirectories))
                 System.IO.File.Copy(dir, dir.Replace(destPath, memPath), true);
         }
@@ -387,6 +389,8 @@ namespace RevitToDWG
                 else System.IO.File.Copy(memCsv, destCsv);
 
                 //then we add all the files we have in the directory
+                foreach (string dir in System.IO.Directory.GetDirectories(memPath, "*", System.IO.SearchOption.AllDirectories))
+                    System.IO.Directory.CreateDirectory(dir.Replace(memPath, destPath));
                 foreach (string dir in System.IO.Directory.GetFiles(memPath, "*.*", System.IO.SearchOption.AllDirectories))
                     System.IO.File.Copy(dir, dir.Replace(memPath, destPath), true);
 

@@ -136,18 +136,23 @@ namespace RevitToDWG.Tests
         }
 
         // Exchange: a configuration exported to a new exchange folder and imported into a second
-        // base folder brings its layer standard; exported again from there into another new
-        // folder (the earlier folder's lists must not stay) it carries that standard once more.
+        // base folder brings its layer standard, with the files of its folder's subfolder;
+        // exported again from there into another new folder (the earlier folder's lists must
+        // not stay) it carries that standard once more.
         [Fact]
         public void ExportThenImportIntoSecondBaseFolderBringsLayerStandard()
         {
             Start();
             AddConfigWithOwnLayerStandard("Exch", "ExchStd");
+            string subFile = Path.Combine("LayerStandards", "ExchStd", "Sub", "Values_Extra.csv");
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(BaseDir, subFile)));
+            File.WriteAllText(Path.Combine(BaseDir, subFile), "Value:string\nX\n");
             ConfigExpImp dlg = OpenExchange();
             string exch = NewExchangeFolder(dlg);
             List<string> msgs = Export(dlg, "Exch");
             dlg.Close();
             Assert.True(File.Exists(Path.Combine(exch, "LayerStandards", "ExchStd.csv")), string.Join(" | ", msgs));
+            Assert.True(File.Exists(Path.Combine(exch, subFile)));
             Assert.Equal("ExchStd", ConfigRow(exch, "Exch")["LayerStandard"].ToString());
 
             string firstBase = BaseDir;
@@ -162,6 +167,7 @@ namespace RevitToDWG.Tests
             Assert.Equal(File.ReadAllText(Path.Combine(firstBase, "LayerStandards", "ExchStd.csv")),
                          File.ReadAllText(Path.Combine(BaseDir, "LayerStandards", "ExchStd.csv")));
             Assert.Equal("ExchStd", ConfigRow(BaseDir, "Exch")["LayerStandard"].ToString());
+            Assert.True(File.Exists(Path.Combine(BaseDir, subFile)));
             Assert.True(Directory.Exists(Path.Combine(Cfg, "Exch")));
 
             string exch2 = NewExchangeFolder(dlg);
