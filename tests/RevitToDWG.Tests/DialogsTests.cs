@@ -200,6 +200,31 @@ namespace RevitToDWG.Tests
             Assert.False(File.Exists(Path.Combine(exch, "LayerStandards", d1Std + ".csv")));
         }
 
+        // Exchange: after deleting a configuration from the exchange folder, importing one listed
+        // after it there brings its own layer standard, not the deleted one's.
+        [Fact]
+        public void DeletingExchangeConfigurationLeavesOthersLayerStandardsRight()
+        {
+            Start();
+            ReviToDWG_App.configManager.createNewConfig("E1", null, "AIA");
+            AddConfigWithOwnLayerStandard("E2", "E2Std");
+            ConfigExpImp dlg = OpenExchange();
+            string exch = NewExchangeFolder(dlg);
+            Export(dlg, "E1");
+            Export(dlg, "E2");
+
+            Get<ListBox>(dlg, "listBox2").SelectedItem = "E1";
+            WithDialogs(() => Get<Button>(dlg, "butDelCfg").PerformClick(), f => f.DialogResult = DialogResult.Yes, dlg);
+            Assert.Null(ConfigRow(exch, "E1"));
+
+            string std = Path.Combine(BaseDir, "LayerStandards", "E2Std.csv");
+            File.Delete(std);
+            Get<ListBox>(dlg, "listBox2").SelectedItem = "E2";
+            WithDialogs(() => Get<Button>(dlg, "butImp").PerformClick(), f => f.DialogResult = DialogResult.Yes, dlg);
+            dlg.Close();
+            Assert.True(File.Exists(std));
+        }
+
         // DWG names of the sample sheet set after the rule "sheet number, '_', view parameter
         // Title on Sheet" (the sheet has no such parameter, the section has no sheet number);
         // the rule is saved; two equal names in the list dialog are refused.
