@@ -193,6 +193,7 @@ namespace RevitToDWG
             if (!ConfigManager.CopyDirectoriesAndFiles(destPath, memPath))
             {
                 Utils.MsgFormatString("COPY_FAILED", memPath);
+                return;
             }
 
             // update the exchange configuration table, if the configuration is not located there
