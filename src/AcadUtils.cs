@@ -288,6 +288,8 @@ namespace RevitToDWG {
                     return false;
                 }
 
+                // The working database is given back before dbRead is disposed.
+                Database dbWorking = Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.WorkingDatabase;
                 Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.WorkingDatabase = dbRead;
 
                 using (Transaction tr = dbRead.TransactionManager.StartTransaction ()) {
@@ -309,6 +311,7 @@ namespace RevitToDWG {
                         attribsList.Add (attDef.Tag);
                     }
                 }
+                Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.WorkingDatabase = dbWorking;
             }
 
             return (attribsList.Count > 0);
@@ -347,6 +350,7 @@ namespace RevitToDWG {
                 } catch {
                     return false;
                 }
+                Database dbWorking = Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.WorkingDatabase;
                 Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.WorkingDatabase = dbRead;
 
                 using (Transaction tr = dbRead.TransactionManager.StartTransaction ()) {
@@ -354,6 +358,7 @@ namespace RevitToDWG {
                     BlockTable bt = (BlockTable)tr.GetObject (dbRead.BlockTableId, OpenMode.ForRead);
                     bRes = bt.Has (blockname);
                 }
+                Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.WorkingDatabase = dbWorking;
             }
 
             return bRes;
@@ -1331,8 +1336,11 @@ namespace RevitToDWG {
             if (bIsLayout) {
                 using (Transaction tr = dbAdd.TransactionManager.StartTransaction ()) {
                     // ImportLayout starts its own transaction on dbAdd inside this one.
-                    if (!ImportLayout (ref dbAdd, "Layout1", dwgToBeInserted, LayoutName, scaleFactor))
+                    if (!ImportLayout (ref dbAdd, "Layout1", dwgToBeInserted, LayoutName, scaleFactor)) {
+                        tr.Dispose ();
+                        dbAdd.Dispose ();
                         return false;
+                    }
 
                     try {
                         tr.Commit ();
@@ -1351,6 +1359,8 @@ namespace RevitToDWG {
                             }
                             catch (Autodesk.AutoCAD.Runtime.Exception ex) {
                                 string erReport = ex.Message;
+                                tr.Dispose ();
+                                dbAdd.Dispose ();
                                 return false;
                             }
 
@@ -1574,6 +1584,7 @@ namespace RevitToDWG {
             }
             catch (Autodesk.AutoCAD.Runtime.Exception ex) {
                 string erReport = ex.Message;
+                dbAdd.Dispose ();
                 return false;
             }
             dbAdd.Dispose ();
@@ -1636,8 +1647,9 @@ namespace RevitToDWG {
                             Layout Targetlayout;
                             bool bIsNew;
 
-                            if (lo.Contains (targetLayout)) {
-                                Targetlayout = (Layout)lo.GetAt (targetLayout).GetObject (OpenMode.ForWrite);
+                            // An empty target name means the layout of the same name (Layout1).
+                            if (lo.Contains (targetLayout.Length > 0 ? targetLayout : layoutName)) {
+                                Targetlayout = (Layout)lo.GetAt (targetLayout.Length > 0 ? targetLayout : layoutName).GetObject (OpenMode.ForWrite);
                                 pspace = (BlockTableRecord)newtr.GetObject (Targetlayout.BlockTableRecordId, OpenMode.ForWrite);
                                 bIsNew = false;
                             } else {
