@@ -674,7 +674,7 @@ namespace RevitToDWG
                                     // eg. revit layer name could be "RVX_GENERATION", but lstd is "A-GENERATION" (revit contains an extra delimiter)
                                     if (isFixedSize)
                                     {
-                                        while (curName.Length < length)
+                                        while (curName.Length < length && !string.IsNullOrEmpty(delimiter))
                                         {
                                             curName += delimiter;
                                         }

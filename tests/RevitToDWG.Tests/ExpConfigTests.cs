@@ -104,6 +104,21 @@ namespace RevitToDWG.Tests
             dlg.Close();
         }
 
+        // An automatic component of fixed size without delimiter shows its mapped code, shorter
+        // than its length, as it is (nothing to fill it up with).
+        [Fact]
+        public void AutomaticFixedSizeComponentWithoutDelimiterShowsItsMappedCode()
+        {
+            Start();
+            string std = Path.Combine(BaseDir, "LayerStandards", "AIA");
+            File.WriteAllText(std + ".csv", File.ReadAllText(std + ".csv").Replace("Major;4;False;-;False;False;UserDefinedPerCategory;Any;False;False", "Major;4;True;;False;False;UserDefinedPerCategory;Any;False;True"));
+            File.WriteAllText(Path.Combine(std, "Mapping_Major.csv"), "Revit:string;Layerstandard:string\r\nWalls;WL\r\n");
+            ExpConfig dlg = Open(0);
+            SelectNode(dlg, "treeLayer", "Walls");
+            Assert.Equal("WL", Get<TableLayoutPanel>(dlg, "tableLayersProjection").GetControlFromPosition(1, 2).Text);
+            dlg.Close();
+        }
+
         // Symbols: a family gets an override whose category is substituted; the row is written
         // with the new category and its layer, and both are shown again on reopening.
         [Fact]
