@@ -139,15 +139,14 @@ namespace RevitToDWG
                     if (!bAuto)
                     {
 
-                        // Set before the early returns below, so returning on an empty block
-                        // leaves bInInit true and grid change events stay suppressed until another
-                        // path clears it.
+                        // Set before the early returns below, which clear it again, so grid
+                        // change events are suppressed only while this row is being shown.
                         bInInit = true;
 
                         s = dr.Cells[3].Value.ToString();
                         // Column 3 is the block column; without a block there is nothing to map
                         // parameters to.
-                        if (s.Length == 0) return;
+                        if (s.Length == 0) { bInInit = false; return; }
 
                         try
                         {
@@ -188,7 +187,7 @@ namespace RevitToDWG
 
                         // Update parameters assignments if only one is selected
                         DataGridViewSelectedRowCollection selRow = dgAnnotationFamilies.SelectedRows;
-                        if (selRow.Count != 1) return;
+                        if (selRow.Count != 1) { bInInit = false; return; }
 
                         DataGridViewRow dgr = rc[0];
                         string curCategory = dgr.Cells["Category"].Value.ToString();
@@ -201,9 +200,10 @@ namespace RevitToDWG
                         }
                         catch
                         {
+                            bInInit = false;
                             return;
                         }
-                        if (category == null) return;
+                        if (category == null) { bInInit = false; return; }
 
                         // Remembered so tags added from the combo drop-down are created for this
                         // category.

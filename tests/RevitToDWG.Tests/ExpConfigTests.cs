@@ -413,6 +413,22 @@ namespace RevitToDWG.Tests
             Assert.Contains("True;False;-2000460;", ConfigFile("Annotation_Assignments.csv"));
         }
 
+        // A processed row without block, applied and selected again, still lets its block be
+        // chosen and saved.
+        [Fact]
+        public void BlockOfAProcessedRowWithoutBlockIsSaved()
+        {
+            Start();
+            Template("TAG_DOOR", "COMMENTS");
+            ExpConfig dlg = Open(4);
+            SelectDoorTags(dlg).Cells["Process"].Value = true;
+            Get<Button>(dlg, "butApply").PerformClick();
+            SelectDoorTags(dlg).Cells[3].Value = "TAG_DOOR";
+            Get<Button>(dlg, "butApply").PerformClick();
+            dlg.Close();
+            Assert.Contains("True;False;-2000460;TAG_DOOR;", ConfigFile("Annotation_Assignments.csv"));
+        }
+
         static DataGridViewRow SelectDoorTags(ExpConfig dlg)
         {
             DataGridView anno = Get<DataGridView>(dlg, "dgAnnotationFamilies");
