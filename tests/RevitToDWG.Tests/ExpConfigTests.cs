@@ -89,14 +89,17 @@ namespace RevitToDWG.Tests
             Assert.Equal(before, ConfigFile("LayerAssignments.csv"));
         }
 
-        // A component with a constant value is skipped in the table; the components after it
-        // still show their own part of the layer name.
-        [Fact]
-        public void ComponentAfterAConstantOneShowsItsOwnPart()
+        // A component with a constant value (per category, or per category and representation)
+        // is skipped in the table; the components after it still show their own part of the
+        // layer name.
+        [Theory]
+        [InlineData("UserDefinedPerCategory")]
+        [InlineData("UserDefinedPerCategoryAndRepresentation")]
+        public void ComponentAfterAConstantOneShowsItsOwnPart(string context)
         {
             Start();
             string std = Path.Combine(BaseDir, "LayerStandards", "AIA.csv");
-            File.WriteAllText(std, File.ReadAllText(std).Replace("Discipline;1;False;-;False;False;UserDefinedPerCategory;Any", "Discipline;1;False;-;False;False;UserDefinedPerCategory;Constant"));
+            File.WriteAllText(std, File.ReadAllText(std).Replace("Discipline;1;False;-;False;False;UserDefinedPerCategory;Any", "Discipline;1;False;-;False;False;" + context + ";Constant"));
             ExpConfig dlg = Open(0);
             SelectNode(dlg, "treeLayer", "Walls");
             TableLayoutPanel table = Get<TableLayoutPanel>(dlg, "tableLayersProjection");
