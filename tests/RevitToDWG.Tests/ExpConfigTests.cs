@@ -337,7 +337,8 @@ namespace RevitToDWG.Tests
             Assert.Equal(before, File.ReadAllText(file));
         }
 
-        // A stored export setup is kept by OK when the project has none to choose from.
+        // A stored export setup is kept by OK when the project has none to choose from, in the
+        // general settings and on ExpConfig's general tab (where another option is changed).
         [Fact]
         public void StoredExportSetupIsKeptWhenTheProjectHasNone()
         {
@@ -347,6 +348,13 @@ namespace RevitToDWG.Tests
             x.Save(model);
             Start(model: model);
             EditGeneral(f => Get<Button>(f, "butOK").PerformClick());
+            ReviToDWG_App.configManager.readConfigSettings();
+            Assert.Equal("Standard", ReviToDWG_App.configManager.GetCurSetting().getExpSettingName());
+            EditGeneral(f =>
+            {
+                Get<ComboBox>(f, "comboUnit").SelectedIndex = 2;
+                Get<Button>(f, "butOK").PerformClick();
+            }, 7);
             ReviToDWG_App.configManager.readConfigSettings();
             Assert.Equal("Standard", ReviToDWG_App.configManager.GetCurSetting().getExpSettingName());
         }
