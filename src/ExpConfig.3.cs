@@ -1194,7 +1194,7 @@ namespace RevitToDWG
                     try
                     {
                         // The csv file is moved first, then the folder; if the folder move fails,
-                        // the csv keeps its new name.
+                        // the csv is moved back to its old name.
                         System.IO.File.Move(szFullPathOld, szFullPathNew);
 
                     }
@@ -1222,6 +1222,7 @@ namespace RevitToDWG
                         catch
                         {
                             bRenamed = false;
+                            System.IO.File.Move(szFullPathNew, szFullPathOld);
                         }
 
 
