@@ -89,18 +89,36 @@ namespace RevitToDWG.Tests
             Assert.Equal(before, ConfigFile("LayerAssignments.csv"));
         }
 
-        // A component with a constant value is skipped in the table; the components after it
-        // still show their own part of the layer name.
-        [Fact]
-        public void ComponentAfterAConstantOneShowsItsOwnPart()
+        // A component with a constant value (per category, or per category and representation)
+        // is skipped in the table; the components after it still show their own part of the
+        // layer name.
+        [Theory]
+        [InlineData("UserDefinedPerCategory")]
+        [InlineData("UserDefinedPerCategoryAndRepresentation")]
+        public void ComponentAfterAConstantOneShowsItsOwnPart(string context)
         {
             Start();
             string std = Path.Combine(BaseDir, "LayerStandards", "AIA.csv");
-            File.WriteAllText(std, File.ReadAllText(std).Replace("Discipline;1;False;-;False;False;UserDefinedPerCategory;Any", "Discipline;1;False;-;False;False;UserDefinedPerCategory;Constant"));
+            File.WriteAllText(std, File.ReadAllText(std).Replace("Discipline;1;False;-;False;False;UserDefinedPerCategory;Any", "Discipline;1;False;-;False;False;" + context + ";Constant"));
             ExpConfig dlg = Open(0);
             SelectNode(dlg, "treeLayer", "Walls");
             TableLayoutPanel table = Get<TableLayoutPanel>(dlg, "tableLayersProjection");
             Assert.Equal("WALL", table.GetControlFromPosition(1, 2).Text);
+            dlg.Close();
+        }
+
+        // An automatic component of fixed size without delimiter shows its mapped code, shorter
+        // than its length, as it is (nothing to fill it up with).
+        [Fact]
+        public void AutomaticFixedSizeComponentWithoutDelimiterShowsItsMappedCode()
+        {
+            Start();
+            string std = Path.Combine(BaseDir, "LayerStandards", "AIA");
+            File.WriteAllText(std + ".csv", File.ReadAllText(std + ".csv").Replace("Major;4;False;-;False;False;UserDefinedPerCategory;Any;False;False", "Major;4;True;;False;False;UserDefinedPerCategory;Any;False;True"));
+            File.WriteAllText(Path.Combine(std, "Mapping_Major.csv"), "Revit:string;Layerstandard:string\r\nWalls;WL\r\n");
+            ExpConfig dlg = Open(0);
+            SelectNode(dlg, "treeLayer", "Walls");
+            Assert.Equal("WL", Get<TableLayoutPanel>(dlg, "tableLayersProjection").GetControlFromPosition(1, 2).Text);
             dlg.Close();
         }
 
@@ -349,7 +367,8 @@ namespace RevitToDWG.Tests
             Assert.Equal(before, File.ReadAllText(file));
         }
 
-        // A stored export setup is kept by OK when the project has none to choose from.
+        // A stored export setup is kept by OK when the project has none to choose from, in the
+        // general settings and on ExpConfig's general tab (where another option is changed).
         [Fact]
         public void StoredExportSetupIsKeptWhenTheProjectHasNone()
         {
@@ -359,6 +378,13 @@ namespace RevitToDWG.Tests
             x.Save(model);
             Start(model: model);
             EditGeneral(f => Get<Button>(f, "butOK").PerformClick());
+            ReviToDWG_App.configManager.readConfigSettings();
+            Assert.Equal("Standard", ReviToDWG_App.configManager.GetCurSetting().getExpSettingName());
+            EditGeneral(f =>
+            {
+                Get<ComboBox>(f, "comboUnit").SelectedIndex = 2;
+                Get<Button>(f, "butOK").PerformClick();
+            }, 7);
             ReviToDWG_App.configManager.readConfigSettings();
             Assert.Equal("Standard", ReviToDWG_App.configManager.GetCurSetting().getExpSettingName());
         }
@@ -426,6 +452,22 @@ namespace RevitToDWG.Tests
             Get<Button>(dlg, "butApply").PerformClick();
             dlg.Close();
             Assert.Contains("True;False;-2000460;", ConfigFile("Annotation_Assignments.csv"));
+        }
+
+        // A processed row without block, applied and selected again, still lets its block be
+        // chosen and saved.
+        [Fact]
+        public void BlockOfAProcessedRowWithoutBlockIsSaved()
+        {
+            Start();
+            Template("TAG_DOOR", "COMMENTS");
+            ExpConfig dlg = Open(4);
+            SelectDoorTags(dlg).Cells["Process"].Value = true;
+            Get<Button>(dlg, "butApply").PerformClick();
+            SelectDoorTags(dlg).Cells[3].Value = "TAG_DOOR";
+            Get<Button>(dlg, "butApply").PerformClick();
+            dlg.Close();
+            Assert.Contains("True;False;-2000460;TAG_DOOR;", ConfigFile("Annotation_Assignments.csv"));
         }
 
         static DataGridViewRow SelectDoorTags(ExpConfig dlg)
