@@ -436,6 +436,10 @@ namespace RevitToDWG
                         DataRow row = dtBlockSubstitution.NewRow();
                         assignDbRecordBlockSubst(blockInfo, ref row, true);
                         dtBlockSubstitution.Rows.Add(row);
+                        // The node now owns this row, held as a stored row so that a later
+                        // Delete() only marks it.
+                        row.AcceptChanges();
+                        blockInfo.rowIndex = dtBlockSubstitution.Rows.Count - 1;
 
                         blockInfoStruct blockInfoNew = new blockInfoStruct(blockInfo.bIsFamily, blockInfo.catId, blockInfo.catName, blockInfo.familyName, blockInfo.typeName);
                         blockInfoNew.setFrom(blockInfo);
@@ -458,6 +462,10 @@ namespace RevitToDWG
                             DataRow row = dtBlockSubstitution.NewRow();
                             assignDbRecordBlockSubst(blockInfo, ref row, true);
                             dtBlockSubstitution.Rows.Add(row);
+                            // The node now owns this row, held as a stored row so that a later
+                            // Delete() only marks it.
+                            row.AcceptChanges();
+                            blockInfo.rowIndex = dtBlockSubstitution.Rows.Count - 1;
 
                             blockInfoStruct blockInfoNew = new blockInfoStruct(blockInfo.bIsFamily, blockInfo.catId, blockInfo.catName, blockInfo.familyName, blockInfo.typeName);
                             blockInfoNew.setFrom(blockInfo);
@@ -482,6 +490,10 @@ namespace RevitToDWG
                                 DataRow row = dtBlockSubstitution.NewRow();
                                 assignDbRecordBlockSubst(blockInfo, ref row, true);
                                 dtBlockSubstitution.Rows.Add(row);
+                                // The node now owns this row, held as a stored row so that a later
+                                // Delete() only marks it.
+                                row.AcceptChanges();
+                                blockInfo.rowIndex = dtBlockSubstitution.Rows.Count - 1;
 
                                 blockInfoStruct blockInfoNew = new blockInfoStruct(blockInfo.bIsFamily, blockInfo.catId, blockInfo.catName, blockInfo.familyName, blockInfo.typeName);
                                 blockInfoNew.setFrom(blockInfo);

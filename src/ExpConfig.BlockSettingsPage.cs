@@ -410,9 +410,9 @@ namespace RevitToDWG
            // Apply is only ever switched on here, never off, so one modified node keeps it enabled
            // even if a later node compares equal.
            if (!butApply.Enabled) butApply.Enabled = bDtBlockOptionsMod = curBlockInfo.bModified;
-            // With automatic naming no other block supplies the attributes, so the attribute
+            // With automatic attributes no other block supplies them, so the attribute
             // source block is cleared.
-            if (radioBlockAutoName.Checked) curBlockInfo.blockForAtts = "";
+            if (radioAttsAuto.Checked) curBlockInfo.blockForAtts = "";
             
         }
         #endregion block

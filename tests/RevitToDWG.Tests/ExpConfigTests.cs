@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Xunit;
@@ -191,6 +192,60 @@ namespace RevitToDWG.Tests
             }, dlg);
             Assert.True(layer0);
             dlg.Close();
+        }
+
+        // A new block override is written once, however often the tab is applied afterwards;
+        // a stored one (row 0) removed and requested again is rewritten in its own row.
+        [Fact]
+        public void BlockOverrideIsWrittenOnce()
+        {
+            Start();
+            ExpConfig dlg = Open(2);
+            RenameBlock(dlg, "0915 x 2134mm", "DOOR_915");
+            Get<Button>(dlg, "butApply").PerformClick();
+            RenameBlock(dlg, "1200 x 1500mm", "WIN_1200");
+            Get<Button>(dlg, "butApply").PerformClick();
+            dlg.Close();
+            Assert.Single(Regex.Matches(ConfigFile("BlockSubst.csv"), "DOOR_915"));
+
+            dlg = Open(2);
+            SelectNode(dlg, "treeBlockSubst", "0915 x 2134mm");
+            Get<Button>(dlg, "butRemSubst").PerformClick();
+            RenameBlock(dlg, "0915 x 2134mm", "DOOR_900");
+            SelectNode(dlg, "treeBlockSubst", "1200 x 1500mm");
+            Get<Button>(dlg, "butApply").PerformClick();
+            dlg.Close();
+            string file = ConfigFile("BlockSubst.csv");
+            Assert.Single(Regex.Matches(file, "-2000023;Single-Flush;0915 x 2134mm;"));
+            Assert.Contains("0915 x 2134mm;DOOR_900;", file);
+        }
+
+        // Blocks named automatically take their parameter attributes from another chosen block.
+        [Fact]
+        public void AutomaticallyNamedBlockKeepsItsAttributeBlock()
+        {
+            Start();
+            Template("TAG_DOOR", "MARK");
+            ExpConfig dlg = Open(2);
+            SelectNode(dlg, "treeBlockSubst", "0915 x 2134mm");
+            Get<Button>(dlg, "butAddSubst").PerformClick();
+            Get<RadioButton>(dlg, "radioBlockRename").Checked = true;
+            Get<CheckBox>(dlg, "checkParToAttributes").Checked = true;
+            Get<RadioButton>(dlg, "radioAttsOtherBlock").Checked = true;
+            Get<ComboBox>(dlg, "comboBlockList2").SelectedItem = "TAG_DOOR";
+            Assert.Empty(WithDialogs(() => Get<Button>(dlg, "butApply").PerformClick(), null, dlg));
+            dlg.Close();
+            Assert.Matches("-2000023;Single-Flush;0915 x 2134mm;;True;True;.*;TAG_DOOR;", ConfigFile("BlockSubst.csv"));
+        }
+
+        // A type node given a fixed block name by Add.
+        static void RenameBlock(ExpConfig dlg, string type, string name)
+        {
+            SelectNode(dlg, "treeBlockSubst", type);
+            Get<Button>(dlg, "butAddSubst").PerformClick();
+            Get<RadioButton>(dlg, "radioBlockRename").Checked = true;
+            Get<RadioButton>(dlg, "radioBlockNameFix").Checked = true;
+            Get<TextBox>(dlg, "textBlockName").Text = name;
         }
 
         // Walls: the wall type of the model is given another material class, and that class a
