@@ -836,7 +836,7 @@ namespace RevitToDWG
         private void radioAttsAuto_CheckedChanged(object sender, System.EventArgs e)
         {
             updateBlockSettings();
-            butAttTagAssignment.Enabled = checkTagsToAttributes.Checked;
+            butAttTagAssignment.Enabled = !radioAttsAuto.Checked && checkTagsToAttributes.Checked;
         }
 
         /// <summary>
@@ -919,6 +919,7 @@ namespace RevitToDWG
 
                 updateBlockSettings();
             }
+            blockOptionsForm.Dispose();
         }
 
         /// <summary>

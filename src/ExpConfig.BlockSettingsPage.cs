@@ -32,7 +32,7 @@ namespace RevitToDWG
                     comboBlocksList.Enabled = false;
                     if (radioBlockRename.Checked)
                     {
-                        if (radioBlockNameFix.Checked) radioBlockAutoName.Checked = false;
+                        if (radioBlockNameFix.Checked) radioBlockAutoName.Checked = true;
                     }
                 }
                 else
@@ -57,7 +57,7 @@ namespace RevitToDWG
             if (groupAttribOptions.Enabled && curBlockInfo.bIsFamily)
             {
                 radioAttsThisBlock.Enabled = false;
-                if (radioAttsThisBlock.Enabled)
+                if (radioAttsThisBlock.Checked)
                 {
                     radioAttsOtherBlock.Checked = true;
                     comboBlockList2.Enabled = true;
@@ -180,8 +180,8 @@ namespace RevitToDWG
                     return false;
                 }
                 parentCurBlockInfo = (blockInfoStruct)parentNode.Tag;
-                // Unlike the other lookups, this parent tag is not checked for null before use.
-                if (!(parentCurBlockInfo.rowIndex < 0))
+                // A parent without block settings has no override; the grandparent may have one.
+                if (parentCurBlockInfo != null && !(parentCurBlockInfo.rowIndex < 0))
                 {
                     return true;
                 }
@@ -253,6 +253,7 @@ namespace RevitToDWG
         }
         private void radioBlockMode()
         {
+            if (curBlockInfo == null) return; // a node without block settings
             blockMode = getBlockMode();
             // All four mode flags are cleared first so exactly one is set by the switch below.
             bRadioBlockUseTemplate = bRadioBlockRename = bRadioBlockDontRename = bRadioBlockDontProcess = false;
@@ -901,6 +902,7 @@ namespace RevitToDWG
         private void checkRedefineBlock_CheckedChanged(object sender, EventArgs e)
         {
             bool bNewChecked = checkRedefineBlock.Checked;
+            if (curBlockInfo == null) return; // a node without block settings
             curBlockInfo.bSetRedefineBlock(bNewChecked);
             // Extra options stay available for template blocks even with redefining off.
             butBlockExtraOptions.Enabled = bNewChecked || curBlockInfo.bUseFromTemplate;
