@@ -529,8 +529,10 @@ namespace RevitToDWG
 				else
 				{
 					// get previous info
-					curSymbolInfo = ((symbolInfoStruct)treeNode.Tag);
 					checkPreviouslySelectedOvrNode();
+					// a pending request belonged to the node that was left
+					bOverrideRequestedForCurNode_Symbols = false;
+					curSymbolInfo = ((symbolInfoStruct)treeNode.Tag);
 
 					// Write current status
 					bCurNodeHadOverride_Symbols = ((curSymbolInfo.rowIndex >= 0) ||
@@ -643,9 +645,9 @@ namespace RevitToDWG
 						bCurNodeHadOverride_Symbols = true;
 						bOverrideRequestedForCurNode_Symbols = false;
 
-						// curCategory is still the category chosen for the previous node here. If
-						// it is null, because an earlier lookup failed, this dereference throws.
-						if (curCategory.Id.GetInt() != curSymbolInfo.catIdNew)
+						// curCategory is still the category chosen for the previous node here, or
+						// null when an earlier lookup failed; then it is looked up again.
+						if (curCategory == null || curCategory.Id.GetInt() != curSymbolInfo.catIdNew)
 						{
 							try
 							{
@@ -884,6 +886,9 @@ namespace RevitToDWG
 				// added. The tree tags are reset only after that, so nodes waiting to be added are
 				// not forgotten before they are saved.
 				Utils.CreateCSV_FromTable(dtSymbolLayers, fnSymbolAssignment);
+				// The deleted rows leave the table as they left the file, so that the lookups on
+				// the next selections read only live rows.
+				dtSymbolLayers.AcceptChanges();
 
 				foreach (TreeNode n0 in treeSymbols.Nodes)
 				{

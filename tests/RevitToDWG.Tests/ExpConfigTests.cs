@@ -142,6 +142,71 @@ namespace RevitToDWG.Tests
             dlg.Close();
         }
 
+        // A request for an override belongs to the node it was made on: an Add left unchanged
+        // adds no row for the node selected next, and an edited one is written for its own node
+        // when another node is selected before applying.
+        [Fact]
+        public void SymbolOverrideStaysWithItsNode()
+        {
+            Start();
+            ExpConfig dlg = Open(1);
+            SelectNode(dlg, "treeSymbols", "Fixed");
+            SelectNode(dlg, "treeSymbols", "1200 x 1500mm");
+            Get<Button>(dlg, "butAddSymbAssignment").PerformClick();
+            SelectNode(dlg, "treeSymbols", "Single-Flush");
+            SelectNode(dlg, "treeSymbols", "Fixed");
+            Get<Button>(dlg, "butApply").PerformClick();
+            dlg.Close();
+            Assert.DoesNotContain("Single-Flush", ConfigFile("SymbolLayerAssignments.csv"));
+
+            Start();
+            dlg = Open(1);
+            SelectNode(dlg, "treeSymbols", "Single-Flush");
+            Get<Button>(dlg, "butAddSymbAssignment").PerformClick();
+            Get<ComboBox>(dlg, "comboCatAssigned").SelectedItem = "Windows";
+            SelectNode(dlg, "treeSymbols", "Fixed");
+            Get<Button>(dlg, "butApply").PerformClick();
+            dlg.Close();
+            string file = ConfigFile("SymbolLayerAssignments.csv");
+            Assert.Contains("-2000023;-2000014;Single-Flush;;A-GLAZ-?;4", file);
+            Assert.DoesNotContain("Fixed", file);
+        }
+
+        // A stored override deleted and applied is gone from the file, and the tree can be used
+        // on.
+        [Fact]
+        public void DeletedSymbolOverrideIsRemovedAndTheTreeStaysUsable()
+        {
+            Start();
+            File.AppendAllText(ReviToDWG_App.configManager.getCurConfigDir() + "SymbolLayerAssignments.csv",
+                "-2000023;-2000014;Single-Flush;;A-GLAZ-?;4\r\n");
+            ExpConfig dlg = Open(1);
+            SelectNode(dlg, "treeSymbols", "Single-Flush");
+            Get<Button>(dlg, "butDelSymbAssignment").PerformClick();
+            Get<Button>(dlg, "butApply").PerformClick();
+            SelectNode(dlg, "treeSymbols", "Fixed");
+            SelectNode(dlg, "treeSymbols", "Single-Flush");
+            Assert.True(Get<Button>(dlg, "butAddSymbAssignment").Enabled);
+            dlg.Close();
+            Assert.DoesNotContain("Single-Flush", ConfigFile("SymbolLayerAssignments.csv"));
+        }
+
+        // A stored override whose new category the model lacks is shown again when its node is
+        // selected a second time.
+        [Fact]
+        public void OverrideToACategoryTheModelLacksCanBeSelectedAgain()
+        {
+            Start();
+            File.AppendAllText(ReviToDWG_App.configManager.getCurConfigDir() + "SymbolLayerAssignments.csv",
+                "-2000023;-2000999;Single-Flush;;A-GLAZ-?;4\r\n");
+            ExpConfig dlg = Open(1);
+            SelectNode(dlg, "treeSymbols", "Single-Flush");
+            SelectNode(dlg, "treeSymbols", "Doors");
+            SelectNode(dlg, "treeSymbols", "Single-Flush");
+            Assert.True(Get<Button>(dlg, "butDelSymbAssignment").Enabled);
+            dlg.Close();
+        }
+
         // A component of constant context shows its value in the symbols' own table.
         [Fact]
         public void ConstantComponentIsShownInTheSymbolsTable()
