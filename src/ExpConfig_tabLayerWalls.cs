@@ -365,8 +365,8 @@ namespace RevitToDWG
             keyComboList.Add(keys1);
             keyComboList.Add(keys2);
 
-            // Unlike the walls file, this file is created without asking, and a failed load just
-            // returns while leaving the tab enabled and bInInit set to true.
+            // Unlike the walls file, this file is created without asking; a failed load disables
+            // the tab.
             fn = configDir + "Material_Assignments.csv";
 
             // if no material assignements file exists, create one empty
@@ -379,12 +379,20 @@ namespace RevitToDWG
             }
 
 
-            if (!Utils.CreateTableFromCSV(fn, out dtMatAssignments)) return;
+            if (!Utils.CreateTableFromCSV(fn, out dtMatAssignments))
+            {
+                tabLayerWalls.Enabled = false;
+                return;
+            }
 
             // The unused entries are refilled by FillComboBoxGrid and later passed to
             // saveAssignments, so rows outside the offered keys can survive a save.
             unusedParameterAttAssignments.Clear();
-            if (!Utils.FillComboBoxGrid(ref dgMat, keyComboList, dtMatAssignments, ref unusedParameterAttAssignments, true)) return;
+            if (!Utils.FillComboBoxGrid(ref dgMat, keyComboList, dtMatAssignments, ref unusedParameterAttAssignments, true))
+            {
+                tabLayerWalls.Enabled = false;
+                return;
+            }
 
             dgMat.Columns[1].DefaultCellStyle.Font = layerFont;
 
@@ -587,8 +595,9 @@ namespace RevitToDWG
                 foreach (DataGridViewRow row in dgvWalls.Rows)
                 {
                     iRowTab = -1;
-                    // Every grid cell must hold a value here; an empty material cell gives a null
-                    // Value and throws on ToString.
+                    // An empty material cell (its stored class is no longer among the document's
+                    // materials) leaves the stored row as it is.
+                    if (row.Cells[1].Value == null) continue;
                     string typNam = row.Cells[0].Value.ToString();
                     string key = row.Cells[1].Value.ToString();
 

@@ -339,6 +339,36 @@ namespace RevitToDWG.Tests
             dlg.Close();
         }
 
+        // A stored class the model's materials lack leaves its row empty; editing another row
+        // and applying keeps the stored class and writes the new one.
+        [Fact]
+        public void WallWithAClassTheModelLacksIsKeptWhenAnotherIsSaved()
+        {
+            string model = Path.Combine(Path.GetTempPath(), "rtd-twowalltypes-" + Guid.NewGuid().ToString("N") + ".xml");
+            XDocument x = XDocument.Load(FindUp(Path.Combine("stubs", "RevitHost", "SampleModel.xml")));
+            XElement elements = x.Root.Element("elements");
+            elements.Add(new XElement("WallType", new XAttribute("id", "301"), new XAttribute("name", "Interior - Plaster 100"), new XAttribute("family", "Basic Wall"), new XAttribute("category", "-2000011"),
+                new XElement("layer", new XAttribute("width", "100"), new XAttribute("material", "401"))));
+            elements.Add(new XElement("Wall", new XAttribute("id", "1005"), new XAttribute("type", "301"), new XAttribute("category", "-2000011"), new XAttribute("level", "200"),
+                new XElement("line", new XAttribute("points", "4000,0 4000,6000"))));
+            x.Save(model);
+            Start(model: model);
+            string std = Path.Combine(BaseDir, "LayerStandards", "AIA");
+            File.AppendAllText(std + ".csv", "Material;2;False;-;True;True;Material;FixedList;False;False\r\n");
+            File.WriteAllText(Path.Combine(std, "Values_Material.csv"), "Value:string;Desc:string\r\nCO;Concrete\r\nPL;Plaster\r\n");
+            File.WriteAllText(ReviToDWG_App.configManager.getCurConfigDir() + "Wall_Assignments.csv",
+                "Type:string;MatClass:string\r\nExterior - Concrete 265;Steel\r\n");
+            ExpConfig dlg = Open(0, 3);
+            WithDialogs(() => { Get<TabControl>(dlg, "propSheet").SelectedTab = Get<TabPage>(dlg, "tabLayerWalls"); Application.DoEvents(); }, Yes, dlg);
+            Assert.Null(Get<DataGridView>(dlg, "dgvWalls").Rows[0].Cells[1].Value);
+            Edit(dlg, "dgvWalls", 1, 1, "Concrete");
+            Get<Button>(dlg, "butApply").PerformClick();
+            dlg.Close();
+            string file = ConfigFile("Wall_Assignments.csv");
+            Assert.Contains("Exterior - Concrete 265;Steel", file);
+            Assert.Contains("Interior - Plaster 100;Concrete", file);
+        }
+
         // Annotation families, reached from the layer tab: door tags are processed with a
         // template block, and the tag's Comments go to the block's attribute COMMENTS; both files
         // hold it, and it comes back.
