@@ -423,6 +423,24 @@ namespace RevitToDWG.Tests
             dlg.Close();
         }
 
+        // Door parameters edited and kept when switching to windows (the save question answered
+        // Yes) are written to the doors' file, not the windows'.
+        [Fact]
+        public void DoorParametersAreSavedToTheDoorsFileOnSwitchingToWindows()
+        {
+            Start();
+            Template("TAG_DOOR", "MARK");
+            string dir = ReviToDWG_App.configManager.getCurConfigDir();
+            File.WriteAllLines(dir + "Door_Win_Settings.csv", File.ReadAllLines(dir + "Door_Win_Settings.csv").Select(l => l == "BO;True;" ? "BO;True;TAG_DOOR" : l));
+            ExpConfig dlg = Open(0, 5);
+            WithDialogs(() => { Get<TabControl>(dlg, "propSheet").SelectedTab = Get<TabPage>(dlg, "tabDoorsWindows"); Application.DoEvents(); }, Yes, dlg);
+            Get<DataGridView>(dlg, "dgDoorWin").Rows.Add("I:Mark", " ", null, "MARK");
+            WithDialogs(() => { Get<RadioButton>(dlg, "radioFenster").Checked = true; Application.DoEvents(); }, Yes, dlg);
+            dlg.Close();
+            Assert.Contains("I:Mark", File.ReadAllText(dir + "Door_Pars.csv"));
+            Assert.DoesNotContain("I:Mark", File.ReadAllText(dir + "Win_Pars.csv"));
+        }
+
         // General settings, from ConfigPreDlg's Edit with only that part ticked: another unit is
         // written to ConfigSettings.csv and shown on reopening.
         [Fact]
