@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Xunit;
@@ -159,6 +160,71 @@ namespace RevitToDWG.Tests
             dlg.Close();
         }
 
+        // A request for an override belongs to the node it was made on: an Add left unchanged
+        // adds no row for the node selected next, and an edited one is written for its own node
+        // when another node is selected before applying.
+        [Fact]
+        public void SymbolOverrideStaysWithItsNode()
+        {
+            Start();
+            ExpConfig dlg = Open(1);
+            SelectNode(dlg, "treeSymbols", "Fixed");
+            SelectNode(dlg, "treeSymbols", "1200 x 1500mm");
+            Get<Button>(dlg, "butAddSymbAssignment").PerformClick();
+            SelectNode(dlg, "treeSymbols", "Single-Flush");
+            SelectNode(dlg, "treeSymbols", "Fixed");
+            Get<Button>(dlg, "butApply").PerformClick();
+            dlg.Close();
+            Assert.DoesNotContain("Single-Flush", ConfigFile("SymbolLayerAssignments.csv"));
+
+            Start();
+            dlg = Open(1);
+            SelectNode(dlg, "treeSymbols", "Single-Flush");
+            Get<Button>(dlg, "butAddSymbAssignment").PerformClick();
+            Get<ComboBox>(dlg, "comboCatAssigned").SelectedItem = "Windows";
+            SelectNode(dlg, "treeSymbols", "Fixed");
+            Get<Button>(dlg, "butApply").PerformClick();
+            dlg.Close();
+            string file = ConfigFile("SymbolLayerAssignments.csv");
+            Assert.Contains("-2000023;-2000014;Single-Flush;;A-GLAZ-?;4", file);
+            Assert.DoesNotContain("Fixed", file);
+        }
+
+        // A stored override deleted and applied is gone from the file, and the tree can be used
+        // on.
+        [Fact]
+        public void DeletedSymbolOverrideIsRemovedAndTheTreeStaysUsable()
+        {
+            Start();
+            File.AppendAllText(ReviToDWG_App.configManager.getCurConfigDir() + "SymbolLayerAssignments.csv",
+                "-2000023;-2000014;Single-Flush;;A-GLAZ-?;4\r\n");
+            ExpConfig dlg = Open(1);
+            SelectNode(dlg, "treeSymbols", "Single-Flush");
+            Get<Button>(dlg, "butDelSymbAssignment").PerformClick();
+            Get<Button>(dlg, "butApply").PerformClick();
+            SelectNode(dlg, "treeSymbols", "Fixed");
+            SelectNode(dlg, "treeSymbols", "Single-Flush");
+            Assert.True(Get<Button>(dlg, "butAddSymbAssignment").Enabled);
+            dlg.Close();
+            Assert.DoesNotContain("Single-Flush", ConfigFile("SymbolLayerAssignments.csv"));
+        }
+
+        // A stored override whose new category the model lacks is shown again when its node is
+        // selected a second time.
+        [Fact]
+        public void OverrideToACategoryTheModelLacksCanBeSelectedAgain()
+        {
+            Start();
+            File.AppendAllText(ReviToDWG_App.configManager.getCurConfigDir() + "SymbolLayerAssignments.csv",
+                "-2000023;-2000999;Single-Flush;;A-GLAZ-?;4\r\n");
+            ExpConfig dlg = Open(1);
+            SelectNode(dlg, "treeSymbols", "Single-Flush");
+            SelectNode(dlg, "treeSymbols", "Doors");
+            SelectNode(dlg, "treeSymbols", "Single-Flush");
+            Assert.True(Get<Button>(dlg, "butDelSymbAssignment").Enabled);
+            dlg.Close();
+        }
+
         // A component of constant context shows its value in the symbols' own table.
         [Fact]
         public void ConstantComponentIsShownInTheSymbolsTable()
@@ -241,6 +307,60 @@ namespace RevitToDWG.Tests
             dlg.Close();
         }
 
+        // A new block override is written once, however often the tab is applied afterwards;
+        // a stored one (row 0) removed and requested again is rewritten in its own row.
+        [Fact]
+        public void BlockOverrideIsWrittenOnce()
+        {
+            Start();
+            ExpConfig dlg = Open(2);
+            RenameBlock(dlg, "0915 x 2134mm", "DOOR_915");
+            Get<Button>(dlg, "butApply").PerformClick();
+            RenameBlock(dlg, "1200 x 1500mm", "WIN_1200");
+            Get<Button>(dlg, "butApply").PerformClick();
+            dlg.Close();
+            Assert.Single(Regex.Matches(ConfigFile("BlockSubst.csv"), "DOOR_915"));
+
+            dlg = Open(2);
+            SelectNode(dlg, "treeBlockSubst", "0915 x 2134mm");
+            Get<Button>(dlg, "butRemSubst").PerformClick();
+            RenameBlock(dlg, "0915 x 2134mm", "DOOR_900");
+            SelectNode(dlg, "treeBlockSubst", "1200 x 1500mm");
+            Get<Button>(dlg, "butApply").PerformClick();
+            dlg.Close();
+            string file = ConfigFile("BlockSubst.csv");
+            Assert.Single(Regex.Matches(file, "-2000023;Single-Flush;0915 x 2134mm;"));
+            Assert.Contains("0915 x 2134mm;DOOR_900;", file);
+        }
+
+        // Blocks named automatically take their parameter attributes from another chosen block.
+        [Fact]
+        public void AutomaticallyNamedBlockKeepsItsAttributeBlock()
+        {
+            Start();
+            Template("TAG_DOOR", "MARK");
+            ExpConfig dlg = Open(2);
+            SelectNode(dlg, "treeBlockSubst", "0915 x 2134mm");
+            Get<Button>(dlg, "butAddSubst").PerformClick();
+            Get<RadioButton>(dlg, "radioBlockRename").Checked = true;
+            Get<CheckBox>(dlg, "checkParToAttributes").Checked = true;
+            Get<RadioButton>(dlg, "radioAttsOtherBlock").Checked = true;
+            Get<ComboBox>(dlg, "comboBlockList2").SelectedItem = "TAG_DOOR";
+            Assert.Empty(WithDialogs(() => Get<Button>(dlg, "butApply").PerformClick(), null, dlg));
+            dlg.Close();
+            Assert.Matches("-2000023;Single-Flush;0915 x 2134mm;;True;True;.*;TAG_DOOR;", ConfigFile("BlockSubst.csv"));
+        }
+
+        // A type node given a fixed block name by Add.
+        static void RenameBlock(ExpConfig dlg, string type, string name)
+        {
+            SelectNode(dlg, "treeBlockSubst", type);
+            Get<Button>(dlg, "butAddSubst").PerformClick();
+            Get<RadioButton>(dlg, "radioBlockRename").Checked = true;
+            Get<RadioButton>(dlg, "radioBlockNameFix").Checked = true;
+            Get<TextBox>(dlg, "textBlockName").Text = name;
+        }
+
         // Walls: the wall type of the model is given another material class, and that class a
         // material code of the layer standard (a Material component is added to the standard).
         // Once applied, the tab is left without a question.
@@ -265,6 +385,36 @@ namespace RevitToDWG.Tests
             Assert.Equal("Plaster", Get<DataGridView>(dlg, "dgvWalls").Rows[0].Cells[1].Value);
             Assert.Equal("PL | Plaster", Get<DataGridView>(dlg, "dgMat").Rows[0].Cells[1].Value);
             dlg.Close();
+        }
+
+        // A stored class the model's materials lack leaves its row empty; editing another row
+        // and applying keeps the stored class and writes the new one.
+        [Fact]
+        public void WallWithAClassTheModelLacksIsKeptWhenAnotherIsSaved()
+        {
+            string model = Path.Combine(Path.GetTempPath(), "rtd-twowalltypes-" + Guid.NewGuid().ToString("N") + ".xml");
+            XDocument x = XDocument.Load(FindUp(Path.Combine("stubs", "RevitHost", "SampleModel.xml")));
+            XElement elements = x.Root.Element("elements");
+            elements.Add(new XElement("WallType", new XAttribute("id", "301"), new XAttribute("name", "Interior - Plaster 100"), new XAttribute("family", "Basic Wall"), new XAttribute("category", "-2000011"),
+                new XElement("layer", new XAttribute("width", "100"), new XAttribute("material", "401"))));
+            elements.Add(new XElement("Wall", new XAttribute("id", "1005"), new XAttribute("type", "301"), new XAttribute("category", "-2000011"), new XAttribute("level", "200"),
+                new XElement("line", new XAttribute("points", "4000,0 4000,6000"))));
+            x.Save(model);
+            Start(model: model);
+            string std = Path.Combine(BaseDir, "LayerStandards", "AIA");
+            File.AppendAllText(std + ".csv", "Material;2;False;-;True;True;Material;FixedList;False;False\r\n");
+            File.WriteAllText(Path.Combine(std, "Values_Material.csv"), "Value:string;Desc:string\r\nCO;Concrete\r\nPL;Plaster\r\n");
+            File.WriteAllText(ReviToDWG_App.configManager.getCurConfigDir() + "Wall_Assignments.csv",
+                "Type:string;MatClass:string\r\nExterior - Concrete 265;Steel\r\n");
+            ExpConfig dlg = Open(0, 3);
+            WithDialogs(() => { Get<TabControl>(dlg, "propSheet").SelectedTab = Get<TabPage>(dlg, "tabLayerWalls"); Application.DoEvents(); }, Yes, dlg);
+            Assert.Null(Get<DataGridView>(dlg, "dgvWalls").Rows[0].Cells[1].Value);
+            Edit(dlg, "dgvWalls", 1, 1, "Concrete");
+            Get<Button>(dlg, "butApply").PerformClick();
+            dlg.Close();
+            string file = ConfigFile("Wall_Assignments.csv");
+            Assert.Contains("Exterior - Concrete 265;Steel", file);
+            Assert.Contains("Interior - Plaster 100;Concrete", file);
         }
 
         // Annotation families, reached from the layer tab: door tags are processed with a
@@ -319,6 +469,24 @@ namespace RevitToDWG.Tests
             dlg = Open(5);
             Assert.Equal("TAG_DOOR", Get<ComboBox>(dlg, "comboDoorO").Text);
             dlg.Close();
+        }
+
+        // Door parameters edited and kept when switching to windows (the save question answered
+        // Yes) are written to the doors' file, not the windows'.
+        [Fact]
+        public void DoorParametersAreSavedToTheDoorsFileOnSwitchingToWindows()
+        {
+            Start();
+            Template("TAG_DOOR", "MARK");
+            string dir = ReviToDWG_App.configManager.getCurConfigDir();
+            File.WriteAllLines(dir + "Door_Win_Settings.csv", File.ReadAllLines(dir + "Door_Win_Settings.csv").Select(l => l == "BO;True;" ? "BO;True;TAG_DOOR" : l));
+            ExpConfig dlg = Open(0, 5);
+            WithDialogs(() => { Get<TabControl>(dlg, "propSheet").SelectedTab = Get<TabPage>(dlg, "tabDoorsWindows"); Application.DoEvents(); }, Yes, dlg);
+            Get<DataGridView>(dlg, "dgDoorWin").Rows.Add("I:Mark", " ", null, "MARK");
+            WithDialogs(() => { Get<RadioButton>(dlg, "radioFenster").Checked = true; Application.DoEvents(); }, Yes, dlg);
+            dlg.Close();
+            Assert.Contains("I:Mark", File.ReadAllText(dir + "Door_Pars.csv"));
+            Assert.DoesNotContain("I:Mark", File.ReadAllText(dir + "Win_Pars.csv"));
         }
 
         // General settings, from ConfigPreDlg's Edit with only that part ticked: another unit is
