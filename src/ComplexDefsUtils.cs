@@ -318,8 +318,11 @@ namespace RevitToDWG {
                 tagDefs.Rows.Add(db1Row);
             }
             string path = configPath + @"\ComplexTags.xml";
-            complexTags.WriteXml(path);
-            translateParameterNames(false);
+            try {
+                complexTags.WriteXml(path);
+            } finally {
+                translateParameterNames(false);
+            }
             bModified = false;
         }
 

@@ -318,5 +318,28 @@ namespace RevitToDWG.Tests
             });
             Assert.Equal(new[] { inst + "Mark|<0|0>", type + "Width|<1|1>" }, shown);
         }
+
+        // A save of the composed tags that fails (ComplexTags.xml cannot be written) leaves the
+        // names as shown, so the next save keeps an instance parameter an instance parameter.
+        [Fact]
+        public void ComposedTagNamesSurviveAFailedSave()
+        {
+            Start();
+            string inst = ReviToDWG_App.rm.GetString("PREFIX_INSTANCE", ReviToDWG_App.GetCulture());
+            string file = ReviToDWG_App.configManager.getCurConfigDir() + "ComplexTags.xml";
+            ComplexDefsUtils.resetComplexDefsData();
+            ComplexDefsUtils.initComplexDefsData(ReviToDWG_App.configManager.getCurConfigDir(), ReviToDWG_App.rm, ReviToDWG_App.GetCulture());
+            int tagId = ComplexDefsUtils.AddTag((int)BuiltInCategory.OST_Doors).id;
+            ComplexDefsUtils.updateTagDef(tagId, new List<ComplexTags_TagDef> { new ComplexTags_TagDef(0, tagId, inst + "Mark", 1, "", "", "", false, false, 1, false) });
+            File.Delete(file);
+            Directory.CreateDirectory(file);
+            Assert.ThrowsAny<Exception>(() => ComplexDefsUtils.saveDict());
+            Directory.Delete(file);
+            ComplexDefsUtils.saveDict();
+
+            ComplexDefsUtils.resetComplexDefsData();
+            ComplexDefsUtils.initComplexDefsData(ReviToDWG_App.configManager.getCurConfigDir(), ReviToDWG_App.rm, ReviToDWG_App.GetCulture());
+            Assert.Equal(new[] { inst + "Mark" }, ComplexDefsUtils.getTagDef(tagId).Select(d => d.ParName));
+        }
     }
 }
