@@ -72,6 +72,9 @@ namespace RevitToDWG
                     // one editing combo box across edits.
                     cmb.DropDownClosed -= Cmb_DropDownClosed;
                     cmb.DropDownClosed += Cmb_DropDownClosed;
+                    // A parameter chosen by keyboard, without opening the list, fills the row too.
+                    cmb.SelectedIndexChanged -= Cmb_DropDownClosed;
+                    cmb.SelectedIndexChanged += Cmb_DropDownClosed;
                 }
             }
         }
@@ -87,11 +90,11 @@ namespace RevitToDWG
                 if (cmb != null)
                 {
                     object sel = cmb.SelectedItem;
-                    if (sel != null)
+                    if (sel != null && !sel.Equals(tableView.Rows[curRow].Cells[0].Value))
                     {
                         string selected = sel.ToString();
-                        // Fills the row when the user closes the parameter list, without waiting
-                        // for the cell to commit.
+                        // Fills the row when the user chooses another parameter, without waiting
+                        // for the cell to commit; the row's own parameter keeps its settings.
                         getFormatOptinsForParAndFillRow(selected, null, curRow);
                     }
                 }
@@ -126,7 +129,7 @@ namespace RevitToDWG
                         }
                     }
                 }
-                if (dgv.Rows[curRow].Cells[0].Value == null)
+                if (!parName.Equals(dgv.Rows[curRow].Cells[0].Value))
                 {
                     DataGridViewComboBoxCell curCell = dgv.Rows[curRow].Cells[0] as DataGridViewComboBoxCell; // name
                     curCell.Value = parName;

@@ -319,6 +319,50 @@ namespace RevitToDWG.Tests
             Assert.Equal(new[] { inst + "Mark|<0|0>", type + "Width|<1|1>" }, shown);
         }
 
+        // Composed tag rows: opening and closing the list of a stored row on its own parameter
+        // keeps the row's blanks and format; a parameter picked by keyboard in the new row
+        // (End: the last, a length) fills that row with the document's format.
+        [Fact]
+        public void ComposedTagRowIsFilledOnlyForAnotherParameter()
+        {
+            Start();
+            Document doc = ReviToDWG_App.gCommandData.Application.ActiveUIDocument.Document;
+            string type = ReviToDWG_App.rm.GetString("PREFIX_TYPE", ReviToDWG_App.GetCulture());
+            PPUtils.getParametersList(doc.Settings.Categories.get_Item(BuiltInCategory.OST_Doors), null, out List<string> pars, true, true, "", doc, "I:", type, "");
+            ComplexDefsUtils.resetComplexDefsData();
+            ComplexDefsUtils.initComplexDefsData(ReviToDWG_App.configManager.getCurConfigDir(), ReviToDWG_App.rm, ReviToDWG_App.GetCulture());
+            int tagId = ComplexDefsUtils.AddTag((int)BuiltInCategory.OST_Doors).id;
+            ComplexDefsUtils.updateTagDef(tagId, new List<ComplexTags_TagDef> {
+                new ComplexTags_TagDef(0, tagId, type + "Width", 3, "W=", "", "autodesk.unit.unit:centimeters-1.0.1", true, true, 0.5, true) });
+
+            ComplexTagDlg dlg = new ComplexTagDlg { tagId = tagId, catId = (int)BuiltInCategory.OST_Doors, dbDoc = doc };
+            DialogResult result = DialogResult.None;
+            string error = null;
+            WithDialogs(() => result = dlg.ShowDialog(), f =>
+            {
+                if (f != dlg) { f.Close(); return; }
+                DataGridView dgv = Get<DataGridView>(dlg, "dgv");
+                try
+                {
+                    dgv.CurrentCell = dgv.Rows[0].Cells[0];
+                    dgv.BeginEdit(true);
+                    ((ComboBox)dgv.EditingControl).DroppedDown = true;
+                    ((ComboBox)dgv.EditingControl).DroppedDown = false;
+                    dgv.EndEdit();
+                    dgv.CurrentCell = dgv.Rows[dgv.NewRowIndex].Cells[0];
+                    dgv.BeginEdit(true);
+                    Call(dgv.EditingControl, "OnKeyDown", new KeyEventArgs(Keys.End));
+                    dgv.EndEdit();
+                    Get<Button>(dlg, "butSave").PerformClick();
+                }
+                catch (Exception e) { error = e.ToString(); dlg.Close(); }
+            });
+            Assert.Null(error);
+            Assert.Equal(DialogResult.OK, result);
+            Assert.Equal(new[] { "3 W= centimeters 0.5 True True", "1  millimeters 1 False False" },
+                ComplexDefsUtils.getTagDef(tagId).Select(d => d.Blanks + " " + d.Prefix + " " + d.forgeIdUnitString.Split(':', '-')[1] + " " + d.Accuracy + " " + d.showUnitSymbol + " " + d.suppressZeroes));
+        }
+
         // A save of the composed tags that fails (ComplexTags.xml cannot be written) leaves the
         // names as shown, so the next save keeps an instance parameter an instance parameter.
         [Fact]
