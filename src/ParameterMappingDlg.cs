@@ -934,6 +934,8 @@ namespace RevitToDWG
             }
 
             rebuildList();
+            // Leaves update mode and re-enables the bound fields for a new entry.
+            butCancelUpdate_Click(sender, e);
             butUpdate.Enabled = false;
             butCancelUpdate.Enabled = false;
             butAdd.Enabled = false;

@@ -310,6 +310,34 @@ namespace RevitToDWG.Tests
             Assert.Equal(new object[] { 1, 4, "S" }, new object[] { entry.Value_Int_Lower, entry.Value_Int_Upper, entry.LayerValue });
         }
 
+        // Once a mapping is deleted, the fields take a new entry: Add comes on, not Update.
+        [Fact]
+        public void ParameterMappingIsAddedAfterADeletion()
+        {
+            TestHost.Start();
+            MakeStandard("Other");
+            LayerStdDlg dlg = Open(ReviToDWG_App.configManager.getLayerStandard("Other"), false);
+            Click(dlg, 1, LayerStdDlg.dlgcols.MappingBtn, f =>
+            {
+                if (!(f is ParameterMappingDlg)) { TestHost.Yes(f); return; }
+                f.BeginInvoke((Action)(() =>
+                {
+                    TestHost.Get<DataGridView>(f, "dgvMappings").Rows[0].Selected = true;
+                    Ok(f, "butDel");
+                    TestHost.Get<TextBox>(f, "textLower").Text = "5";
+                    TestHost.Get<TextBox>(f, "textUpper").Text = "6";
+                    TestHost.Get<TextBox>(f, "textValue").Text = "L";
+                    Ok(f, "butAdd");
+                    Ok(f);
+                }));
+            });
+            TestHost.WithDialogs(() => TestHost.Get<Button>(dlg, "butSave").PerformClick(), null, dlg);
+            dlg.Dispose();
+
+            CategoryInfo_MappingTableEntry entry = ReviToDWG_App.configManager.getLayerStandard("Other").dict_CategoryInfo_MappingTable.Values.Single();
+            Assert.Equal(new object[] { 5, 6, "L" }, new object[] { entry.Value_Int_Lower, entry.Value_Int_Upper, entry.LayerValue });
+        }
+
         // ExpConfig's general tab renames the configuration's standard: its file and folder
         // take the new name, and so does every configuration that uses it.
         [Fact]
