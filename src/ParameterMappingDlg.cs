@@ -363,8 +363,9 @@ namespace RevitToDWG
 
         /// <summary>
         /// Compares the entry against the ones already collected for this component. Ranges are
-        /// tested with OverlapsWith, while texts and yes/no values count as overlapping only when
-        /// equal. On overlap the passed entry is flagged bToBeDeleted and true is returned.
+        /// tested with OverlapsWith (double ranges also by an equal lower bound, their lookup key),
+        /// while texts and yes/no values count as overlapping only when equal. On overlap the
+        /// passed entry is flagged bToBeDeleted and true is returned.
         /// </summary>
         private bool checkForOverlap(ref CategoryInfo_MappingTableEntry item)
         {
@@ -389,7 +390,7 @@ namespace RevitToDWG
                     foreach (KeyValuePair<double, int> v in dblEntries)
                     {
                         CategoryInfo_MappingTableEntry entry = lstd.dict_CategoryInfo_MappingTable[v.Value];
-                        if (item.OverlapsWith(entry, component.ParStorageType))
+                        if (item.OverlapsWith(entry, component.ParStorageType) || v.Key == item.Value_Double_Lower)
                         {
                             bOverlaps = true;
                             item.bToBeDeleted = true;
@@ -489,7 +490,7 @@ namespace RevitToDWG
                             sValue = "";
                             foreach (char ch in valString)
                             {
-                                if ("0123456789.".Contains(ch))
+                                if ("0123456789.".Contains(ch) || (ch == '-' && sValue.Length == 0))
                                     sValue += ch;
                             }
                             string decSep = ReviToDWG_App.curCulture.NumberFormat.NumberDecimalSeparator;
@@ -621,6 +622,11 @@ namespace RevitToDWG
                     dVal1 = Convert.ToDouble(textLower.Text);
                     dVal2 = Convert.ToDouble(textUpper.Text);
                     eps = Convert.ToDouble(textTol.Text);
+                    if (dVal2 < dVal1)
+                    {
+                        Utils.MsgForm("SEQUENCE_ERR");
+                        break;
+                    }
                     entry.Value_Double_Lower = dVal1;
                     entry.Value_Double_Upper = dVal2;
                     entry.Double_Eps = eps;

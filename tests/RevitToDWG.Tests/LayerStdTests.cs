@@ -191,7 +191,7 @@ namespace RevitToDWG.Tests
         // A stored standard (not the current one) with a fixed-list component "Major" for all
         // categories and a parameter component "Occ" (Occupants, an integer) of the rooms,
         // whose values 1 to 4 are mapped to "S".
-        static void MakeStandard(string name)
+        static void MakeStandard(string name, string parameter = "Occupants", int storageType = 1, int category = -2000160)
         {
             DataTable t = new DataTable();
             LayerStandard.createColumns(ref t);
@@ -205,9 +205,9 @@ namespace RevitToDWG.Tests
             v.Rows.Add("DOOR", "Doors");
             l.setComponentValuesTable("Major", v);
             l.dict_CategoryInfo_Components[-1] = new CategoryInfo_Components { Component = "Major" };
-            l.dict_CategoryInfo_Components[-2] = new CategoryInfo_Components { Component = "Occ", AllCategories = false, DefineByCatUsed = true, ParameterName = "Occupants", ParStorageType = 1 };
-            l.dict_CategoryInfo_Categories[-1] = new CategoryInfo_Categories { Component_ID = -2, Category_ID = -2000160 };
-            l.dict_CategoryInfo_MappingTable[-1] = new CategoryInfo_MappingTableEntry { Component_ID = -2, iStorageType = 1, Value_Int_Lower = 1, Value_Int_Upper = 4, LayerValue = "S" };
+            l.dict_CategoryInfo_Components[-2] = new CategoryInfo_Components { Component = "Occ", AllCategories = false, DefineByCatUsed = true, ParameterName = parameter, ParStorageType = storageType };
+            l.dict_CategoryInfo_Categories[-1] = new CategoryInfo_Categories { Component_ID = -2, Category_ID = category };
+            l.dict_CategoryInfo_MappingTable[-1] = new CategoryInfo_MappingTableEntry { Component_ID = -2, iStorageType = storageType, Value_Int_Lower = 1, Value_Int_Upper = 4, LayerValue = "S" };
             l.save();
         }
 
@@ -336,6 +336,52 @@ namespace RevitToDWG.Tests
 
             CategoryInfo_MappingTableEntry entry = ReviToDWG_App.configManager.getLayerStandard("Other").dict_CategoryInfo_MappingTable.Values.Single();
             Assert.Equal(new object[] { 5, 6, "L" }, new object[] { entry.Value_Int_Lower, entry.Value_Int_Upper, entry.LayerValue });
+        }
+
+        // A length parameter (the levels' Elevation, one below zero): its values are read with
+        // their sign, a range taken from them gets the default tolerance of one tenth, and a
+        // value mapped already (0, by the standard) is refused.
+        [Fact]
+        public void ParameterMappingOfALengthKeepsSignAndDefaultTolerance()
+        {
+            string model = Path.Combine(Path.GetTempPath(), "rtd-model-" + Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(model, File.ReadAllText(TestHost.FindUp(Path.Combine("stubs", "RevitHost", "SampleModel.xml"))).Replace("<Element id=\"600\"",
+                "<Element id=\"202\" name=\"Basement\" category=\"-2000240\"><p name=\"Elevation\" storage=\"Double\" spec=\"autodesk.spec.aec:length-2.0.0\" value=\"-3000\"/></Element><Element id=\"600\""));
+            TestHost.Start(model: model);
+            MakeStandard("Other", "Elevation", 2, -2000240);
+            LayerStdDlg dlg = Open(ReviToDWG_App.configManager.getLayerStandard("Other"), false);
+            List<string> read = null;
+            string error = null;
+            Click(dlg, 1, LayerStdDlg.dlgcols.MappingBtn, f =>
+            {
+                if (!(f is ParameterMappingDlg)) { TestHost.Yes(f); return; }
+                f.BeginInvoke((Action)(() =>
+                {
+                    try
+                    {
+                        Ok(f, "butReadParValues");
+                        ListBox list = TestHost.Get<ListBox>(f, "listValues");
+                        read = list.Items.Cast<string>().ToList();
+                        for (int i = 0; i < 2; i++)
+                        {
+                            list.SelectedIndex = i;
+                            Ok(f, "butCopyVal");
+                            TestHost.Get<TextBox>(f, "textValue").Text = "B" + i;
+                            Ok(f, "butAdd");
+                        }
+                        Ok(f);
+                    }
+                    catch (Exception e) { error = e.ToString(); f.Close(); }
+                }));
+            });
+            TestHost.WithDialogs(() => TestHost.Get<Button>(dlg, "butSave").PerformClick(), null, dlg);
+            dlg.Dispose();
+
+            Assert.Null(error);
+            Assert.Equal(new[] { "-3000", "0", "3000" }, read);
+            List<CategoryInfo_MappingTableEntry> entries = ReviToDWG_App.configManager.getLayerStandard("Other").dict_CategoryInfo_MappingTable.Values.OrderBy(e => e.Value_Double_Lower).ToList();
+            Assert.Equal(new[] { "B0", "S" }, entries.Select(e => e.LayerValue));
+            Assert.Equal(new[] { -3000, -3000, 0.1 }, new[] { entries[0].Value_Double_Lower, entries[0].Value_Double_Upper, entries[0].Double_Eps });
         }
 
         // ExpConfig's general tab renames the configuration's standard: its file and folder
