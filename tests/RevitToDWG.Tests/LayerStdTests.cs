@@ -310,6 +310,33 @@ namespace RevitToDWG.Tests
             Assert.Equal(new object[] { 1, 4, "S" }, new object[] { entry.Value_Int_Lower, entry.Value_Int_Upper, entry.LayerValue });
         }
 
+        // A mapping added and confirmed with OK stays when the dialog is opened again and
+        // cancelled.
+        [Fact]
+        public void CancelledParameterMappingKeepsAnEntryConfirmedBefore()
+        {
+            TestHost.Start();
+            MakeStandard("Other");
+            LayerStdDlg dlg = Open(ReviToDWG_App.configManager.getLayerStandard("Other"), false);
+            foreach (bool add in new[] { true, false })
+                Click(dlg, 1, LayerStdDlg.dlgcols.MappingBtn, f =>
+                {
+                    if (!(f is ParameterMappingDlg)) { TestHost.Yes(f); return; }
+                    f.BeginInvoke((Action)(() =>
+                    {
+                        if (!add) { Ok(f, "butCancel"); return; }
+                        TestHost.Get<TextBox>(f, "textLower").Text = "5";
+                        TestHost.Get<TextBox>(f, "textValue").Text = "L";
+                        Ok(f, "butAdd");
+                        Ok(f);
+                    }));
+                });
+            TestHost.WithDialogs(() => TestHost.Get<Button>(dlg, "butSave").PerformClick(), null, dlg);
+            dlg.Dispose();
+
+            Assert.Equal(new[] { "L", "S" }, ReviToDWG_App.configManager.getLayerStandard("Other").dict_CategoryInfo_MappingTable.Values.Select(e => e.LayerValue).OrderBy(v => v));
+        }
+
         // Once a mapping is deleted, the fields take a new entry: Add comes on, not Update.
         [Fact]
         public void ParameterMappingIsAddedAfterADeletion()
